@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Puzzles.Navigation
+{
+    public class NavigationPuzzlePoint : AbstractMonoBehaviour
+    {
+
+    }
+}

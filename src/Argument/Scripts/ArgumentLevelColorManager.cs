@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Levels.Argument {
+    [ExecuteInEditMode]
+    public class ArgumentLevelColorManager : AbstractMonoBehaviour {
+    }
+}

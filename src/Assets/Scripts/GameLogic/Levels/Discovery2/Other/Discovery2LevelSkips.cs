@@ -1,0 +1,10 @@
+using UnityEngine;
+using DG.Tweening;
+using Levels.Discovery2;
+
+public class Discovery2LevelSkips : AbstractLevelSkips {
+	[SerializeField]
+	private Discovery2LevelTimelineController _timeline;
+	[SerializeField]
+	private ContentSequence _contentSequence;
+}

@@ -1,0 +1,7 @@
+using Puzzles.ClickSequence;
+using UnityEngine;
+
+namespace Levels.BlinkingTest {
+	public class BlinkingTestLevel : AbstractLevel {}
+
+}

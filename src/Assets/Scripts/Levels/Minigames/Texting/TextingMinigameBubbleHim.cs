@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Levels.Minigames.Texting 
+{
+	[RequireComponent(typeof(CanvasGroup))]
+	public class TextingMinigameBubbleHim : TextingMinigameAbstractBubble
+	{
+		
+	}
+}

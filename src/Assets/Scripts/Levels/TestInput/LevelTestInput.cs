@@ -1,0 +1,5 @@
+using Puzzles.ClickSequence;
+using UnityEngine;
+
+public class LevelTestInput : AbstractLevel {
+}

@@ -1,0 +1,28 @@
+using Levels.Minigames.Shelf;
+using UnityEngine;
+
+namespace Levels.Moving.In
+{
+    [RequireComponent(typeof(ContentNode))]
+    public class MovingIn2LevelPanelLivingRoom : AbstractMovingLevelItemPanel
+    {
+        protected override void Awake()
+        {
+            base.Awake();
+        }
+
+        protected override void CheckComplete()
+        {
+            base.CheckComplete();
+            if (_tray.TrayedItemCount > 0)
+            {
+                return;
+            }
+            if (!AllItemsAreShelved)
+            {
+                return;
+            }
+            CompletePanel();
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Levels.Crush {
+    using UnityEngine;
+
+    public class CrushLevelPanelRendererHand : AbstractCrushLevelPanelRenderer {
+
+    }
+}

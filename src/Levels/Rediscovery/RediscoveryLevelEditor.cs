@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Levels.Rediscovery {
+
+    [ExecuteInEditMode]
+    public class RediscoveryLevelEditor : AbstractMonoBehaviour{
+    }
+}

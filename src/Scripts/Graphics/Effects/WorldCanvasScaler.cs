@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[RequireComponent(typeof(Canvas))]
+public class WorldCanvasScaler : AbstractMonoBehaviour
+{
+
+}

@@ -1,0 +1,19 @@
+using Levels.Minigames.Grid;
+
+namespace Levels.MovingIn3
+{
+	using UnityEngine;
+	using Daldavel.Audio;
+	
+	[RequireComponent(typeof(ContentNode))]
+	public class MovingIn3LevelPanelBathroom : AbstractMovingIn3LevelItemsPanel
+	{
+		protected override bool UseStorage
+		{
+			get
+			{
+				return false;
+			}
+		}
+	}
+}

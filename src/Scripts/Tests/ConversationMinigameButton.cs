@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Levels.Minigames.Conversation
+{
+    public class ConversationMinigameButton : UISimpleButton
+    {
+    }
+}
