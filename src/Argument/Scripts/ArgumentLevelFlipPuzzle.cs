@@ -73,7 +73,7 @@ namespace Levels.Argument {
         private IEnumerator coroutine_EndPuzzleAnimation() {
             yield return new WaitForSeconds(4f);
 
-            if (_puzzle.FirstSide == FlipSide.My) {
+            if (_puzzle.FirstSide == FlipPuzzle.Side.Manual) {
                 yield return new WaitForSeconds(5f);
             }
 

@@ -173,7 +173,7 @@ namespace Levels.Argument {
 
             _characerAnimator.HideAll(true);
 
-            _bubblePool.FadeOutAllBubbles();
+            _bubblePool.FadeOutAllBubbles(1.0f);
         }
 
         /*

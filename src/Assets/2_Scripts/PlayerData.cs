@@ -76,6 +76,8 @@ public class PlayerData : ISerializable {
 
     [SerializeField] private PlayerMovingPanelData[] _movingPanelData = new PlayerMovingPanelData[0];
 
+    [SerializeField] private bool _exhibitionModeActive;
+
     public void Init() {
         // Nothing
     }
@@ -163,6 +165,16 @@ public class PlayerData : ISerializable {
 
     #endregion
     
+    public bool ExhibitionModeActive {
+        get {
+            return _exhibitionModeActive;
+        }
+        set {
+            _exhibitionModeActive = value;
+            Save();
+        }
+    }
+
     #region Level Data
 
     public bool IsLevelComplete(string id) {

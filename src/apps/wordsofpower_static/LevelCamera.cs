@@ -23,7 +23,8 @@ public class LevelCamera : AbstractMonoBehaviour
     public enum State
     {
         Free,
-        Animating
+        Animating,
+        Following = Free
     }
 
     public const string CAMERA_NAME = "Camera";

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Levels.Minigames.Shelf;
+using Levels.Moving;
 using UnityEngine;
 
 namespace Levels.End {

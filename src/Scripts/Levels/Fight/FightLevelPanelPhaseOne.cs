@@ -40,7 +40,7 @@ namespace Levels.Fight
         {
             get
             {
-                return Levels.LevelCamera.Instance.transform.position.x - this.transform.position.x;
+                return LevelCamera.Instance.transform.position.x - this.transform.position.x;
             }
         }
         #endregion
@@ -135,8 +135,8 @@ namespace Levels.Fight
             }
 
             this._input.StopImmediate();
-            Easing.TweenPosition(Levels.LevelCamera.Instance.transform,
-                                from: Levels.LevelCamera.Instance.transform.position,
+            Easing.TweenPosition(LevelCamera.Instance.transform,
+                                from: LevelCamera.Instance.transform.position,
                                   to: this.transform.position,
                             duration: 1.0f,
                                 type: Easing.Type.SineInOut);
@@ -147,13 +147,13 @@ namespace Levels.Fight
                 this._contentNode.CompleteNode();
             }
 
-            this.TimeDelayedCallback(delay: 1.0f, callback: () =>
+            this.TimeDelayedCallback(seconds: 1.0f, callback: () =>
             {
-                this._characerAnimator.HideAll(useAnimations: true);
-                this._bubblePool.FadeOutAllBubbles(duration: 1.0f);
+                this._characerAnimator.HideAll(crossfade: true);
+                this._bubblePool.FadeOutAllBubbles(time: 1.0f);
             });
 
-            this.TimeDelayedCallback(delay: 2.0f, callback: () =>
+            this.TimeDelayedCallback(seconds: 2.0f, callback: () =>
             {
                 this.gameObject.SetActive(false);
             });
@@ -177,7 +177,7 @@ namespace Levels.Fight
             this._pieceBounds.region.Recalculate();
 
             Bounds bounds                           = this._pieceBounds.region.Bounds;
-            bounds.Encapsulate(Levels.LevelCamera.Instance.CurrentRegion.Bounds);
+            bounds.Encapsulate(LevelCamera.Instance.CurrentRegion.Bounds);
             puzzle.SetPieceBounds(bounds);
         }
         #endregion
@@ -210,7 +210,7 @@ namespace Levels.Fight
             while (Time.time < start + 0.7f)
             {
                 t = Mathf.InverseLerp(start, start + 0.7f, Time.time);
-                puzzle.transform.localScale = Vector3.LerpUnclamped(outlineScale, Vector3.zero, t: Levels.Easing.Ease(type: Easing.Type.BackIn, time: t));
+                puzzle.transform.localScale = Vector3.LerpUnclamped(outlineScale, Vector3.zero, t: Easing.Ease(type: Easing.Type.BackIn, time: t));
                 yield return null;
             }
             puzzle.transform.localScale = Vector3.zero;
@@ -230,7 +230,7 @@ namespace Levels.Fight
             if (this._currentPuzzleIndex < this._puzzles.Length)
             {
                 yield return new WaitForSeconds(seconds: 0.5f);
-                this._characerAnimator.SetFrames(index: this._currentPuzzleIndex - 1, useAnimations: true);
+                this._characerAnimator.SetFrames(index: this._currentPuzzleIndex - 1, crossfade: true);
             }
             yield return new WaitForSeconds(seconds: 0.5f);
 
@@ -258,8 +258,8 @@ namespace Levels.Fight
             end.Recalculate();
             this._input.StartRegion                         = end;
             this._input.StopImmediate();
-            yield return Easing.TweenPosition(Levels.LevelCamera.Instance.transform,
-                                                   from: Levels.LevelCamera.Instance.transform.position,
+            yield return Easing.TweenPosition(LevelCamera.Instance.transform,
+                                                   from: LevelCamera.Instance.transform.position,
                                                      to: scrollPosition,
                                                duration: 1.0f,
                                                    type: Easing.Type.SineOut);

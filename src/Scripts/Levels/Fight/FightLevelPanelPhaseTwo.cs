@@ -281,11 +281,11 @@ namespace Levels.Fight
 
         private IEnumerator coroutine_PanelActivity()
         {
-            this._characerAnimator.HideAll(useAnimations: false);
+            this._characerAnimator.HideAll(crossfade: false);
 
             this._startTime                                     = Time.time;
             yield return new WaitForSeconds(1.0f);
-            this._characerAnimator.SetFrames(index: 0, useAnimations: true);
+            this._characerAnimator.SetFrames(index: 0, crossfade: true);
             yield return new WaitForSeconds(1.0f);
             this.NextPuzzle();
 

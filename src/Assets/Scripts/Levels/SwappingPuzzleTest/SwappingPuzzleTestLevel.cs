@@ -1,5 +1,4 @@
 using Puzzles.Button;
-using Puzzles.Input;
 using UnityEngine;
 
 namespace Levels.SwappingPuzzleTest {

@@ -51,7 +51,7 @@ public class ArrivalBehaviour
 	}
 
 
-	public void Override(float? position, float? velocity)
+	public void Override(float? position, float? velocity = null)
 	{
 		if(position != null)
 		{

@@ -143,7 +143,7 @@ public class RenmelorLoadingScreen : LoadingScreen
         }
         else
         {
-            var orientation = nextLevel.Orientation;
+            var orientation = (ScreenOrientation)nextLevel.Orientation;
             if (orientation != Screen.orientation)
             {
                 Screen.orientation = orientation;

@@ -1,0 +1,46 @@
+/// <summary>
+/// Every scene of the game, by its scene name. Null is the unset value; None means "no scene".
+/// </summary>
+public enum Scenes
+{
+    None = -1,
+    Null = 0,
+
+    scene_start,
+    scene_menu,
+    scene_debug,
+    scene_credits,
+    scene_end_landing,
+
+    scene_wakeup,
+    scene_together,
+    scene_faded,
+    scene_adulthood3,
+    scene_argument,
+    scene_fight,
+    scene_bubbles,
+    scene_fragments,
+    scene_growing3,
+    scene_dreams,
+    scene_drifting,
+    scene_erosion,
+    scene_sadness,
+    scene_crash,
+    scene_crash2,
+    scene_crush,
+    scene_clock,
+    scene_years,
+    scene_memories,
+    scene_discovery2,
+    scene_rediscovery,
+    scene_comfort,
+    scene_hisworld,
+    scene_inspiration,
+    scene_moveon,
+    scene_movingin2,
+    scene_movingin3,
+    scene_movingout2,
+    scene_movingout3,
+    scene_separate,
+    scene_end,
+}

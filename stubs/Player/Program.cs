@@ -1,0 +1,114 @@
+// Stand-in for the Unity player (the host program): registers the scene table, loads scene_start,
+// plays frames at 60 a second of game time and reads the player's commands from standard input:
+// wait S, tap NAME, drag NAME DX DY, key K, scene, dump. It quits at the end of input.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Program
+{
+    public const float FrameTime = 1f / 60f;
+    private const int DragFrames = 6;
+
+    public static void Main()
+    {
+        SceneTable.Register();
+        EngineHost.UsePlayerPrefsFile(Path.Combine(AppContext.BaseDirectory, "playerprefs.json"));
+        EngineHost.LoadScene("scene_start");
+
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            var words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) continue;
+            Console.WriteLine("> " + line.Trim());
+            try
+            {
+                Run(words);
+            }
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+            {
+                Console.WriteLine("? " + e.Message);
+            }
+        }
+    }
+
+    private static float Number(string word)
+    {
+        return float.Parse(word, CultureInfo.InvariantCulture);
+    }
+
+    private static void Run(string[] words)
+    {
+        switch (words[0])
+        {
+            case "wait":
+                EngineHost.Play(Number(words[1]), FrameTime);
+                break;
+            case "tap":
+                Touch(Find(words[1]), Vector2.zero);
+                break;
+            case "drag":
+                Touch(Find(words[1]), new Vector2(Number(words[2]), Number(words[3])));
+                break;
+            case "key":
+                var key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
+                EngineHost.SetKey(key, true);
+                EngineHost.Step(FrameTime);
+                EngineHost.SetKey(key, false);
+                EngineHost.Step(FrameTime);
+                break;
+            case "scene":
+                Console.WriteLine(SceneManager.GetActiveScene().name);
+                break;
+            case "dump":
+                foreach (var root in SceneObjects.Roots()) Dump(root.transform, 0);
+                break;
+            default:
+                Console.WriteLine("? commands: wait S, tap NAME, drag NAME DX DY, key K, scene, dump");
+                break;
+        }
+    }
+
+    private static GameObject Find(string name)
+    {
+        var found = SceneObjects.Find(name);
+        if (found == null) throw new ArgumentException("no active object named " + name);
+        return found;
+    }
+
+    // A touch down on the object, moved by delta over a few frames, then released; the EventSystem
+    // takes the object as the one hit.
+    private static void Touch(GameObject target, Vector2 delta)
+    {
+        var position = SceneObjects.ScreenPosition(target);
+        EngineHost.PointerTarget = target;
+        EngineHost.SetTouches(new Touch { fingerId = 0, phase = TouchPhase.Began, position = position, rawPosition = position, pressure = 1f, maximumPossiblePressure = 1f });
+        EngineHost.Step(FrameTime);
+        int frames = delta == Vector2.zero ? 0 : DragFrames;
+        for (int i = 1; i <= frames; i++)
+        {
+            var next = position + delta * ((float)i / frames);
+            EngineHost.SetTouches(new Touch { fingerId = 0, phase = TouchPhase.Moved, position = next, rawPosition = next, deltaPosition = delta / frames, deltaTime = FrameTime, pressure = 1f, maximumPossiblePressure = 1f });
+            EngineHost.Step(FrameTime);
+        }
+        var end = position + delta;
+        EngineHost.SetTouches(new Touch { fingerId = 0, phase = TouchPhase.Ended, position = end, rawPosition = end, deltaTime = FrameTime });
+        EngineHost.Step(FrameTime);
+        EngineHost.PointerTarget = null;
+    }
+
+    private static void Dump(Transform t, int depth)
+    {
+        if (!t.gameObject.activeInHierarchy) return;
+        var p = t.position;
+        string line = new string(' ', depth * 2) + t.name + string.Format(CultureInfo.InvariantCulture, " ({0:0.##}, {1:0.##}, {2:0.##})", p.x, p.y, p.z);
+        var text = SceneObjects.TextOf(t.gameObject);
+        if (!string.IsNullOrEmpty(text)) line += " \"" + text.Replace("\n", "\\n") + "\"";
+        Console.WriteLine(line);
+        foreach (Transform child in t) Dump(child, depth + 1);
+    }
+}

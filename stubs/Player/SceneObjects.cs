@@ -1,0 +1,33 @@
+// Stand-in for what a player sees and touches (host program): finds the active objects of the
+// loaded scenes, where one lies on the screen, and the text it shows.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public static class SceneObjects
+{
+    public static IEnumerable<GameObject> Roots()
+    {
+        return Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Select(t => t.gameObject);
+    }
+
+    public static GameObject Find(string name)
+    {
+        return Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(go => go.name == name);
+    }
+
+    // UI under a screen-space canvas (or none) lies in screen pixels; anything else is seen by the main camera.
+    public static Vector2 ScreenPosition(GameObject go)
+    {
+        var canvas = go.GetComponentInParent<Canvas>();
+        bool screenSpace = go.transform is RectTransform && (canvas == null || canvas.renderMode != RenderMode.WorldSpace);
+        if (screenSpace || Camera.main == null) return go.transform.position;
+        return Camera.main.WorldToScreenPoint(go.transform.position);
+    }
+
+    public static string TextOf(GameObject go)
+    {
+        var text = go.GetComponent<UnityEngine.UI.Text>();
+        return text != null ? text.text : null;
+    }
+}
