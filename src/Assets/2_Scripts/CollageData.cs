@@ -1,3 +1,4 @@
+using Serialization;
 using UnityEngine;
 
 public class CollageData : ISerializable {

@@ -1,3 +1,4 @@
+using Serialization;
 using System;
 using UnityEngine;
 

@@ -1,3 +1,4 @@
+using Serialization;
 using System.Collections.Generic;
 using UnityEngine;
 

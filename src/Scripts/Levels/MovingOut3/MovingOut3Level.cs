@@ -1,3 +1,4 @@
+using Serialization;
 using Levels.Minigames.Grid;
 using UnityEngine.SceneManagement;
 
