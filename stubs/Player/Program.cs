@@ -11,7 +11,6 @@ using UnityEngine.SceneManagement;
 public static class Program
 {
     public const float FrameTime = 1f / 60f;
-    private const int DragFrames = 6;
 
     public static void Main()
     {
@@ -49,10 +48,10 @@ public static class Program
                 EngineHost.Play(Number(words[1]), FrameTime);
                 break;
             case "tap":
-                Touch(Find(words[1]), Vector2.zero);
+                PlayerInput.Tap(Find(words[1]));
                 break;
             case "drag":
-                Touch(Find(words[1]), new Vector2(Number(words[2]), Number(words[3])));
+                PlayerInput.Drag(Find(words[1]), new Vector2(Number(words[2]), Number(words[3])));
                 break;
             case "key":
                 var key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
@@ -78,27 +77,6 @@ public static class Program
         var found = SceneObjects.Find(name);
         if (found == null) throw new ArgumentException("no active object named " + name);
         return found;
-    }
-
-    // A touch down on the object, moved by delta over a few frames, then released; the EventSystem
-    // takes the object as the one hit.
-    private static void Touch(GameObject target, Vector2 delta)
-    {
-        var position = SceneObjects.ScreenPosition(target);
-        EngineHost.PointerTarget = target;
-        EngineHost.SetTouches(new Touch { fingerId = 0, phase = TouchPhase.Began, position = position, rawPosition = position, pressure = 1f, maximumPossiblePressure = 1f });
-        EngineHost.Step(FrameTime);
-        int frames = delta == Vector2.zero ? 0 : DragFrames;
-        for (int i = 1; i <= frames; i++)
-        {
-            var next = position + delta * ((float)i / frames);
-            EngineHost.SetTouches(new Touch { fingerId = 0, phase = TouchPhase.Moved, position = next, rawPosition = next, deltaPosition = delta / frames, deltaTime = FrameTime, pressure = 1f, maximumPossiblePressure = 1f });
-            EngineHost.Step(FrameTime);
-        }
-        var end = position + delta;
-        EngineHost.SetTouches(new Touch { fingerId = 0, phase = TouchPhase.Ended, position = end, rawPosition = end, deltaTime = FrameTime });
-        EngineHost.Step(FrameTime);
-        EngineHost.PointerTarget = null;
     }
 
     private static void Dump(Transform t, int depth)
