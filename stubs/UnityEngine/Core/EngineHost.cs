@@ -60,6 +60,7 @@ namespace UnityEngine
             PendingDestroy.Clear();
             Coroutine.Clear();
             Resources.Clear();
+            RenderLoop.Reset();
             Debug.Exceptions.Clear();
             Time.Reset();
             Input.Reset();
@@ -126,6 +127,7 @@ namespace UnityEngine
             {
                 if (b.Started && b.isActiveAndEnabled) Call(b, "LateUpdate");
             }
+            RenderLoop.RenderFrame();
             Coroutine.ResumeAll(true);
             ProcessDestroys();
 
