@@ -65,6 +65,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Screen.Reset();
+            RenderLoop.Reset();
             ActiveScene = null;
             _pendingScene = null;
             _pendingOperation = null;
@@ -127,6 +128,7 @@ namespace UnityEngine
             {
                 if (b.Started && b.isActiveAndEnabled) Call(b, "LateUpdate");
             }
+            RenderLoop.RenderFrame();
             RenderLoop.RenderFrame();
             Coroutine.ResumeAll(true);
             ProcessDestroys();
