@@ -15,6 +15,7 @@ namespace UnityEngine
 
     public abstract class PropertyAttribute : Attribute
     {
+        public int order { get; set; }
     }
 
     public class HeaderAttribute : PropertyAttribute
@@ -87,5 +88,13 @@ namespace UnityEngine.Serialization
         public FormerlySerializedAsAttribute(string oldName)
         {
         }
+    }
+}
+
+namespace UnityEngine.Assertions
+{
+    // The scripts import this namespace but call nothing of it; a namespace needs one type to be imported.
+    internal static class NamespaceDeclaration
+    {
     }
 }

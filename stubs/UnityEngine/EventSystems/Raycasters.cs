@@ -3,7 +3,6 @@
 // own z plane), both keeping the objects whose layer is in the event mask.
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine.EventSystems
 {
@@ -132,17 +131,10 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        // The sorting order of the object's renderer (a SpriteRenderer...), read by name: renderers belong to
-        // the rendering part of the stand-in.
         private static int SortingOrder(GameObject go)
         {
             var renderer = go.GetComponent<Renderer>();
-            if (renderer == null) return 0;
-            var type = renderer.GetType();
-            var property = type.GetProperty("sortingOrder", BindingFlags.Instance | BindingFlags.Public);
-            if (property != null) return (int)property.GetValue(renderer);
-            var field = type.GetField("sortingOrder", BindingFlags.Instance | BindingFlags.Public);
-            return field != null ? (int)field.GetValue(renderer) : 0;
+            return renderer == null ? 0 : renderer.sortingOrder;
         }
     }
 }

@@ -39,12 +39,24 @@ namespace UnityEngine.UI
     {
         [SerializeField] protected Color m_Color = Color.white;
         [SerializeField] private bool m_RaycastTarget = true;
+        [SerializeField] private Material m_Material;
         [System.NonSerialized] private Coroutine _fade;
 
         public virtual Color color
         {
             get { return m_Color; }
             set { m_Color = value; }
+        }
+
+        public virtual Material material
+        {
+            get { return m_Material; }
+            set { m_Material = value; }
+        }
+
+        public virtual Material materialForRendering
+        {
+            get { return material; }
         }
 
         public virtual bool raycastTarget
