@@ -132,7 +132,7 @@ public class UINavButton : AbstractNavButton
     // Initial pre-sets //
         Vector2 halfSize = new Vector2(_rectTransform.GetWidth(), _rectTransform.GetHeight()) / 2f;
         
-        MinMax anchors = Anchors.MiddleCenter;
+        RektTransform.MinMax anchors = Anchors.MiddleCenter;
         Vector2 pivot = new Vector2(0.5f, 0.5f);
         Vector2 pos = Vector3.zero;
 

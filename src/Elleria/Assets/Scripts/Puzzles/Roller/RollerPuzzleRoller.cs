@@ -43,8 +43,8 @@ namespace Puzzles.Roller
 
             _scrollRect.content = new GameObject("[Roller Content]").AddComponent<RectTransform>();
             _scrollRect.content.transform.SetParent(this.transform, false);
-            _scrollRect.content.SetAnchors(new MinMax(new Vector2(0,0), new Vector2(1, 0)));
-            _scrollRect.content.SetOffsets(new MinMax(Vector2.zero, Vector2.zero));
+            _scrollRect.content.SetAnchors(new RektTransform.MinMax(new Vector2(0,0), new Vector2(1, 0)));
+            _scrollRect.content.SetOffsets(new RektTransform.MinMax(Vector2.zero, Vector2.zero));
         }
 
         public void Setup(Transform parent, Vector2 size)

@@ -1,0 +1,9 @@
+/// <summary>
+/// The three axes of a transform or of space
+/// </summary>
+public enum Axis
+{
+    X,
+    Y,
+    Z
+}
