@@ -19,6 +19,7 @@ namespace UnityEngine
         private static readonly Dictionary<string, Type[]> SceneTable = new Dictionary<string, Type[]>();
         private static readonly List<string> SceneOrder = new List<string>();
         private static readonly Dictionary<string, MethodInfo> Methods = new Dictionary<string, MethodInfo>();
+        private static readonly Dictionary<Type, Type[]> Companions = new Dictionary<Type, Type[]>();
         private static string _pendingScene;
         private static AsyncOperation _pendingOperation;
         private static Touch[] _nextTouches = new Touch[0];
@@ -42,6 +43,24 @@ namespace UnityEngine
         {
             if (!SceneTable.ContainsKey(name)) SceneOrder.Add(name);
             SceneTable[name] = rootTypes;
+        }
+
+        /// <summary>Registers the components that a scene or prefab object of this type (or a type derived from it) carries beside it.</summary>
+        public static void RegisterCompanions(Type type, params Type[] companions)
+        {
+            Companions[type] = companions;
+        }
+
+        /// <summary>Adds a component to a scene or prefab object, with the companions registered for its type.</summary>
+        internal static Component AddSceneComponent(GameObject go, Type type)
+        {
+            var component = go.GetComponent(type) ?? go.AddComponent(type);
+            for (var t = type; t != null; t = t.BaseType)
+            {
+                if (!Companions.TryGetValue(t, out var companions)) continue;
+                foreach (var companion in companions) AddSceneComponent(go, companion);
+            }
+            return component;
         }
 
         /// <summary>Keeps PlayerPrefs in this file (null: in memory only).</summary>
@@ -219,14 +238,15 @@ namespace UnityEngine
             if (result is IEnumerator routine && !behaviour.IsDestroyed) behaviour.StartCoroutine(routine);
         }
 
-        private static IEnumerable<GameObject> PreOrder(GameObject go, bool activeOnly)
+        private static IEnumerable<GameObject> Hierarchy(GameObject go, bool activeOnly, bool childrenFirst = false)
         {
-            yield return go;
+            if (!childrenFirst) yield return go;
             foreach (var child in go.transform.Children.ToArray())
             {
                 if (activeOnly && !child.gameObject.activeSelf) continue;
-                foreach (var descendant in PreOrder(child.gameObject, activeOnly)) yield return descendant;
+                foreach (var descendant in Hierarchy(child.gameObject, activeOnly, childrenFirst)) yield return descendant;
             }
+            if (childrenFirst) yield return go;
         }
 
         private static void Awaken(MonoBehaviour b)
@@ -251,9 +271,10 @@ namespace UnityEngine
             Call(b, "OnDisable");
         }
 
+        // Children wake before their parents, so that a scene's managers find their parts ready.
         private static void Activate(GameObject root)
         {
-            foreach (var go in PreOrder(root, true).ToArray())
+            foreach (var go in Hierarchy(root, true, true).ToArray())
             {
                 foreach (var b in go.ComponentList.OfType<MonoBehaviour>().ToArray()) Awaken(b);
             }
@@ -261,7 +282,7 @@ namespace UnityEngine
 
         private static void Deactivate(GameObject root)
         {
-            foreach (var go in PreOrder(root, true).ToArray())
+            foreach (var go in Hierarchy(root, true).ToArray())
             {
                 foreach (var b in go.ComponentList.OfType<MonoBehaviour>().ToArray())
                 {
@@ -335,7 +356,7 @@ namespace UnityEngine
             if (obj.IsDestroyed) return;
             if (obj is GameObject go)
             {
-                var all = PreOrder(go, false).ToArray();
+                var all = Hierarchy(go, false).ToArray();
                 if (go.activeInHierarchy) Deactivate(go);
                 foreach (var each in all)
                 {
@@ -416,7 +437,7 @@ namespace UnityEngine
                 foreach (var type in SceneTable[name])
                 {
                     var go = new GameObject(type.Name);
-                    var component = go.AddComponent(type);
+                    var component = AddSceneComponent(go, type);
                     if (component is Camera && Camera.main == null) go.tag = "MainCamera";
                     if (component is Camera) go.transform.position = new Vector3(0f, 0f, -10f);
                     SceneFiller.FillObject(go);
@@ -442,7 +463,7 @@ namespace UnityEngine
                 go.IsAsset = true;
                 if (componentType != null)
                 {
-                    go.AddComponent(componentType);
+                    AddSceneComponent(go, componentType);
                     SceneFiller.FillObject(go);
                 }
                 return go;

@@ -10,6 +10,12 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
+    /// <summary>Marks a stand-in's field that its scene object always has set (other stand-in fields are left as they are).</summary>
+    [AttributeUsage(AttributeTargets.Field)]
+    internal sealed class SetInSceneAttribute : Attribute
+    {
+    }
+
     internal static class SceneFiller
     {
         private const int MaxDepth = 12;
@@ -99,10 +105,13 @@ namespace UnityEngine
 
         private static void FillObject(GameObject go, int depth)
         {
-            foreach (var component in go.ComponentList.ToArray())
+            for (int i = 0; i < go.ComponentList.Count; i++)
             {
-                if (!IsStandIn(component.GetType())) FillFields(component, go, depth);
+                var type = go.ComponentList[i].GetType();
+                if (IsStandIn(type)) continue;
+                ScriptExpectations.Provide(go, type, null);
             }
+            foreach (var component in go.ComponentList.ToArray()) FillFields(component, go, depth);
         }
 
         private static void FillFields(object target, GameObject owner, int depth)
@@ -110,7 +119,19 @@ namespace UnityEngine
             foreach (var field in JsonUtility.SerializedFields(target.GetType()))
             {
                 if (field.IsDefined(typeof(NonSerializedAttribute))) continue;
-                field.SetValue(target, FillValue(field.FieldType, field.GetValue(target), field.Name.TrimStart('_'), owner, depth));
+                if (IsStandIn(field.DeclaringType) && !field.IsDefined(typeof(SetInSceneAttribute))) continue;
+                var value = field.GetValue(target);
+                var filled = FillValue(field.FieldType, value, field.Name.TrimStart('_'), owner, depth);
+                field.SetValue(target, filled);
+                if (value == null && filled != null && IsPlace(field.FieldType) && target is Component script)
+                {
+                    var place = filled as GameObject ?? ((Component)filled).gameObject;
+                    if (place.transform.parent == owner.transform)
+                    {
+                        ScriptExpectations.Provide(place, script.GetType(), field.Name);
+                        FillObject(place, depth + 1);
+                    }
+                }
             }
         }
 
@@ -194,7 +215,7 @@ namespace UnityEngine
             if (owner.transform is RectTransform || type == typeof(RectTransform)) child.AddComponent<RectTransform>();
             child.transform.SetParentSilently(owner.transform);
             if (type == typeof(GameObject)) return child;
-            var component = child.AddComponent(type);
+            var component = EngineHost.AddSceneComponent(child, type);
             FillObject(child, depth + 1);
             return component;
         }

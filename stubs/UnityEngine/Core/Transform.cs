@@ -181,6 +181,14 @@ namespace UnityEngine
         public void SetParent(Transform parent, bool worldPositionStays)
         {
             if (parent == _parent) return;
+            for (var p = parent; p != null; p = p._parent)
+            {
+                if (p == this)
+                {
+                    Debug.LogError("Cannot make '" + name + "' a child of itself.");
+                    return;
+                }
+            }
             bool wasActive = gameObject.activeInHierarchy;
             bool dontDestroy = RootObject.DontDestroy;
             var worldPosition = position;

@@ -11,8 +11,8 @@ namespace UnityEngine.UI
     {
         public enum MovementType { Unrestricted, Elastic, Clamped }
 
-        public RectTransform content;
-        public RectTransform viewport;
+        [SetInScene] public RectTransform content;
+        [SetInScene] public RectTransform viewport;
         public bool horizontal = true;
         public bool vertical = true;
         public MovementType movementType = MovementType.Elastic;
