@@ -1,12 +1,52 @@
 // Stand-in for the Unity player's scene files (Unity engine): each scene name and the root
 // component type(s) that scene holds; the engine stand-in builds a scene's objects from these.
+// Every level scene holds its level and the level camera rig.
+using System;
 using UnityEngine;
 
 public static class SceneTable
 {
+    private static readonly Type[] Levels =
+    {
+        typeof(Levels.WakeUp.WakeUpLevel), typeof(Levels.Together.TogetherLevel), typeof(Levels.Faded.FadedLevel),
+        typeof(Levels.Adulthood3.Adulthood3Level), typeof(Levels.Argument.ArgumentLevel), typeof(Levels.Fight.FightLevel),
+        typeof(Levels.Bubbles.BubblesLevel), typeof(Levels.Fragments.FragmentsLevel), typeof(Levels.Growing3.Growing3Level),
+        typeof(Levels.Dreams.DreamsLevel), typeof(Levels.Drifting.DriftingLevel), typeof(Levels.Erosion.ErosionLevel),
+        typeof(Levels.Sadness.SadnessLevel), typeof(Levels.Crash.CrashLevel), typeof(Levels.Crash2.Crash2Level),
+        typeof(Levels.Crush.CrushLevel), typeof(Levels.Clock.ClockLevel), typeof(Levels.Years.YearsLevel),
+        typeof(Levels.Memories.MemoriesLevel), typeof(Levels.Discovery2.Discovery2Level), typeof(Levels.Rediscovery.RediscoveryLevel),
+        typeof(Levels.Comfort.ComfortLevel), typeof(Levels.HisWorld.HisWorldLevel), typeof(Levels.Inspiration.InspirationLevel),
+        typeof(Levels.MoveOn.MoveOnLevel), typeof(Levels.Moving.In.MovingIn2Level), typeof(Levels.MovingIn3.MovingIn3Level),
+        typeof(Levels.Moving.Out.MovingOut2Level), typeof(Levels.MovingOut3.MovingOut3Level), typeof(Levels.Separate.SeparateLevel),
+        typeof(Levels.End.EndLevel),
+    };
+
+    // A level whose scene file holds more than its roots' fields (its panels...) has a class named
+    // after it in stubs/Player/Scenes, e.g. WakeUpScene for WakeUpLevel, with Finish(GameObject[] roots).
+    private static Action<GameObject[]> Finisher(Type level)
+    {
+        var file = typeof(SceneTable).Assembly.GetType(level.Name.Replace("Level", "") + "Scene");
+        var finish = file?.GetMethod("Finish", new[] { typeof(GameObject[]) });
+        return finish == null ? null : (Action<GameObject[]>)finish.CreateDelegate(typeof(Action<GameObject[]>));
+    }
+
+    public static string LevelScene(Type level)
+    {
+        return "scene_" + level.Name.Replace("Level", "").ToLowerInvariant();
+    }
+
     public static void Register()
     {
         EngineHost.RegisterScene("scene_start", typeof(StartScene), typeof(Camera));
         EngineHost.RegisterScene("scene_menu", typeof(MenuScene));
+        EngineHost.RegisterScene("scene_debug", typeof(DebugScene), typeof(DebugSceneCommandsPanel), typeof(DebugSceneMiscPanel),
+            typeof(DebugSceneVersionNumber), typeof(DebugSceneAudioSettings));
+        EngineHost.RegisterScene("scene_credits", typeof(CreditsScene), typeof(Camera));
+        EngineHost.RegisterScene("scene_end_landing", typeof(EndScene));
+        EngineHost.RegisterScene("scene_session_log", typeof(SceneSessionUIScene), typeof(Camera));
+        foreach (var level in Levels)
+        {
+            EngineHost.RegisterScene(LevelScene(level), Finisher(level), level, typeof(LevelCamera));
+        }
     }
 }

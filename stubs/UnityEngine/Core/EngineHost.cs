@@ -17,6 +17,7 @@ namespace UnityEngine
         private static readonly List<MonoBehaviour> PendingStart = new List<MonoBehaviour>();
         private static readonly List<KeyValuePair<Object, float>> PendingDestroy = new List<KeyValuePair<Object, float>>();
         private static readonly Dictionary<string, Type[]> SceneTable = new Dictionary<string, Type[]>();
+        private static readonly Dictionary<string, Action<GameObject[]>> SceneFinishers = new Dictionary<string, Action<GameObject[]>>();
         private static readonly List<string> SceneOrder = new List<string>();
         private static readonly Dictionary<string, MethodInfo> Methods = new Dictionary<string, MethodInfo>();
         private static readonly Dictionary<Type, Type[]> Companions = new Dictionary<Type, Type[]>();
@@ -41,8 +42,39 @@ namespace UnityEngine
         /// <summary>Registers a scene: its name and the root component type(s) it holds.</summary>
         public static void RegisterScene(string name, params Type[] rootTypes)
         {
+            RegisterScene(name, null, rootTypes);
+        }
+
+        /// <summary>
+        /// Registers a scene whose file holds more than its roots' filled fields: once the roots are built
+        /// and filled, and before anything wakes, finish lays out the rest as the scene file would.
+        /// </summary>
+        public static void RegisterScene(string name, Action<GameObject[]> finish, params Type[] rootTypes)
+        {
             if (!SceneTable.ContainsKey(name)) SceneOrder.Add(name);
             SceneTable[name] = rootTypes;
+            SceneFinishers[name] = finish;
+        }
+
+        /// <summary>Adds a child object to a scene being built, with these components, filled as a scene object.</summary>
+        public static GameObject AddSceneObject(Transform parent, string name, params Type[] components)
+        {
+            _suspended++;
+            GameObject go;
+            try
+            {
+                go = new GameObject(name);
+                if (parent is RectTransform || components.Any(t => typeof(UI.Graphic).IsAssignableFrom(t))) go.AddComponent<RectTransform>();
+                go.transform.SetParentSilently(parent);
+                foreach (var type in components) AddSceneComponent(go, type);
+                SceneFiller.FillObject(go);
+            }
+            finally
+            {
+                _suspended--;
+            }
+            if (_suspended == 0 && go.activeInHierarchy) Activate(go);
+            return go;
         }
 
         /// <summary>Registers the components that a scene or prefab object of this type (or a type derived from it) carries beside it.</summary>
@@ -443,6 +475,8 @@ namespace UnityEngine
                     SceneFiller.FillObject(go);
                     roots.Add(go);
                 }
+                SceneFinishers.TryGetValue(name, out var finish);
+                if (finish != null) finish(roots.ToArray());
             }
             finally
             {
