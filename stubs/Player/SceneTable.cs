@@ -46,7 +46,7 @@ public static class SceneTable
         EngineHost.RegisterScene("scene_session_log", typeof(SceneSessionUIScene), typeof(Camera));
         foreach (var level in Levels)
         {
-            EngineHost.RegisterScene(LevelScene(level), Finisher(level), level, typeof(LevelCamera));
+            EngineHost.RegisterScene(LevelScene(level), Finisher(level), typeof(LevelCamera), level);
         }
     }
 }

@@ -1,0 +1,15 @@
+// Stand-in for the scene file of the Erosion chapter (Unity engine's scene data): its panels in
+// order in their sequence; the last panel's next button is the chapter's end button.
+using Levels.Erosion;
+using UnityEngine;
+
+public static class ErosionScene
+{
+    public static void Finish(GameObject[] roots)
+    {
+        var level = SceneFile.Root<ErosionLevel>(roots);
+        var nodes = SceneFile.Sequence(SceneFile.Add(level, "ContentSequence", typeof(ContentSequence)).GetComponent<ContentSequence>(),
+            typeof(ErosionLevelIntroPanel), typeof(ErosionLevelDeskPanel), typeof(ErosionLevelThemPanel), typeof(ErosionLevelKrishPanel));
+        SceneFile.Set(nodes[3].GetComponent<ErosionLevelKrishPanel>(), "_nextButton", SceneFile.Get(level, "_endLevelButton"));
+    }
+}

@@ -1,0 +1,24 @@
+using Levels.Erosion;
+using Levels.Minigames.AnalogClock;
+using UnityEngine;
+using Xunit;
+
+public class ErosionLevelTests : LevelTest
+{
+    [Fact]
+    public void ClocksTurnedAndKrishPaintedHandOnToTheNextChapter()
+    {
+        EnterChapter(Scenes.scene_erosion);
+        TapWhenShown(Field<NavButton>(Find<ErosionLevelIntroPanel>(), "_nextButton"));
+        var desk = Find<ErosionLevelDeskPanel>();
+        Circle(Field<AnalogClockMinigame>(desk, "_clock").gameObject, 12f);
+        TapWhenShown(Field<NavButton>(desk, "_nextButton"));
+        var them = Find<ErosionLevelThemPanel>();
+        Circle(Field<AnalogClockMinigame>(them, "_clock").gameObject, 8f);
+        TapWhenShown(Field<NavButton>(them, "_nextButton"));
+        var krish = Find<ErosionLevelKrishPanel>();
+        PlayerInput.Drag(Field<Puzzles.Dream.DreamPuzzle>(krish, "_puzzle").GetComponentInChildren<MeshCollider>().gameObject, new Vector2(300, 300));
+        TapWhenShown(Field<NavButton>(krish, "_nextButton"));
+        AssertHandedOn(Scenes.scene_erosion);
+    }
+}

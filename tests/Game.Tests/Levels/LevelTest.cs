@@ -1,0 +1,70 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Base of the chapters' tests: a chapter entered from its row in the chapter select, its panels
+/// played by touches, and the hand-over to the next chapter checked.
+/// </summary>
+public abstract class LevelTest : GameTest
+{
+    /// <summary>Taps the chapter's row in the chapter select (the chapters before it complete in the save) and waits for the chapter.</summary>
+    protected static void EnterChapter(Scenes scene)
+    {
+        foreach (var level in LevelManager.Instance.Levels.TakeWhile(l => l.SceneID != scene)) PlayerData.Data.SetLevelComplete(level.LevelID);
+        LoadScene("scene_menu");
+        Tap(UnityEngine.Object.FindObjectsOfType<MenuPanelChaptersRow>().First(r => r.Level != null && r.Level.SceneID == scene));
+        PlayUntil(() => ActiveScene == scene.ToString() && Find<LoadingScreen>() == null);
+    }
+
+    /// <summary>Plays frames until the condition holds (failing after the given seconds).</summary>
+    protected static void PlayUntil(Func<bool> condition, float seconds = 60f)
+    {
+        for (float t = 0; !condition(); t += Program.FrameTime)
+        {
+            Assert.True(t < seconds, "timed out");
+            EngineHost.Step(Program.FrameTime);
+        }
+    }
+
+    /// <summary>Waits for the nav button to be shown, then taps it.</summary>
+    protected static void TapWhenShown(NavButton button)
+    {
+        PlayUntil(() => button.CanBePressed && button.gameObject.activeInHierarchy);
+        Tap(button);
+    }
+
+    /// <summary>The value of a serialized field as the scene holds it.</summary>
+    protected static T Field<T>(object target, string field)
+    {
+        return (T)SceneFile.Get(target, field);
+    }
+
+    /// <summary>Turns a finger around the object's centre on the screen, clockwise.</summary>
+    protected static void Circle(GameObject target, float turns, float radius = 100f)
+    {
+        EngineHost.PointerTarget = target;
+        var centre = SceneObjects.ScreenPosition(target);
+        int steps = Mathf.CeilToInt(turns * 24);
+        for (int i = 0; i <= steps; i++)
+        {
+            float angle = -i * turns * 2f * Mathf.PI / steps;
+            var phase = i == 0 ? TouchPhase.Began : i == steps ? TouchPhase.Ended : TouchPhase.Moved;
+            EngineHost.SetTouches(new Touch { fingerId = 0, phase = phase, position = centre + radius * new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)) });
+            EngineHost.Step(Program.FrameTime);
+        }
+        EngineHost.PointerTarget = null;
+    }
+
+    /// <summary>The chapter played through without a fault, completed in the save, and the next one of the level list loaded.</summary>
+    protected static void AssertHandedOn(Scenes scene)
+    {
+        var levels = LevelManager.Instance.Levels;
+        var next = levels[levels.FindIndex(l => l.SceneID == scene) + 1].SceneID;
+        PlayUntil(() => Find<LoadingScreen>() != null && Find<LoadingScreen>().NextScene == next);
+        AssertNoExceptions();
+        Assert.True(PlayerData.Data.IsLevelComplete(LevelManager.Instance.GetLevelInfoByScene(scene).LevelID));
+        PlayUntil(() => ActiveScene == next.ToString());
+    }
+}
