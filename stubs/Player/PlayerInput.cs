@@ -18,6 +18,21 @@ public static class PlayerInput
         EngineHost.PointerTarget = null;
     }
 
+    /// <summary>A finger turned around the object's centre on the screen, clockwise, a turn a second.</summary>
+    public static void Turn(GameObject target, float turns, float radius = 100f)
+    {
+        EngineHost.PointerTarget = target;
+        var centre = SceneObjects.ScreenPosition(target);
+        int steps = Mathf.CeilToInt(turns * 60);
+        for (int i = 0; i <= steps; i++)
+        {
+            float angle = -i * turns * 2f * Mathf.PI / steps;
+            var phase = i == 0 ? TouchPhase.Began : i == steps ? TouchPhase.Ended : TouchPhase.Moved;
+            Set(phase, centre + radius * new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)), Vector2.zero);
+        }
+        EngineHost.PointerTarget = null;
+    }
+
     public static void Touch(Vector2 position, Vector2 delta)
     {
         Set(TouchPhase.Began, position, Vector2.zero);

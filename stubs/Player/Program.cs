@@ -1,6 +1,6 @@
 // Stand-in for the Unity player (the host program): registers the scene table, loads scene_start,
 // plays frames at 60 a second of game time and reads the player's commands from standard input:
-// wait S, tap NAME, drag NAME DX DY, key K, scene, dump. It quits at the end of input.
+// wait S, tap NAME, drag NAME DX DY, turn NAME TURNS, key K, scene, dump. It quits at the end of input.
 using System;
 using System.Globalization;
 using System.IO;
@@ -53,6 +53,9 @@ public static class Program
             case "drag":
                 PlayerInput.Drag(Find(words[1]), new Vector2(Number(words[2]), Number(words[3])));
                 break;
+            case "turn":
+                PlayerInput.Turn(Find(words[1]), Number(words[2]));
+                break;
             case "key":
                 var key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
                 EngineHost.SetKey(key, true);
@@ -67,7 +70,7 @@ public static class Program
                 foreach (var root in SceneObjects.Roots()) Dump(root.transform, 0);
                 break;
             default:
-                Console.WriteLine("? commands: wait S, tap NAME, drag NAME DX DY, key K, scene, dump");
+                Console.WriteLine("? commands: wait S, tap NAME, drag NAME DX DY, turn NAME TURNS, key K, scene, dump");
                 break;
         }
     }

@@ -11,9 +11,21 @@ public static class SceneObjects
         return Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Select(t => t.gameObject);
     }
 
+    /// <summary>The first active object of that name; "Parent/Name" names it under an object of that name.</summary>
     public static GameObject Find(string name)
     {
-        return Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(go => go.name == name);
+        var path = name.Split('/');
+        return Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(go => go.name == path[path.Length - 1] && Under(go.transform.parent, path, path.Length - 2));
+    }
+
+    private static bool Under(Transform t, string[] path, int i)
+    {
+        if (i < 0) return true;
+        for (; t != null; t = t.parent)
+        {
+            if (t.name == path[i]) return Under(t.parent, path, i - 1);
+        }
+        return false;
     }
 
     // UI under a screen-space canvas (or none) lies in screen pixels; anything else is seen by the main camera.

@@ -11,10 +11,10 @@ public class ErosionLevelTests : LevelTest
         EnterChapter(Scenes.scene_erosion);
         TapWhenShown(Field<NavButton>(Find<ErosionLevelIntroPanel>(), "_nextButton"));
         var desk = Find<ErosionLevelDeskPanel>();
-        Circle(Field<AnalogClockMinigame>(desk, "_clock").gameObject, 12f);
+        PlayerInput.Turn(Field<AnalogClockMinigame>(desk, "_clock").gameObject, 12f);
         TapWhenShown(Field<NavButton>(desk, "_nextButton"));
         var them = Find<ErosionLevelThemPanel>();
-        Circle(Field<AnalogClockMinigame>(them, "_clock").gameObject, 8f);
+        PlayerInput.Turn(Field<AnalogClockMinigame>(them, "_clock").gameObject, 8f);
         TapWhenShown(Field<NavButton>(them, "_nextButton"));
         var krish = Find<ErosionLevelKrishPanel>();
         PlayerInput.Drag(Field<Puzzles.Dream.DreamPuzzle>(krish, "_puzzle").GetComponentInChildren<MeshCollider>().gameObject, new Vector2(300, 300));

@@ -41,22 +41,6 @@ public abstract class LevelTest : GameTest
         return (T)SceneFile.Get(target, field);
     }
 
-    /// <summary>Turns a finger around the object's centre on the screen, clockwise.</summary>
-    protected static void Circle(GameObject target, float turns, float radius = 100f)
-    {
-        EngineHost.PointerTarget = target;
-        var centre = SceneObjects.ScreenPosition(target);
-        int steps = Mathf.CeilToInt(turns * 24);
-        for (int i = 0; i <= steps; i++)
-        {
-            float angle = -i * turns * 2f * Mathf.PI / steps;
-            var phase = i == 0 ? TouchPhase.Began : i == steps ? TouchPhase.Ended : TouchPhase.Moved;
-            EngineHost.SetTouches(new Touch { fingerId = 0, phase = phase, position = centre + radius * new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)) });
-            EngineHost.Step(Program.FrameTime);
-        }
-        EngineHost.PointerTarget = null;
-    }
-
     /// <summary>The chapter played through without a fault, completed in the save, and the next one of the level list loaded.</summary>
     protected static void AssertHandedOn(Scenes scene)
     {
