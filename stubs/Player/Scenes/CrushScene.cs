@@ -10,7 +10,7 @@ public static class CrushScene
 {
     public static void Finish(GameObject[] roots)
     {
-        var sequence = SceneFile.Add(SceneFile.Root<CrushLevel>(roots), "ContentSequence", typeof(ContentSequence)).GetComponent<ContentSequence>();
+        var sequence = ChapterScene.NewSequence(SceneFile.Root<CrushLevel>(roots));
         var nodes = SceneFile.Sequence(sequence, new[] { typeof(CrushLevelPanelRendererHand), typeof(CrushLevelPanelRendererHeart), typeof(CrushLevelPanelRendererMoney) }
             .Select(r => SceneFile.Add(sequence, r.Name, typeof(ContentNode), typeof(TimelinePuzzle), typeof(CrushLevelTimelineController), r)).ToArray());
         foreach (var node in nodes) SceneFile.Add(node.transform, "image", typeof(RawImage), typeof(CrushLevelPanelImage));

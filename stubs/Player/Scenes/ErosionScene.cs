@@ -8,7 +8,7 @@ public static class ErosionScene
     public static void Finish(GameObject[] roots)
     {
         var level = SceneFile.Root<ErosionLevel>(roots);
-        var nodes = SceneFile.Sequence(SceneFile.Add(level, "ContentSequence", typeof(ContentSequence)).GetComponent<ContentSequence>(),
+        var nodes = SceneFile.Sequence(ChapterScene.NewSequence(level),
             typeof(ErosionLevelIntroPanel), typeof(ErosionLevelDeskPanel), typeof(ErosionLevelThemPanel), typeof(ErosionLevelKrishPanel));
         SceneFile.Set(nodes[3].GetComponent<ErosionLevelKrishPanel>(), "_nextButton", SceneFile.Get(level, "_endLevelButton"));
     }

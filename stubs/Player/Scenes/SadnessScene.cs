@@ -12,8 +12,7 @@ public static class SadnessScene
         var level = SceneFile.Root<SadnessLevel>(roots);
         var sequence = (ContentSequence)SceneFile.Get(level, "_contentSequence");
         var nodes = SceneFile.Sequence(sequence, typeof(BasicTimedContent), typeof(SadnessLevelClockPanel), typeof(SadnessLevelCallPanel));
-        SceneFile.Set(sequence.Nodes[0], "_autoContinue", false);
-        SceneFile.Set(sequence.Nodes[1], "_autoContinue", false);
+        ChapterScene.Manual(sequence, 0, 1);
         SceneFile.Set(nodes[2].GetComponent<SadnessLevelCallPanel>(), "_navButton", SceneFile.Get(level, "_endButton"));
     }
 }

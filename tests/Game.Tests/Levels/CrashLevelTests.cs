@@ -1,0 +1,29 @@
+using Levels.Crash;
+using Puzzles.Tuning;
+using UnityEngine;
+using Xunit;
+
+public class CrashLevelTests : LevelTest
+{
+    // CrashLevel's end button does nothing: the strip plays to its outro and the chapter stays.
+    [Fact]
+    public void TunedStripScrolledToItsOutroWhoseEndButtonDoesNothing()
+    {
+        EnterChapter(Scenes.scene_crash);
+        var level = Find<CrashLevel>();
+        foreach (var puzzle in Field<CrashPuzzle[]>(level, "_puzzles"))
+        {
+            PlayUntil(() => puzzle.Started);
+            PlayerInput.Drag(puzzle.GetComponentInChildren<VisualTuner>().gameObject, new Vector2(500, 0));
+            PlayUntil(() => puzzle.IsSolved);
+        }
+        var outro = Field<ContentNode>(level, "_outroNode");
+        PlayUntil(() => outro.CurrentState == ContentNode.State.Started);
+        for (int i = 0; i < 5 && outro.CurrentState != ContentNode.State.Complete; i++) PlayerInput.Touch(new Vector2(375, 300), new Vector2(0, 600));
+        Assert.Equal(ContentNode.State.Complete, outro.CurrentState);
+        TapWhenShown(Field<NavButton>(level, "_endButton"));
+        Play(5f);
+        Assert.Equal("scene_crash", ActiveScene);
+        AssertNoExceptions();
+    }
+}
