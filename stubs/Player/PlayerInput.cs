@@ -11,10 +11,11 @@ public static class PlayerInput
         Drag(target, Vector2.zero);
     }
 
-    public static void Drag(GameObject target, Vector2 delta)
+    /// <summary>A finger put down on the object, moved by delta over a few frames (or as many as given: a slow drag) and lifted.</summary>
+    public static void Drag(GameObject target, Vector2 delta, int frames = DragFrames)
     {
         EngineHost.PointerTarget = target;
-        Touch(SceneObjects.ScreenPosition(target), delta);
+        Touch(SceneObjects.ScreenPosition(target), delta, frames);
         EngineHost.PointerTarget = null;
     }
 
@@ -33,10 +34,10 @@ public static class PlayerInput
         EngineHost.PointerTarget = null;
     }
 
-    public static void Touch(Vector2 position, Vector2 delta)
+    public static void Touch(Vector2 position, Vector2 delta, int frames = DragFrames)
     {
         Set(TouchPhase.Began, position, Vector2.zero);
-        int frames = delta == Vector2.zero ? 0 : DragFrames;
+        if (delta == Vector2.zero) frames = 0;
         for (int i = 1; i <= frames; i++)
         {
             Set(TouchPhase.Moved, position + delta * ((float)i / frames), delta / frames);

@@ -44,6 +44,7 @@ public static class SceneTable
         EngineHost.RegisterScene("scene_credits", typeof(CreditsScene), typeof(Camera));
         EngineHost.RegisterScene("scene_end_landing", typeof(EndScene));
         EngineHost.RegisterScene("scene_session_log", typeof(SceneSessionUIScene), typeof(Camera));
+        EngineHost.RegisterCompanions(typeof(Levels.Crash2.Crash2Level), typeof(Levels.Crash2.Crash2LevelAudioManager), typeof(Levels.Crash2.Crash2LevelAudioManagerPerPuzzle));
         foreach (var level in Levels)
         {
             EngineHost.RegisterScene(LevelScene(level), Finisher(level), typeof(LevelCamera), level);

@@ -27,19 +27,20 @@ public static class CrashScene
         }
         nodes[puzzles.Length] = outro.gameObject;
         outro.transform.position = Vector3.down * PanelSpacing * puzzles.Length;
-        SceneFile.Set(outro, "_cameraRegion", SceneFile.Add(outro, "cameraRegion", typeof(CameraRegionComponent)).GetComponent<CameraRegionComponent>());
+        ChapterScene.Point(outro, "_cameraRegion", SceneFile.Add(outro, "cameraRegion", typeof(CameraRegionComponent)).GetComponent<CameraRegionComponent>());
         var sequence = (ContentSequence)SceneFile.Get(level, "_contentSequence");
         SceneFile.Sequence(sequence, nodes);
         ChapterScene.Custom(sequence, "none", puzzles.Length - 1);
 
         var strip = level.GetComponent<StripScroller>();
         var contentNodes = System.Array.ConvertAll(nodes, n => n.GetComponent<ContentNode>());
-        SceneFile.Set(strip, "_nodes", contentNodes);
-        SceneFile.Set(strip, "_startNode", contentNodes[0]);
-        SceneFile.Set(strip, "_startMaxNode", contentNodes[0]);
+        ChapterScene.Point(strip, "_nodes", contentNodes);
+        ChapterScene.Point(strip, "_startNode", contentNodes[0]);
+        ChapterScene.Point(strip, "_startMaxNode", contentNodes[0]);
+        ChapterScene.Point(strip, "_endNode", null);
 
         var end = (NavButton)SceneFile.Get(level, "_endButton");
         SceneFile.Set(end, "_state", NavButtonState.Visible);
-        ((GameObject[])SceneFile.Get(level, "_outroObjectsToHide"))[0] = end.gameObject;
+        ChapterScene.Point(level, "_outroObjectsToHide", new[] { end.gameObject });
     }
 }

@@ -10,6 +10,6 @@ public static class ErosionScene
         var level = SceneFile.Root<ErosionLevel>(roots);
         var nodes = SceneFile.Sequence(ChapterScene.NewSequence(level),
             typeof(ErosionLevelIntroPanel), typeof(ErosionLevelDeskPanel), typeof(ErosionLevelThemPanel), typeof(ErosionLevelKrishPanel));
-        SceneFile.Set(nodes[3].GetComponent<ErosionLevelKrishPanel>(), "_nextButton", SceneFile.Get(level, "_endLevelButton"));
+        ChapterScene.Point(nodes[3].GetComponent<ErosionLevelKrishPanel>(), "_nextButton", SceneFile.Get(level, "_endLevelButton"));
     }
 }

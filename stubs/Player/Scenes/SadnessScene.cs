@@ -13,6 +13,6 @@ public static class SadnessScene
         var sequence = (ContentSequence)SceneFile.Get(level, "_contentSequence");
         var nodes = SceneFile.Sequence(sequence, typeof(BasicTimedContent), typeof(SadnessLevelClockPanel), typeof(SadnessLevelCallPanel));
         ChapterScene.Manual(sequence, 0, 1);
-        SceneFile.Set(nodes[2].GetComponent<SadnessLevelCallPanel>(), "_navButton", SceneFile.Get(level, "_endButton"));
+        ChapterScene.Point(nodes[2].GetComponent<SadnessLevelCallPanel>(), "_navButton", SceneFile.Get(level, "_endButton"));
     }
 }

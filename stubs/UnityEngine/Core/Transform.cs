@@ -225,6 +225,16 @@ namespace UnityEngine
             return current;
         }
 
+        /// <summary>True when this transform is the given one or lies under it.</summary>
+        public bool IsChildOf(Transform parent)
+        {
+            for (var t = this; t != null; t = t._parent)
+            {
+                if (t == parent) return true;
+            }
+            return false;
+        }
+
         public int GetSiblingIndex()
         {
             return _parent == null ? 0 : _parent.Children.IndexOf(this);

@@ -19,8 +19,7 @@ public class CrashLevelTests : LevelTest
         }
         var outro = Field<ContentNode>(level, "_outroNode");
         PlayUntil(() => outro.CurrentState == ContentNode.State.Started);
-        for (int i = 0; i < 5 && outro.CurrentState != ContentNode.State.Complete; i++) PlayerInput.Touch(new Vector2(375, 300), new Vector2(0, 600));
-        Assert.Equal(ContentNode.State.Complete, outro.CurrentState);
+        ScrollUntil(() => outro.CurrentState == ContentNode.State.Complete);
         TapWhenShown(Field<NavButton>(level, "_endButton"));
         Play(5f);
         Assert.Equal("scene_crash", ActiveScene);

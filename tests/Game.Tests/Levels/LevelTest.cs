@@ -41,6 +41,31 @@ public abstract class LevelTest : GameTest
         return (T)SceneFile.Get(target, field);
     }
 
+    /// <summary>Swipes up on the empty screen (scrolling down the strip) until the condition holds.</summary>
+    protected static void ScrollUntil(Func<bool> condition)
+    {
+        for (int i = 0; !condition(); i++)
+        {
+            Assert.True(i < 10, "scrolled to no end");
+            PlayerInput.Touch(new Vector2(375, 300), new Vector2(0, 700));
+        }
+    }
+
+    /// <summary>Turns each dial of the puzzle by a slow drag until its picture lines up (the offset the player sees).</summary>
+    protected static void SolveDials(Puzzles.Dial.DialPuzzle puzzle)
+    {
+        foreach (var row in Field<Puzzles.Dial.DialPuzzleInputRow[]>(Field<Puzzles.Dial.DialPuzzleInput>(puzzle, "_dialPuzzleInput"), "_dials"))
+        {
+            PlayUntil(() => row.gameObject.activeInHierarchy);
+            float turn = 1f - Field<float>(row, "_value");
+            var camera = Camera.main;
+            var from = camera.WorldToScreenPoint(row.transform.position);
+            var to = camera.WorldToScreenPoint(row.transform.position + Vector3.right * turn * row.transform.localScale.x / 2f);
+            PlayerInput.Drag(Field<Touchable>(row, "_touchable").gameObject, new Vector2(to.x - from.x, 0f), 60);
+        }
+        PlayUntil(() => puzzle.ContentNode.CurrentState == ContentNode.State.Complete);
+    }
+
     /// <summary>The chapter played through without a fault, completed in the save, and the next one of the level list loaded.</summary>
     protected static void AssertHandedOn(Scenes scene)
     {

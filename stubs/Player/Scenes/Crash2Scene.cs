@@ -1,0 +1,40 @@
+// Stand-in for the scene file of the second Crash chapter (Unity engine's scene data): four dial
+// puzzles (frames 1 to 4, the last with three dials) down a scrolled strip, from the start region to the end region, with the
+// audio managers that follow them and the outro's spinning, animated picture.
+using System.Linq;
+using Levels.Crash2;
+using Puzzles.Dial;
+using UnityEngine;
+
+public static class Crash2Scene
+{
+    private const float PanelSpacing = 1.2f;
+
+    public static void Finish(GameObject[] roots)
+    {
+        var level = SceneFile.Root<Crash2Level>(roots);
+        var renderers = new[] { typeof(Frame1DialRenderer), typeof(Frame2DialRenderer), typeof(Frame3DialRenderer), typeof(Frame4DialRenderer) };
+        var filled = (DialPuzzle[])SceneFile.Get(level, "_puzzles");
+        var puzzles = renderers.Select((r, i) => i < filled.Length ? filled[i] : SceneFile.Add(level, "puzzles[" + i + "]", typeof(DialPuzzle)).GetComponent<DialPuzzle>()).ToArray();
+        for (int i = 0; i < puzzles.Length; i++)
+        {
+            ChapterScene.Dial(puzzles[i], renderers[i], i == 3 ? 3 : 2);
+            puzzles[i].transform.position = Vector3.down * PanelSpacing * (i + 1);
+        }
+        ChapterScene.Point(level, "_puzzles", puzzles);
+        var end = (CameraRegionComponent)SceneFile.Get(level, "_cameraRegionEnd");
+        end.transform.position = Vector3.down * PanelSpacing * (puzzles.Length + 1);
+
+        var scroller = (ContentScroller)SceneFile.Get(level, "_contentScroller");
+        ChapterScene.Point(scroller, "_startRegion", SceneFile.Get(level, "_cameraRegionStart"));
+        ChapterScene.Point(scroller, "_endRegion", puzzles[0].GetComponent<CameraRegionComponent>());
+        SceneFile.Set(scroller, "_enabledOnStart", true);
+
+        ChapterScene.Point(level.GetComponent<Crash2LevelAudioManager>(), "_puzzles", puzzles);
+        ChapterScene.Point(level.GetComponent<Crash2LevelAudioManagerPerPuzzle>(), "_puzzles", puzzles);
+
+        var picture = SceneFile.Add(((GameObject)SceneFile.Get(level, "_outro")).transform, "picture",
+            typeof(MeshRenderer), typeof(Crash2LevelMaterialAnimator), typeof(Crash2LevelObjectSpinner));
+        ChapterScene.Point(picture.GetComponent<Crash2LevelMaterialAnimator>(), "_renderer", picture.GetComponent<MeshRenderer>());
+    }
+}

@@ -1,0 +1,20 @@
+using Levels.Crash2;
+using Puzzles.Dial;
+using Xunit;
+
+public class Crash2LevelTests : LevelTest
+{
+    [Fact]
+    public void FourDialPuzzlesScrolledToAndFocusedHandOnToTheNextChapter()
+    {
+        EnterChapter(Scenes.scene_crash2);
+        var level = Find<Crash2Level>();
+        foreach (var puzzle in Field<DialPuzzle[]>(level, "_puzzles"))
+        {
+            ScrollUntil(() => Field<bool>(level, "_currentPuzzleShowing"));
+            SolveDials(puzzle);
+        }
+        TapWhenShown(Field<NavButton>(level, "_endButton"));
+        AssertHandedOn(Scenes.scene_crash2);
+    }
+}
