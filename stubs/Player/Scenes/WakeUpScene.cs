@@ -1,15 +1,50 @@
-// Stand-in for the scene file of the Wake Up chapter (Unity engine's scene data): its panels in order.
+// Stand-in for the scene file of the Wake Up chapter (Unity engine's scene data): its panels in
+// order. The title's button and the strip's end button stand shown; the clock takes touches
+// through its circle collider; the window is last: its dial
+// puzzle (on a node of its own, out of the sequence) brings up the chapter's end button. Nothing
+// completes the money panel's node and its button has no listener, so its node is switched off.
 using Levels.WakeUp;
+using Puzzles.Dial;
 using UnityEngine;
 
 public static class WakeUpScene
 {
+    private const float PanelSpacing = 1.2f;
+
     public static void Finish(GameObject[] roots)
     {
         var level = SceneFile.Root<WakeUpLevel>(roots);
-        SceneFile.Sequence((ContentSequence)SceneFile.Get(level, "_contentSequence"),
-            typeof(WakeUpLevelPanelTitle), typeof(WakeUpLevelPanelClock), typeof(WakeUpLevelPanelWindow),
-            typeof(WakeUpLevelPanelPull), typeof(WakeUpLevelPanelPush), typeof(WakeUpLevelPanelStrip),
-            typeof(WakeUpLevelPanelMoney));
+        var sequence = (ContentSequence)SceneFile.Get(level, "_contentSequence");
+        var nodes = SceneFile.Sequence(sequence,
+            typeof(WakeUpLevelPanelTitle), typeof(WakeUpLevelPanelPush), typeof(WakeUpLevelPanelPull),
+            typeof(WakeUpLevelPanelClock), typeof(WakeUpLevelPanelStrip), typeof(WakeUpLevelPanelMoney),
+            typeof(WakeUpLevelPanelWindow));
+        for (int i = 0; i < nodes.Length; i++) nodes[i].transform.position = Vector3.down * PanelSpacing * i;
+        SceneFile.Set(sequence.Nodes[5], "_enabled", false);
+
+        SceneFile.Set(SceneFile.Get(nodes[0].GetComponent<WakeUpLevelPanelTitle>(), "_button"), "_state", NavButtonState.Visible);
+        ((Component)SceneFile.Get(SceneFile.Get(nodes[1].GetComponent<WakeUpLevelPanelPush>(), "_minigame"), "_button")).gameObject.AddComponent<SpriteRenderer>();
+
+        ((Component)SceneFile.Get(nodes[3].GetComponent<WakeUpLevelPanelClock>(), "_clock")).gameObject.AddComponent<CircleCollider2D>();
+
+        var strip = nodes[4].GetComponent<WakeUpLevelPanelStrip>();
+        SceneFile.Set(SceneFile.Get(strip, "_button"), "_state", NavButtonState.Visible);
+        Scroller((ContentScroller)SceneFile.Get(strip, "_scroller"), nodes[4]);
+        SceneFile.Add(strip, "graphs", typeof(WakeUpLevelPanelStripScrollBehaviourGraph));
+        SceneFile.Add(strip, "storeItems", typeof(WakeUpLevelPanelStripScrollBehaviourStoreItem));
+
+        var window = nodes[6].GetComponent<WakeUpLevelPanelWindow>();
+        Scroller((ContentScroller)SceneFile.Get(window, "_scroller"), nodes[6]);
+        ChapterScene.Point(window, "_endLevelButton", SceneFile.Get(level, "_endLevelButton"));
+        var puzzle = (DialPuzzle)SceneFile.Get(window, "_puzzle");
+        ChapterScene.Dial(puzzle, typeof(WakeUpLevelPanelWindowDialRenderer));
+    }
+
+    // The panel's scroller runs from the panel's own region down to a region a panel below.
+    private static void Scroller(ContentScroller scroller, GameObject node)
+    {
+        ChapterScene.Point(scroller, "_startRegion", SceneFile.Get(node.GetComponent<ContentNode>(), "_cameraRegion"));
+        var end = (CameraRegionComponent)SceneFile.Get(scroller, "_endRegion");
+        end.transform.position = node.transform.position + Vector3.down * PanelSpacing / 2f;
     }
 }

@@ -28,6 +28,14 @@ public abstract class LevelTest : GameTest
         }
     }
 
+    /// <summary>Finds the panel and waits for the sequence to bring it up (its node started, the camera at rest on it).</summary>
+    protected static T Reach<T>() where T : Component
+    {
+        var panel = Find<T>();
+        PlayUntil(() => panel.GetComponent<ContentNode>().CurrentState == ContentNode.State.Started);
+        return panel;
+    }
+
     /// <summary>Waits for the nav button to be shown, then taps it.</summary>
     protected static void TapWhenShown(NavButton button)
     {
