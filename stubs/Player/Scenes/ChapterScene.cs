@@ -1,8 +1,8 @@
 // Stand-in for what the chapters' scene files set on their sequences (Unity engine's scene data):
 // a sequence object of its own, nodes that wait for a button rather than move on by themselves,
 // nodes whose way to the next is a custom transition the level supplies, dial puzzles with their
-// frame renderer and a turn's domain for each dial, and fields that point at another object of the
-// scene (in place of the one filled for them).
+// frame renderer and a turn's domain for each dial, scrollers from a panel down, and fields that
+// point at another object of the scene (in place of the one filled for them).
 using System;
 using System.Collections;
 using System.Linq;
@@ -56,5 +56,13 @@ public static class ChapterScene
             var go = filled as GameObject ?? (filled as Component)?.gameObject;
             if (go != null && go != target.gameObject && go.transform.IsChildOf(target.transform)) UnityEngine.Object.DestroyImmediate(go);
         }
+    }
+
+    /// <summary>The panel's scroller runs from the panel's own region down to a region that far below.</summary>
+    public static void Scroller(ContentScroller scroller, GameObject node, float distance)
+    {
+        Point(scroller, "_startRegion", SceneFile.Get(node.GetComponent<ContentNode>(), "_cameraRegion"));
+        var end = (CameraRegionComponent)SceneFile.Get(scroller, "_endRegion");
+        end.transform.position = node.transform.position + Vector3.down * distance;
     }
 }

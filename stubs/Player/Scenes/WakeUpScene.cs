@@ -29,22 +29,14 @@ public static class WakeUpScene
 
         var strip = nodes[4].GetComponent<WakeUpLevelPanelStrip>();
         SceneFile.Set(SceneFile.Get(strip, "_button"), "_state", NavButtonState.Visible);
-        Scroller((ContentScroller)SceneFile.Get(strip, "_scroller"), nodes[4]);
+        ChapterScene.Scroller((ContentScroller)SceneFile.Get(strip, "_scroller"), nodes[4], PanelSpacing / 2f);
         SceneFile.Add(strip, "graphs", typeof(WakeUpLevelPanelStripScrollBehaviourGraph));
         SceneFile.Add(strip, "storeItems", typeof(WakeUpLevelPanelStripScrollBehaviourStoreItem));
 
         var window = nodes[6].GetComponent<WakeUpLevelPanelWindow>();
-        Scroller((ContentScroller)SceneFile.Get(window, "_scroller"), nodes[6]);
+        ChapterScene.Scroller((ContentScroller)SceneFile.Get(window, "_scroller"), nodes[6], PanelSpacing / 2f);
         ChapterScene.Point(window, "_endLevelButton", SceneFile.Get(level, "_endLevelButton"));
         var puzzle = (DialPuzzle)SceneFile.Get(window, "_puzzle");
         ChapterScene.Dial(puzzle, typeof(WakeUpLevelPanelWindowDialRenderer));
-    }
-
-    // The panel's scroller runs from the panel's own region down to a region a panel below.
-    private static void Scroller(ContentScroller scroller, GameObject node)
-    {
-        ChapterScene.Point(scroller, "_startRegion", SceneFile.Get(node.GetComponent<ContentNode>(), "_cameraRegion"));
-        var end = (CameraRegionComponent)SceneFile.Get(scroller, "_endRegion");
-        end.transform.position = node.transform.position + Vector3.down * PanelSpacing / 2f;
     }
 }

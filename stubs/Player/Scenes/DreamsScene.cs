@@ -1,0 +1,39 @@
+// Stand-in for the scene file of the Dreams chapter (Unity engine's scene data): title, Krish's
+// first dream, his last one scrolled down to, the tram (the midtro), the strip, Florence's first
+// dream and the outro, whose shown button is the chapter's end button. The level watches these
+// nodes and puzzles.
+using Game.Levels.Dreams;
+using Levels.Dreams;
+using UnityEngine;
+
+public static class DreamsScene
+{
+    private const float PanelSpacing = 1.2f;
+
+    public static void Finish(GameObject[] roots)
+    {
+        var level = SceneFile.Root<DreamsLevel>(roots);
+        var nodes = SceneFile.Sequence(ChapterScene.NewSequence(level),
+            typeof(DreamsLevelTitlePanel), typeof(DreamsLevelPuzzlePanel), typeof(DreamsLevelScrollPuzzlePanel), typeof(DreamsLevelTramPanel),
+            typeof(DreamsLevelScrollPanel), typeof(DreamsLevelPuzzlePanel), typeof(DreamsLevelScrollPanel));
+        for (int i = 0; i < nodes.Length; i++) nodes[i].transform.position = Vector3.down * PanelSpacing * i;
+
+        SceneFile.Set(SceneFile.Get(nodes[0].GetComponent<DreamsLevelTitlePanel>(), "_button"), "_state", NavButtonState.Visible);
+        ChapterScene.Point(level, "_firstKrishPuzzle", SceneFile.Get(nodes[1].GetComponent<DreamsLevelPuzzlePanel>(), "_puzzle"));
+        ChapterScene.Point(level, "_finalKrishPuzzle", SceneFile.Get(nodes[2].GetComponent<DreamsLevelScrollPuzzlePanel>(), "_puzzle"));
+        ChapterScene.Point(level, "_finalKrishPuzzlePanel", nodes[2].GetComponent<ContentNode>());
+        ChapterScene.Point(level, "_midtro", nodes[3].GetComponent<ContentNode>());
+        ChapterScene.Point(level, "_midtroStrip", nodes[4].GetComponent<ContentNode>());
+        ChapterScene.Point(level, "_firstFlorencePuzzle", SceneFile.Get(nodes[5].GetComponent<DreamsLevelPuzzlePanel>(), "_puzzle"));
+        ChapterScene.Point(level, "_firstFlorencePuzzlePanel", nodes[5].GetComponent<ContentNode>());
+        ChapterScene.Point(level, "_outro", nodes[6].GetComponent<ContentNode>());
+        ChapterScene.Point(nodes[6].GetComponent<DreamsLevelScrollPanel>(), "_button", SceneFile.Get(level, "_endButton"));
+        foreach (var i in new[] { 4, 6 })
+        {
+            var panel = nodes[i].GetComponent<DreamsLevelScrollPanel>();
+            SceneFile.Set(SceneFile.Get(panel, "_button"), "_state", NavButtonState.Visible);
+            ChapterScene.Scroller((ContentScroller)SceneFile.Get(panel, "_scroller"), nodes[i], PanelSpacing / 2f);
+        }
+        ChapterScene.Scroller((ContentScroller)SceneFile.Get(nodes[2].GetComponent<DreamsLevelScrollPuzzlePanel>(), "_scroller"), nodes[2], PanelSpacing / 2f);
+    }
+}
