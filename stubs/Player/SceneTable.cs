@@ -1,6 +1,7 @@
 // Stand-in for the Unity player's scene files (Unity engine): each scene name and the root
 // component type(s) that scene holds; the engine stand-in builds a scene's objects from these.
-// Every level scene holds its level and the level camera rig.
+// Every level scene holds its level and the level camera rig; the rig wakes first (its script
+// execution order), as the camera regions of the level's panels measure themselves by its camera.
 using System;
 using UnityEngine;
 
@@ -46,7 +47,7 @@ public static class SceneTable
         EngineHost.RegisterScene("scene_session_log", typeof(SceneSessionUIScene), typeof(Camera));
         foreach (var level in Levels)
         {
-            EngineHost.RegisterScene(LevelScene(level), Finisher(level), level, typeof(LevelCamera));
+            EngineHost.RegisterScene(LevelScene(level), Finisher(level), typeof(LevelCamera), level);
         }
     }
 }

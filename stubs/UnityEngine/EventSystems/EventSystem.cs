@@ -38,7 +38,7 @@ namespace UnityEngine.EventSystems
             set { m_DragThreshold = value; }
         }
 
-        /// <summary>Every object under the pointer, topmost first (only EngineHost.PointerTarget when that is set).</summary>
+        /// <summary>Every object under the pointer, topmost first (only EngineHost.PointerTarget when that is set and can be hit).</summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
@@ -48,12 +48,22 @@ namespace UnityEngine.EventSystems
             foreach (var raycaster in raycasters.Where(r => !(r is Physics2DRaycaster))) raycaster.Raycast(eventData, raycastResults);
 
             var target = EngineHost.PointerTarget;
-            if (target == null || !target.activeInHierarchy) return;
+            if (target == null || !target.activeInHierarchy || !CanBeHit(target)) return;
             int found = raycastResults.FindIndex(r => r.gameObject == target);
             var hit = found >= 0 ? raycastResults[found] : new RaycastResult { gameObject = target, worldPosition = target.transform.position, screenPosition = eventData.position };
             hit.index = 0;
             raycastResults.Clear();
             raycastResults.Add(hit);
+        }
+
+        // A pointer can land on an object unless all it could be hit by is switched off: its colliders
+        // disabled, its graphics no raycast targets or under a canvas group that lets rays through.
+        private static bool CanBeHit(GameObject go)
+        {
+            var hittable = go.GetComponents<Collider2D>().Select(c => c.enabled)
+                .Concat(go.GetComponents<Collider>().Select(c => c.enabled))
+                .Concat(go.GetComponents<Graphic>().Select(g => g.enabled && g.raycastTarget && g.GroupsBlockRaycasts)).ToArray();
+            return hittable.Length == 0 || hittable.Contains(true);
         }
 
         // Called by EngineHost before the scripts' Update: the scene's input module processes the frame's

@@ -40,11 +40,11 @@ public sealed class TouchableRelay :
             Touchable.UnregisterRelay(this);
         }
 
+        _target = newTarget;
+
         if(newTarget != null)
         {
             Touchable.RegisterRelay(this);
         }
-
-        _target = newTarget;
     }
 }
