@@ -109,7 +109,7 @@ namespace UnityEngine.EventSystems
             var hits = new List<RaycastResult>();
             foreach (var collider in FindObjectsOfType<Collider2D>())
             {
-                if (!InMask(collider.gameObject) || Mathf.Approximately(ray.direction.z, 0f)) continue;
+                if (!collider.enabled || !InMask(collider.gameObject) || Mathf.Approximately(ray.direction.z, 0f)) continue;
                 float along = (collider.transform.position.z - ray.origin.z) / ray.direction.z;
                 var point = ray.GetPoint(along);
                 if (along < 0f || along > maxDistance || !collider.OverlapPoint(point)) continue;

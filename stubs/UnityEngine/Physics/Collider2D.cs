@@ -159,7 +159,7 @@ namespace UnityEngine
             var min = new Vector2(Mathf.Min(pointA.x, pointB.x), Mathf.Min(pointA.y, pointB.y));
             var max = new Vector2(Mathf.Max(pointA.x, pointB.x), Mathf.Max(pointA.y, pointB.y));
             return Object.FindObjectsOfType<Collider2D>()
-                .Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && c.OverlapsArea(min, max))
+                .Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && c.OverlapsArea(min, max))
                 .OrderBy(c => c.transform.position.z)
                 .FirstOrDefault();
         }

@@ -1,0 +1,23 @@
+using Levels.Crush;
+using Puzzles.Timeline;
+using Xunit;
+
+public class TimelinePuzzleTests : PuzzleTest
+{
+    [Fact]
+    public void ItsControllerButtonCarriesTheProgressToTheEnd()
+    {
+        var puzzle = Build<TimelinePuzzle>(root: typeof(CrushLevelTimelineController));
+        var button = Get<UISimpleButton>(Find<CrushLevelTimelineController>(), "_buttonCenter");
+        for (int i = 0; i < 20; i++) Tap(button);
+        Play(3f);
+        Assert.Equal(0, Completions);
+        Assert.True(puzzle.Progress < 0.2f);
+
+        for (int i = 0; i < 110; i++) Tap(button);
+        Play(0.1f);
+        Assert.Equal(1, Completions);
+        Assert.Equal(1f, puzzle.Progress);
+        AssertNoExceptions();
+    }
+}
