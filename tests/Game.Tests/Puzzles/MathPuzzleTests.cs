@@ -1,0 +1,49 @@
+using System.Linq;
+using Puzzles.Math;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class MathPuzzleTests : PuzzleTest
+{
+    // The question above, the answer field beside it, the number pieces' template in its grid below.
+    private MathPuzzle Build()
+    {
+        return BuildOnCanvas<MathPuzzle>(p =>
+        {
+            var template = Get<MathPuzzlePiece>(p, "_pieceTemplate");
+            template.transform.SetParent(SceneFile.Add(p, "pieces", typeof(GridLayoutGroup)).transform, false);
+            template.transform.localPosition = new Vector3(0f, -300f);
+            SceneFile.Set(template, "_targets", new Graphic[] { template.gameObject.AddComponent<Image>() });
+            Get<Image>(p, "_answerField").transform.localPosition = new Vector3(0f, 300f);
+        });
+    }
+
+    private static void DragOntoTheAnswer(MathPuzzle puzzle, int value)
+    {
+        var piece = Object.FindObjectsOfType<MathPuzzlePiece>().First(x => x.Value == value);
+        var screen = Camera.main.WorldToScreenPoint(piece.transform.position);
+        PlayerInput.Drag(piece.gameObject, (Vector2)(Camera.main.WorldToScreenPoint(Get<Image>(puzzle, "_answerField").transform.position) - screen));
+        Play(1f);
+    }
+
+    private static int Answer(MathPuzzle puzzle)
+    {
+        int first = int.Parse(Get<Text>(puzzle, "_firstTermLabel").text.TrimEnd('+', ' '));
+        return int.Parse(Get<Text>(puzzle, "_solutionLabel").text.TrimStart('=', ' ')) - first;
+    }
+
+    [Fact]
+    public void DraggingTheMissingTermOntoTheAnswerSolvesIt()
+    {
+        var puzzle = Build();
+        puzzle.StartPuzzle();
+        Play(1f);
+        DragOntoTheAnswer(puzzle, Object.FindObjectsOfType<MathPuzzlePiece>().Select(x => x.Value).First(v => v != Answer(puzzle)));
+        Assert.Equal(0, Completions);
+
+        DragOntoTheAnswer(puzzle, Answer(puzzle));
+        Assert.Equal(1, Completions);
+        AssertNoExceptions();
+    }
+}
