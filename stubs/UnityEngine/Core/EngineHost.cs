@@ -146,14 +146,18 @@ namespace UnityEngine
             else Input.KeysHeld.Remove(key);
         }
 
+        /// <summary>Sets the device's acceleration (in g, gravity included); the gyroscope's user acceleration is what is left without gravity.</summary>
         public static void SetAcceleration(Vector3 acceleration)
         {
             Input.acceleration = acceleration;
+            Input.gyro.userAcceleration = acceleration - Input.gyro.gravity;
         }
 
+        /// <summary>Turns the device: its attitude, and gravity as the device now feels it.</summary>
         public static void SetGyroAttitude(Quaternion attitude)
         {
             Input.gyro.attitude = attitude;
+            Input.gyro.gravity = Quaternion.Inverse(attitude) * Input.Gravity;
         }
 
         /// <summary>Plays one frame of the given length.</summary>

@@ -42,7 +42,7 @@ namespace UnityEngine
         public Quaternion attitude { get; set; } = Quaternion.identity;
         public Vector3 rotationRate { get; set; }
         public Vector3 rotationRateUnbiased { get; set; }
-        public Vector3 gravity { get; set; } = new Vector3(0f, -1f, 0f);
+        public Vector3 gravity { get; set; } = Input.Gravity;
         public Vector3 userAcceleration { get; set; }
     }
 
@@ -55,8 +55,11 @@ namespace UnityEngine
         private static Vector3 _mousePosition;
         private static bool _mouseHeld, _mouseDown, _mouseUp;
 
+        // The device lies face up: gravity pulls along its -z.
+        internal static readonly Vector3 Gravity = new Vector3(0f, 0f, -1f);
+
         public static Gyroscope gyro { get; internal set; } = new Gyroscope();
-        public static Vector3 acceleration { get; internal set; } = new Vector3(0f, 0f, -1f);
+        public static Vector3 acceleration { get; internal set; } = Gravity;
 
         public static Touch[] touches
         {
@@ -141,7 +144,7 @@ namespace UnityEngine
             _mousePosition = Vector3.zero;
             _mouseHeld = _mouseDown = _mouseUp = false;
             gyro = new Gyroscope();
-            acceleration = new Vector3(0f, 0f, -1f);
+            acceleration = Gravity;
         }
     }
 }

@@ -14,27 +14,31 @@ public abstract class PuzzleTest : GameTest
     /// <summary>Builds the scene with the puzzle, or with the root that carries it (its controller), and plays its first frames.</summary>
     protected T Build<T>(Action<T> layout = null, Type root = null) where T : AbstractPuzzle
     {
-        return Load<T>(roots => layout?.Invoke(SceneFile.Root<T>(roots)), root ?? typeof(T));
+        return Load(roots => SceneFile.Root<T>(roots), layout, root ?? typeof(T));
     }
 
     /// <summary>Builds the scene with a UI puzzle on a world-space canvas (a thousand pixels a unit) at the origin.</summary>
     protected T BuildOnCanvas<T>(Action<T> layout = null) where T : AbstractPuzzle
     {
-        return Load<T>(roots =>
+        return Load(roots =>
         {
             var canvas = SceneFile.Root<Canvas>(roots);
             canvas.renderMode = RenderMode.WorldSpace;
             canvas.transform.localScale = Vector3.one * 0.001f;
-            layout?.Invoke(SceneFile.Add(canvas, typeof(T).Name, typeof(T)).GetComponent<T>());
-        }, typeof(Canvas));
+            return SceneFile.Add(canvas, typeof(T).Name, typeof(T)).GetComponent<T>();
+        }, layout, typeof(Canvas));
     }
 
-    private T Load<T>(Action<GameObject[]> finish, Type root) where T : AbstractPuzzle
+    private T Load<T>(Func<GameObject[], T> place, Action<T> layout, Type root) where T : AbstractPuzzle
     {
-        EngineHost.RegisterScene("scene_puzzle", finish, typeof(LevelCamera), typeof(ImageSlicerTestLevel), root);
+        T puzzle = null;
+        EngineHost.RegisterScene("scene_puzzle", roots =>
+        {
+            puzzle = place(roots);
+            layout?.Invoke(puzzle);
+            puzzle.OnPuzzleCompleteEvent += p => Completions++;
+        }, typeof(LevelCamera), typeof(ImageSlicerTestLevel), root);
         LoadScene("scene_puzzle");
-        var puzzle = Find<T>();
-        puzzle.OnPuzzleCompleteEvent += p => Completions++;
         return puzzle;
     }
 

@@ -1,0 +1,70 @@
+using Puzzles.Polaroid;
+using UnityEngine;
+using Xunit;
+
+public class PolaroidPuzzleTests : PuzzleTest
+{
+    // The puzzle waits, switched off, for its dot; the photo shows in the puzzle's expanded dimensions.
+    private PolaroidPuzzle Build()
+    {
+        var puzzle = Build<PolaroidPuzzle>(p =>
+        {
+            p.enabled = false;
+            SceneFile.Set(Get<PolaroidPuzzleImage>(p, "_image"), "_dimensions", Get<object>(p, "_dimensions"));
+        });
+        Play(2f);
+        Assert.Equal(0f, Developed(puzzle));
+        Tap(Get<PolaroidPuzzleDot>(puzzle, "_dot"));
+        Play(0.6f);
+        return puzzle;
+    }
+
+    private static float Developed(PolaroidPuzzle puzzle)
+    {
+        return Get<PolaroidPuzzleImage>(puzzle, "_image").Renderer.material.GetFloat("_FadeValue");
+    }
+
+    private static void Shake(int frames)
+    {
+        for (int i = 0; i < frames; i++)
+        {
+            EngineHost.SetAcceleration(new Vector3(i % 2 == 0 ? 1.5f : -1.5f, 0f, -1f));
+            EngineHost.Step(Program.FrameTime);
+        }
+        EngineHost.SetAcceleration(new Vector3(0f, 0f, -1f));
+    }
+
+    [Fact]
+    public void ShakingThePhoneDevelopsThePhotoItsDotShows()
+    {
+        var puzzle = Build();
+        var photo = Get<PolaroidPuzzleImage>(puzzle, "_image");
+        Shake(20);
+        Assert.NotEqual(Vector3.zero, photo.transform.position);
+        Play(1f);
+        Assert.Equal(0, Completions);
+        Assert.InRange(Developed(puzzle), 0.5f, 0.7f);
+
+        Shake(20);
+        Assert.Equal(1, Completions);
+        Tap(puzzle);
+        Play(1.1f);
+        Assert.False(Get<PolaroidPuzzleDot>(puzzle, "_dot").gameObject.activeSelf);
+        AssertNoExceptions();
+    }
+
+    [Fact]
+    public void DraggingThePhotoAboutDevelopsItToo()
+    {
+        var puzzle = Build();
+        var photo = Get<PolaroidPuzzleImage>(puzzle, "_image").GetComponentInChildren<Touchable>().gameObject;
+        PlayerInput.Drag(photo, new Vector2(0f, 600f));
+        Play(1f);
+        Assert.Equal(0, Completions);
+
+        PlayerInput.Drag(photo, new Vector2(0f, -600f));
+        PlayerInput.Drag(photo, new Vector2(0f, 600f));
+        Play(0.1f);
+        Assert.Equal(1, Completions);
+    }
+}
