@@ -48,9 +48,22 @@ namespace UnityEngine.UI
             set { m_Color = value; }
         }
 
+        private static Material _defaultGraphicMaterial;
+
+        /// <summary>The material a graphic draws with when none is set (Unity's "UI/Default").</summary>
+        public static Material defaultGraphicMaterial
+        {
+            get { return _defaultGraphicMaterial ?? (_defaultGraphicMaterial = new Material(Shader.Find("UI/Default"))); }
+        }
+
+        public virtual Material defaultMaterial
+        {
+            get { return defaultGraphicMaterial; }
+        }
+
         public virtual Material material
         {
-            get { return m_Material; }
+            get { return m_Material != null ? m_Material : defaultMaterial; }
             set { m_Material = value; }
         }
 

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class MathPuzzleTests : PuzzleTest
+public class MathPuzzleTests : PuzzleSceneTest
 {
     // The question above, the answer field beside it, the number pieces' template in its grid below.
     private MathPuzzle Build()

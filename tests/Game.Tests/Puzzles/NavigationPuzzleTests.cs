@@ -2,7 +2,7 @@ using Puzzles.Navigation;
 using UnityEngine;
 using Xunit;
 
-public class NavigationPuzzleTests : PuzzleTest
+public class NavigationPuzzleTests : PuzzleSceneTest
 {
     // The code never advances the current position: a tap on the path ahead only sets the target and its pin.
     [Fact]

@@ -2,7 +2,7 @@ using Puzzles.NoteStream;
 using UnityEngine;
 using Xunit;
 
-public class NoteStreamPuzzleTests : PuzzleTest
+public class NoteStreamPuzzleTests : PuzzleSceneTest
 {
     // The code never advances the stream's current position: tapped notes only raise its target.
     [Fact]

@@ -2,9 +2,9 @@ using Puzzles.PhotoApp;
 using UnityEngine;
 using Xunit;
 
-public class PhotoAppPuzzleTests : PuzzleTest
+public class PhotoAppPuzzleTests : PuzzleSceneTest
 {
-    // The code never solves it: the dot opens the photo app, its shutter takes the photo, a touch pins it.
+    // The code never solves it: the dot opens the photo app (a drag pans it), its shutter takes the photo, a touch pins it.
     [Fact]
     public void TheDotFramesThePhotoAppItsShutterTakesThePhotoAndATouchPinsIt()
     {
@@ -18,6 +18,8 @@ public class PhotoAppPuzzleTests : PuzzleTest
         Tap(puzzle.Dot);
         Play(1f);
         Assert.Equal(new Vector3(5f, 0f), LevelCamera.Instance.transform.position);
+        PlayerInput.Drag(puzzle.gameObject, new Vector2(120f, 0f));
+        Assert.True(Get<Vector2>(renderer, "_position").x > 0f);
 
         Tap(Get<UISimpleButton>(Get<PhotoAppPuzzleUI>(renderer, "_ui"), "_button"));
         Play(1f);

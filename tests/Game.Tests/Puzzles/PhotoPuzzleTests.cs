@@ -2,7 +2,7 @@ using Puzzles.Photo;
 using UnityEngine;
 using Xunit;
 
-public class PhotoPuzzleTests : PuzzleTest
+public class PhotoPuzzleTests : PuzzleSceneTest
 {
     private static void SwipeThePhoto(PhotoPuzzle puzzle, int times)
     {

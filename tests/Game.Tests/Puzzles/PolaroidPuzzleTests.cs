@@ -2,7 +2,7 @@ using Puzzles.Polaroid;
 using UnityEngine;
 using Xunit;
 
-public class PolaroidPuzzleTests : PuzzleTest
+public class PolaroidPuzzleTests : PuzzleSceneTest
 {
     // The puzzle waits, switched off, for its dot; the photo shows in the puzzle's expanded dimensions.
     private PolaroidPuzzle Build()

@@ -2,7 +2,7 @@ using Puzzles.Push;
 using UnityEngine;
 using Xunit;
 
-public class PushPuzzleTests : PuzzleTest
+public class PushPuzzleTests : PuzzleSceneTest
 {
     private PushPuzzle Build()
     {

@@ -3,7 +3,7 @@ using Puzzles.Swapping;
 using UnityEngine;
 using Xunit;
 
-public class SwappingPuzzleTests : PuzzleTest
+public class SwappingPuzzleTests : PuzzleSceneTest
 {
     // The slicer's four pieces of a 2x2 image, each with its collider and its neighbours.
     private SwappingPuzzle Build()

@@ -2,7 +2,7 @@ using Puzzles.TapToContinuePuzzle;
 using UnityEngine;
 using Xunit;
 
-public class TapToContinuePuzzleTests : PuzzleTest
+public class TapToContinuePuzzleTests : PuzzleSceneTest
 {
     [Fact]
     public void TappingItsAcceptSolvesItOnce()

@@ -2,7 +2,7 @@ using Puzzles.TearAway;
 using UnityEngine;
 using Xunit;
 
-public class TearAwayPuzzleTests : PuzzleTest
+public class TearAwayPuzzleTests : PuzzleSceneTest
 {
     // Two pieces side by side, the right one static (it stays when the rest is torn away).
     private TearAwayPuzzle Build()

@@ -2,7 +2,7 @@ using Levels.Crush;
 using Puzzles.Timeline;
 using Xunit;
 
-public class TimelinePuzzleTests : PuzzleTest
+public class TimelinePuzzleTests : PuzzleSceneTest
 {
     [Fact]
     public void ItsControllerButtonCarriesTheProgressToTheEnd()

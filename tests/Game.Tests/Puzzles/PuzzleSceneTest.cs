@@ -7,7 +7,7 @@ using UnityEngine;
 /// origin at its start (ImageSlicerTestLevel and its starting region) and the puzzle at the origin,
 /// laid out with the designer values its scene file would give; the puzzle's completions are counted.
 /// </summary>
-public abstract class PuzzleTest : GameTest
+public abstract class PuzzleSceneTest : GameTest
 {
     protected int Completions { get; private set; }
 
