@@ -48,22 +48,12 @@ namespace UnityEngine.UI
             set { m_Color = value; }
         }
 
-        private static Material _defaultGraphicMaterial;
-
-        /// <summary>The material a graphic draws with when none is set (Unity's "UI/Default").</summary>
-        public static Material defaultGraphicMaterial
-        {
-            get { return _defaultGraphicMaterial ?? (_defaultGraphicMaterial = new Material(Shader.Find("UI/Default"))); }
-        }
-
-        public virtual Material defaultMaterial
-        {
-            get { return defaultGraphicMaterial; }
-        }
+        // Unity's "UI/Default" material, which a graphic draws with when none is set.
+        private static Material _defaultMaterial;
 
         public virtual Material material
         {
-            get { return m_Material != null ? m_Material : defaultMaterial; }
+            get { return m_Material != null ? m_Material : _defaultMaterial ?? (_defaultMaterial = new Material(Shader.Find("UI/Default"))); }
             set { m_Material = value; }
         }
 
