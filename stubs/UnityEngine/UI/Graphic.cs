@@ -48,9 +48,12 @@ namespace UnityEngine.UI
             set { m_Color = value; }
         }
 
+        // Unity's "UI/Default" material, which a graphic draws with when none is set.
+        private static Material _defaultMaterial;
+
         public virtual Material material
         {
-            get { return m_Material; }
+            get { return m_Material != null ? m_Material : _defaultMaterial ?? (_defaultMaterial = new Material(Shader.Find("UI/Default"))); }
             set { m_Material = value; }
         }
 
