@@ -104,7 +104,7 @@ namespace UnityEngine
         /// <summary>Destroys everything and resets the clock, input, screen and loaded assets.</summary>
         public static void Reset()
         {
-            foreach (var go in Objects.ToArray()) DestroyNow(go);
+            foreach (var go in Objects.AsEnumerable().Reverse().ToArray()) DestroyNow(go);
             Objects.Clear();
             Behaviours.Clear();
             PendingStart.Clear();

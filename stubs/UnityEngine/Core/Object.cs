@@ -172,7 +172,7 @@ namespace UnityEngine
                 }
                 foreach (var c in go.ComponentList)
                 {
-                    if (type.IsInstanceOfType(c) && !c.IsDestroyed && (!(c is Behaviour b) || b.enabled)) found.Add(c);
+                    if (type.IsInstanceOfType(c) && !c.IsDestroyed) found.Add(c);
                 }
             }
             return found.ToArray();
