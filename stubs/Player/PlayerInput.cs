@@ -1,5 +1,6 @@
 // Stand-in for the phone's touch screen (host program): a finger put down at a screen point (or on
-// an object, which the EventSystem then takes as the one hit), moved over a few frames and lifted.
+// an object, which the EventSystem then takes as the one hit), moved over a few frames, held still
+// for some frames (none by default) and lifted.
 using UnityEngine;
 
 public static class PlayerInput
@@ -18,7 +19,7 @@ public static class PlayerInput
         EngineHost.PointerTarget = null;
     }
 
-    public static void Touch(Vector2 position, Vector2 delta)
+    public static void Touch(Vector2 position, Vector2 delta, int holdFrames = 0)
     {
         Set(TouchPhase.Began, position, Vector2.zero);
         int frames = delta == Vector2.zero ? 0 : DragFrames;
@@ -26,6 +27,7 @@ public static class PlayerInput
         {
             Set(TouchPhase.Moved, position + delta * ((float)i / frames), delta / frames);
         }
+        for (int i = 0; i < holdFrames; i++) Set(TouchPhase.Stationary, position + delta, Vector2.zero);
         Set(TouchPhase.Ended, position + delta, Vector2.zero);
     }
 

@@ -21,6 +21,7 @@ namespace UnityEngine
         private static readonly List<string> SceneOrder = new List<string>();
         private static readonly Dictionary<string, MethodInfo> Methods = new Dictionary<string, MethodInfo>();
         private static readonly Dictionary<Type, Type[]> Companions = new Dictionary<Type, Type[]>();
+        private static readonly Dictionary<Type, int> ExecutionOrder = new Dictionary<Type, int>();
         private static string _pendingScene;
         private static AsyncOperation _pendingOperation;
         private static Touch[] _nextTouches = new Touch[0];
@@ -81,6 +82,24 @@ namespace UnityEngine
         public static void RegisterCompanions(Type type, params Type[] companions)
         {
             Companions[type] = companions;
+        }
+
+        /// <summary>
+        /// Stand-in for the project's Script Execution Order settings: scripts of this type (or a type derived
+        /// from it) wake before (negative order) or after (positive) the default ones woken with them.
+        /// </summary>
+        public static void RegisterExecutionOrder(Type type, int order)
+        {
+            ExecutionOrder[type] = order;
+        }
+
+        private static int OrderOf(MonoBehaviour behaviour)
+        {
+            for (var t = behaviour.GetType(); t != null; t = t.BaseType)
+            {
+                if (ExecutionOrder.TryGetValue(t, out int order)) return order;
+            }
+            return 0;
         }
 
         /// <summary>Adds a component to a scene or prefab object, with the companions registered for its type.</summary>
@@ -303,13 +322,12 @@ namespace UnityEngine
             Call(b, "OnDisable");
         }
 
-        // Children wake before their parents, so that a scene's managers find their parts ready.
+        // Children wake before their parents, so that a scene's managers find their parts ready; the
+        // execution order set for a script comes first.
         private static void Activate(GameObject root)
         {
-            foreach (var go in Hierarchy(root, true, true).ToArray())
-            {
-                foreach (var b in go.ComponentList.OfType<MonoBehaviour>().ToArray()) Awaken(b);
-            }
+            var behaviours = Hierarchy(root, true, true).SelectMany(go => go.ComponentList.OfType<MonoBehaviour>()).ToArray();
+            foreach (var b in behaviours.OrderBy(OrderOf)) Awaken(b);
         }
 
         private static void Deactivate(GameObject root)

@@ -1,0 +1,40 @@
+// Stand-in for the puzzles' parts in the game's scene files (Unity engine's scene data): what a scene
+// lays out under a puzzle beyond its filled fields, with the values its designer set. A level scene
+// holding one of these puzzles lays it out with these.
+using System;
+using System.Collections;
+using System.Linq;
+using Puzzles.Jigsaw;
+using UnityEngine;
+
+public static class PuzzleScenes
+{
+    /// <summary>Points a filled field at other objects of the scene: the children filled in for it go.</summary>
+    public static void Point(Component target, string field, object value)
+    {
+        var old = SceneFile.Get(target, field);
+        SceneFile.Set(target, field, value);
+        foreach (var filled in old as IEnumerable ?? new[] { old })
+        {
+            if (filled is Component c && c.transform.parent == target.transform) UnityEngine.Object.DestroyImmediate(c.gameObject);
+        }
+    }
+
+    /// <summary>
+    /// A jigsaw's pieces side by side in the solved picture, each size wide: a box collider of that size,
+    /// its solution child at the picture's centre, the pieces beside it its neighbours.
+    /// </summary>
+    public static void Jigsaw(JigsawPuzzle puzzle, float size)
+    {
+        var pieces = puzzle.Pieces;
+        for (int i = 0; i < pieces.Length; i++)
+        {
+            var place = new Vector3((i - (pieces.Length - 1) / 2f) * size, 0f);
+            pieces[i].transform.localPosition = place;
+            ((Transform)SceneFile.Get(pieces[i], "_solutionChild")).localPosition = -place;
+            pieces[i].gameObject.AddComponent<BoxCollider2D>().size = Vector2.one * size;
+            int index = i;
+            SceneFile.Set(pieces[i], "_neighbors", pieces.Where((p, j) => Math.Abs(index - j) == 1).ToList());
+        }
+    }
+}

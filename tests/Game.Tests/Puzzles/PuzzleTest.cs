@@ -1,0 +1,42 @@
+using UnityEngine;
+
+/// <summary>
+/// Base of the puzzle tests: a level scene (its camera rig and the touch input a level brings in) that
+/// a test lays a puzzle out in, then opens as a loaded scene is, framing the puzzle as its level does.
+/// </summary>
+public abstract class PuzzleTest : GameTest
+{
+    protected readonly GameObject Scene;
+
+    protected PuzzleTest()
+    {
+        Scene = new GameObject("Level");
+        Scene.SetActive(false);
+        LevelManager.InitInput();
+        Add<LevelCamera>("LevelCamera");
+    }
+
+    protected T Add<T>(string name, Component parent = null) where T : Component
+    {
+        return SceneFile.Add(parent ?? Scene.transform, name, typeof(T)).GetComponent<T>();
+    }
+
+    protected void Open(AbstractPuzzle framed = null)
+    {
+        Scene.SetActive(true);
+        LevelCamera.Instance.Set(framed?.CameraRegion ?? new CameraRegion());
+        Play(0.1f);
+    }
+
+    protected static Vector2 OnScreen(Vector3 world)
+    {
+        return Camera.main.WorldToScreenPoint(world);
+    }
+
+    /// <summary>A finger put on the thing, moved to the world point, held still for some frames and lifted.</summary>
+    protected static void Drag(Component thing, Vector3 to, int hold = 0)
+    {
+        var from = OnScreen(thing.transform.position);
+        PlayerInput.Touch(from, OnScreen(to) - from, hold);
+    }
+}
