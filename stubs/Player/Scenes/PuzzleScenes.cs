@@ -37,4 +37,18 @@ public static class PuzzleScenes
             SceneFile.Set(pieces[i], "_neighbors", pieces.Where((p, j) => Math.Abs(index - j) == 1).ToList());
         }
     }
+
+    /// <summary>A compound puzzle's two jigsaws, one above the other, each laid out as Jigsaw does.</summary>
+    public static JigsawPuzzle[] Halves(AbstractPuzzle compound, float size)
+    {
+        var halves = new[] { 0.25f, -0.25f }.Select(y =>
+        {
+            var half = SceneFile.Add(compound, "Half", typeof(JigsawPuzzle)).GetComponent<JigsawPuzzle>();
+            half.transform.localPosition = new Vector3(0f, y);
+            Jigsaw(half, size);
+            return half;
+        }).ToArray();
+        Point(compound, "_puzzles", halves);
+        return halves;
+    }
 }

@@ -1,5 +1,4 @@
 using System.Collections;
-using FMODUnity;
 using Puzzles.AIJigsaw;
 using Puzzles.Jigsaw;
 using UnityEngine;
@@ -16,16 +15,6 @@ public class JigsawTests : PuzzleTest
         puzzle.PushPieces(0.15f);
         puzzle.OnPuzzleCompleteEvent += p => _completed++;
         return puzzle;
-    }
-
-    private static Vector3 Place(JigsawPuzzlePiece piece)
-    {
-        return piece.transform.parent.TransformPoint(piece.SolutionOffset);
-    }
-
-    private static bool Played(Component audio, string emitter)
-    {
-        return ((StudioEventEmitter)SceneFile.Get(audio, emitter)).IsPlaying();
     }
 
     [Fact]
@@ -70,7 +59,7 @@ public class JigsawTests : PuzzleTest
         Play(1f);
         Assert.Null(right.Parent);
 
-        Tap(left);
+        Touch(left);
         Play(1f);
         Assert.Equal(left, right.Parent);
         Assert.Equal(1, _completed);
@@ -124,7 +113,7 @@ public class JigsawTests : PuzzleTest
         Play(1.5f);
 
         Assert.True(solved);
-        Assert.Equal(-0.2f, puzzle.Pieces[1].transform.localPosition.x, 3);
+        foreach (var piece in puzzle.Pieces) Assert.Equal(-0.2f * piece.transform.GetSiblingIndex(), piece.transform.localPosition.x, 3);
         Assert.True(Played(fight, "_complete") && Played(argument, "_merge"));
     }
 

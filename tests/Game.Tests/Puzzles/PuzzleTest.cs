@@ -1,3 +1,5 @@
+using FMODUnity;
+using Puzzles.Jigsaw;
 using UnityEngine;
 
 /// <summary>
@@ -12,6 +14,7 @@ public abstract class PuzzleTest : GameTest
     {
         Scene = new GameObject("Level");
         Scene.SetActive(false);
+        GameCore.Init();
         LevelManager.InitInput();
         Add<LevelCamera>("LevelCamera");
     }
@@ -33,10 +36,36 @@ public abstract class PuzzleTest : GameTest
         return Camera.main.WorldToScreenPoint(world);
     }
 
+    /// <summary>A finger put on the thing and lifted: it hits what the EventSystem's raycast finds there.</summary>
+    protected static void Touch(Component thing)
+    {
+        PlayerInput.Touch(OnScreen(thing.transform.position), Vector2.zero);
+    }
+
     /// <summary>A finger put on the thing, moved to the world point, held still for some frames and lifted.</summary>
     protected static void Drag(Component thing, Vector3 to, int hold = 0)
     {
         var from = OnScreen(thing.transform.position);
         PlayerInput.Touch(from, OnScreen(to) - from, hold);
+    }
+
+    protected static bool Played(Component audio, string emitter)
+    {
+        return ((StudioEventEmitter)SceneFile.Get(audio, emitter)).IsPlaying();
+    }
+
+    protected static Vector3 Place(JigsawPuzzlePiece piece)
+    {
+        return piece.transform.parent.TransformPoint(piece.SolutionOffset);
+    }
+
+    /// <summary>Drops each piece of the jigsaw in its place.</summary>
+    protected static void Solve(JigsawPuzzle puzzle)
+    {
+        foreach (var piece in puzzle.Pieces)
+        {
+            Drag(piece, Place(piece));
+            Play(0.5f);
+        }
     }
 }
