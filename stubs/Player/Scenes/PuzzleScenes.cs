@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Linq;
+using Puzzles.Dial;
 using Puzzles.Jigsaw;
 using UnityEngine;
 
@@ -50,5 +51,26 @@ public static class PuzzleScenes
         }).ToArray();
         Point(compound, "_puzzles", halves);
         return halves;
+    }
+
+    /// <summary>
+    /// A dial puzzle with the frame renderer its scene picks and its dials: rows one above the other on
+    /// a canvas-scaled input (a unit a canvas pixel), each turning over a domain of one and touched on a
+    /// box the screen's width.
+    /// </summary>
+    public static void Dial(DialPuzzle puzzle, Type renderer, int dials)
+    {
+        Point(puzzle, "_dialPuzzleRenderer", SceneFile.Add(puzzle, renderer.Name, renderer).GetComponent(renderer));
+        var input = (DialPuzzleInput)SceneFile.Get(puzzle, "_dialPuzzleInput");
+        input.transform.localScale = Vector3.one * 0.0005f;
+        var rows = Enumerable.Range(0, dials).Select(i =>
+        {
+            var row = SceneFile.Add(input, "Dial" + i, typeof(DialPuzzleInputRow));
+            row.transform.localPosition = new Vector3(0f, 200f * (1 - i));
+            ((Component)SceneFile.Get(row.GetComponent<DialPuzzleInputRow>(), "_touchable")).gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1125f, 150f);
+            return row.GetComponent<DialPuzzleInputRow>();
+        }).ToArray();
+        Point(input, "_dials", rows);
+        SceneFile.Set(input, "_domains", rows.Select(r => 1f).ToArray());
     }
 }
