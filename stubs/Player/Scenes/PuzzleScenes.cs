@@ -5,7 +5,9 @@ using System;
 using System.Collections;
 using System.Linq;
 using Puzzles.Dial;
+using Levels.Crash;
 using Puzzles.Jigsaw;
+using Puzzles.Tuning;
 using UnityEngine;
 
 public static class PuzzleScenes
@@ -72,5 +74,34 @@ public static class PuzzleScenes
         }).ToArray();
         Point(input, "_dials", rows);
         SceneFile.Set(input, "_domains", rows.Select(r => 1f).ToArray());
+    }
+
+    /// <summary>
+    /// The crash strip's puzzles: its render camera with the blurs the tuners drive, and in each puzzle
+    /// its picture quad and one tuner dial a list of behaviours, the dials side by side under the
+    /// picture, each under its fader with a box to touch and its own renderer, starting 0.3 off the
+    /// solution.
+    /// </summary>
+    public static VisualTuner[] CrashStrip(CrashLevel level, params Type[][] dials)
+    {
+        var camera = ((Component)SceneFile.Get(level, "_renderTexture")).gameObject;
+        foreach (var effect in new[] { typeof(Colorful.GaussianBlur), typeof(Colorful.GrainyBlur), typeof(TuningBlurBehaviourHandler) }) camera.AddComponent(effect);
+        var tuners = new System.Collections.Generic.List<VisualTuner>();
+        foreach (var puzzle in (CrashPuzzle[])SceneFile.Get(level, "_puzzles"))
+        {
+            SceneFile.Add(puzzle, "Quad", typeof(MeshRenderer));
+            for (int i = 0; i < dials.Length; i++)
+            {
+                var fader = SceneFile.Add(puzzle, "Tuner", typeof(VisualTunerFader));
+                fader.transform.localPosition = new Vector3((i - (dials.Length - 1) / 2f) * 0.25f, -0.3f);
+                var dial = SceneFile.Add(fader.transform, "Dial", new[] { typeof(VisualTuner), typeof(MeshRenderer), typeof(BoxCollider) }.Concat(dials[i]).ToArray());
+                dial.GetComponent<BoxCollider>().size = Vector3.one * 0.2f;
+                var tuner = dial.GetComponent<VisualTuner>();
+                Point(tuner, "tunerRenderer", dial.GetComponent<MeshRenderer>());
+                tuner.initialValue = 0.3f;
+                tuners.Add(tuner);
+            }
+        }
+        return tuners.ToArray();
     }
 }
