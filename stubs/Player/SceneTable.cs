@@ -38,6 +38,7 @@ public static class SceneTable
     public static void Register()
     {
         EngineHost.RegisterExecutionOrder(typeof(Puzzles.Jigsaw.JigsawPuzzle), -100);
+        Shaders.Register();
         EngineHost.RegisterScene("scene_start", typeof(StartScene), typeof(Camera));
         EngineHost.RegisterScene("scene_menu", typeof(MenuScene));
         EngineHost.RegisterScene("scene_debug", typeof(DebugScene), typeof(DebugSceneCommandsPanel), typeof(DebugSceneMiscPanel),

@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Linq;
 using Puzzles.Dial;
+using Puzzles.Dream;
 using Levels.Crash;
 using Puzzles.Jigsaw;
 using Puzzles.Tuning;
@@ -103,5 +104,18 @@ public static class PuzzleScenes
             }
         }
         return tuners.ToArray();
+    }
+
+    /// <summary>A paint-to-reveal puzzle's art: its pictures 256 pixels square (the canvas takes their size) and a round brush a quarter as wide.</summary>
+    public static void Dream(DreamPuzzle puzzle)
+    {
+        SceneFile.Set(puzzle, "_beforeTexture", new Texture2D(256, 256));
+        SceneFile.Set(puzzle, "_afterTexture", new Texture2D(256, 256));
+        var brush = new Texture2D(64, 64);
+        for (int y = 0; y < 64; y++)
+        {
+            for (int x = 0; x < 64; x++) brush.SetPixel(x, y, new Color(1f, 1f, 1f, new Vector2(x - 31.5f, y - 31.5f).magnitude < 32f ? 1f : 0f));
+        }
+        SceneFile.Set(puzzle, "_brushTexture", brush);
     }
 }

@@ -114,6 +114,12 @@ namespace UnityEngine
             return component;
         }
 
+        /// <summary>Registers what the shader of the material asset of that name draws when blitted (the game's shaders are not here).</summary>
+        public static void RegisterShaderPass(string material, ShaderPass pass)
+        {
+            Graphics.Passes[material] = pass;
+        }
+
         /// <summary>Keeps PlayerPrefs in this file (null: in memory only).</summary>
         public static void UsePlayerPrefsFile(string path)
         {

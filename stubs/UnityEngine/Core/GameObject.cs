@@ -255,10 +255,17 @@ namespace UnityEngine
         public static GameObject CreatePrimitive(PrimitiveType type)
         {
             var go = new GameObject(type.ToString());
-            go.AddComponent<MeshFilter>();
+            var filter = go.AddComponent<MeshFilter>();
             go.AddComponent<MeshRenderer>();
             if (type == PrimitiveType.Sphere) go.AddComponent<SphereCollider>();
-            else go.AddComponent<BoxCollider>();
+            else if (type != PrimitiveType.Quad) go.AddComponent<BoxCollider>();
+            else
+            {
+                // A flat unit square facing the camera, with a mesh collider of that mesh.
+                filter.sharedMesh = new Mesh { name = "Quad", vertices = new[] { new Vector3(-0.5f, -0.5f), new Vector3(0.5f, -0.5f), new Vector3(-0.5f, 0.5f), new Vector3(0.5f, 0.5f) } };
+                filter.sharedMesh.RecalculateBounds();
+                go.AddComponent<MeshCollider>().sharedMesh = filter.sharedMesh;
+            }
             return go;
         }
 

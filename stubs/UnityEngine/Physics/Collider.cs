@@ -136,12 +136,14 @@ namespace UnityEngine
         }
     }
 
-    // With no meshes in the stand-in, a mesh collider takes the unit box the primitive meshes fill.
+    // A mesh collider takes its mesh's bounding box (with no mesh, the unit box the primitive meshes fill).
     public class MeshCollider : Collider
     {
+        public Mesh sharedMesh { get; set; }
+
         internal override Bounds LocalBox
         {
-            get { return new Bounds(Vector3.zero, Vector3.one); }
+            get { return sharedMesh != null ? sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.one); }
         }
     }
 }

@@ -1,12 +1,19 @@
 // Stand-in for UnityEngine.Graphics, GL and ScreenCapture (Unity engine): Blit copies a texture's pixels
-// into a render texture (stretched to its size; shaders are not run), the render target is
-// RenderTexture.active, GL.Clear fills it with a color; a screenshot is a blank screen-sized PNG.
+// into a render texture (stretched to its size; shaders are not run, but for a material whose shader's
+// pass the host registered), the render target is RenderTexture.active, GL.Clear fills it with a
+// color; a screenshot is a blank screen-sized PNG.
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
 {
+    /// <summary>What a shader's pass draws when blitted: into the destination's pixels (bottom row first) from the source's, with the material's values.</summary>
+    public delegate void ShaderPass(Color32[] source, int sourceWidth, Color32[] dest, int destWidth, Material material);
+
     public static class Graphics
     {
+        internal static readonly Dictionary<string, ShaderPass> Passes = new Dictionary<string, ShaderPass>();
+
         /// <summary>Copies source into dest, stretched (nearest pixel); dest becomes the active target. A null dest is the screen: nothing is kept.</summary>
         public static void Blit(Texture source, RenderTexture dest)
         {
@@ -34,7 +41,13 @@ namespace UnityEngine
 
         public static void Blit(Texture source, RenderTexture dest, Material mat)
         {
-            Blit(source, dest);
+            if (mat == null || dest == null || source == null || !Passes.TryGetValue(mat.name, out var pass))
+            {
+                Blit(source, dest);
+                return;
+            }
+            RenderTexture.active = dest;
+            pass(source.Pixels, source.width, dest.Pixels, dest.width, mat);
         }
 
         public static void SetRenderTarget(RenderTexture rt)
