@@ -11,22 +11,27 @@ public static class PlayerInput
         Drag(target, Vector2.zero);
     }
 
-    public static void Drag(GameObject target, Vector2 delta)
+    public static void Drag(GameObject target, params Vector2[] legs)
     {
         EngineHost.PointerTarget = target;
-        Touch(SceneObjects.ScreenPosition(target), delta);
+        Touch(SceneObjects.ScreenPosition(target), legs);
         EngineHost.PointerTarget = null;
     }
 
-    public static void Touch(Vector2 position, Vector2 delta)
+    // Each leg moves the finger on by its delta (back and forth, round a dial...) before it lifts.
+    public static void Touch(Vector2 position, params Vector2[] legs)
     {
         Set(TouchPhase.Began, position, Vector2.zero);
-        int frames = delta == Vector2.zero ? 0 : DragFrames;
-        for (int i = 1; i <= frames; i++)
+        foreach (var delta in legs)
         {
-            Set(TouchPhase.Moved, position + delta * ((float)i / frames), delta / frames);
+            int frames = delta == Vector2.zero ? 0 : DragFrames;
+            for (int i = 1; i <= frames; i++)
+            {
+                Set(TouchPhase.Moved, position + delta * ((float)i / frames), delta / frames);
+            }
+            position += delta;
         }
-        Set(TouchPhase.Ended, position + delta, Vector2.zero);
+        Set(TouchPhase.Ended, position, Vector2.zero);
     }
 
     private static void Set(TouchPhase phase, Vector2 position, Vector2 delta)

@@ -1,0 +1,40 @@
+using Levels.Minigames.PhoneAnswering;
+using Xunit;
+
+public class PhoneAnsweringMinigameTests : GameTest
+{
+    [Fact]
+    public void AnsweringTheRingingPhoneAnswersTheCall()
+    {
+        var phone = MinigameStage.Build<PhoneAnsweringMinigame>(levelScene: "scene_adulthood3");
+        bool answered = false;
+        phone.OnCallAnsweredEvent += () => answered = true;
+        phone.StartPhone();
+        Play(1f);
+
+        Tap(MinigameStage.Part<UISimpleButton>(phone, "_answerButton"));
+
+        Assert.True(answered);
+        Assert.Equal(PhoneAnsweringMinigame.State.Answered, SceneFile.Get(phone, "_state"));
+        AssertNoExceptions();
+    }
+
+    [Theory, InlineData(false), InlineData(true)]
+    public void DecliningTheCallRingsAgainUnlessItEndsTheGame(bool completeOnCallEnded)
+    {
+        var phone = MinigameStage.Build<PhoneAnsweringMinigame>(p => p.completeOnCallEnded = completeOnCallEnded);
+        int declined = 0;
+        phone.OnCallEndedEvent += () => declined++;
+        phone.StartPhone();
+        Play(1f);
+
+        Tap(MinigameStage.Part<UISimpleButton>(phone, "_endButton"));
+        Assert.Equal(1, declined);
+        Assert.NotEqual(PhoneAnsweringMinigame.State.Ringing, SceneFile.Get(phone, "_state"));
+        Play(2.1f);
+
+        var expected = completeOnCallEnded ? PhoneAnsweringMinigame.State.Ended : PhoneAnsweringMinigame.State.Ringing;
+        Assert.Equal(expected, SceneFile.Get(phone, "_state"));
+        AssertNoExceptions();
+    }
+}

@@ -1,0 +1,37 @@
+using Levels.Minigames.Push;
+using Xunit;
+
+public class PushMinigameTests : GameTest
+{
+    [Fact]
+    public void PressingTheButtonOftenEnoughPushesItToTheEnd()
+    {
+        var push = MinigameStage.Build<PushMinigame>(ui: false);
+        bool complete = false;
+        float value = 0f;
+        push.OnCompleteEvent += () => complete = true;
+        push.OnValueChangedEvent += v => value = v;
+        push.StartMinigame();
+
+        for (int i = 0; i < 15; i++) Tap(MinigameStage.Part<UISimpleButton>(push, "_button"));
+        Play(3f);
+
+        Assert.True(complete);
+        Assert.Equal(1f, value);
+        AssertNoExceptions();
+    }
+
+    [Fact]
+    public void LeftAloneThePushSinksBack()
+    {
+        var push = MinigameStage.Build<PushMinigame>(ui: false);
+        push.StartMinigame();
+        for (int i = 0; i < 5; i++) Tap(MinigameStage.Part<UISimpleButton>(push, "_button"));
+        Play(0.3f);
+        Assert.True(push.Value > 0.2f);
+
+        Play(3f);
+
+        Assert.True(push.Value < 0.01f);
+    }
+}
