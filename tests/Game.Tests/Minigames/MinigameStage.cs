@@ -17,6 +17,7 @@ public static class MinigameStage
         {
             EngineHost.AddSceneObject(null, "LevelCamera", typeof(LevelCamera));
             LevelManager.InitInput();
+            LevelCamera.Instance.Set(new CameraRegion());
         }
         var panel = ui ? new GameObject("Canvas", typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster)) : new GameObject("Panel");
         panel.SetActive(false);
@@ -31,5 +32,13 @@ public static class MinigameStage
     public static T Part<T>(object owner, string field)
     {
         return (T)SceneFile.Get(owner, field);
+    }
+
+    /// <summary>A finger put down on the object at a screen point (away from its pivot), moved along the legs, lifted.</summary>
+    public static void DragFrom(Component target, Vector2 from, params Vector2[] legs)
+    {
+        EngineHost.PointerTarget = target.gameObject;
+        PlayerInput.Touch(from, legs);
+        EngineHost.PointerTarget = null;
     }
 }

@@ -1,0 +1,30 @@
+using Levels.Clock;
+using Puzzles.Timeline;
+using UnityEngine;
+using Xunit;
+
+public class ClockLevelTimelineControllerTests : GameTest
+{
+    // Nothing calls ClockLevel.StartPuzzle (its scene loading coroutine is empty), so the clock drives
+    // the timeline its scene gives it, played through in twelve turns.
+    [Fact]
+    public void TurningTheClockRoundPlaysItsTimeline()
+    {
+        var clock = MinigameStage.Build<ClockLevelTimelineController>();
+        var timeline = MinigameStage.Part<TimelinePuzzle>(clock, "_timelinePuzzle");
+        Vector2 centre = LevelCamera.Instance.Camera.WorldToScreenPoint(clock.transform.position);
+        const float r = 200f;
+
+        for (int turn = 0; turn < 3; turn++)
+        {
+            MinigameStage.DragFrom(clock, centre + new Vector2(0f, r), new Vector2(r, -r), new Vector2(-r, -r), new Vector2(-r, r), new Vector2(r, r));
+        }
+        Play(1f);
+
+        Assert.True(clock.TotalProgress >= 360f);
+        Assert.Equal(clock.TotalProgress / 360f / 12f, timeline.Progress, 4);
+        // Nearly three turns of the minute hand (each from the frame its drag begins): nearly three hours.
+        Assert.InRange(MinigameStage.Part<RectTransform>(clock, "_hourHand").localEulerAngles.z, 270f, 285f);
+        AssertNoExceptions();
+    }
+}

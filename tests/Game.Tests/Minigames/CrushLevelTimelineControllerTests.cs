@@ -1,0 +1,43 @@
+using Levels.Crush;
+using Puzzles.Timeline;
+using Xunit;
+
+public class CrushLevelTimelineControllerTests : GameTest
+{
+    private static TimelinePuzzle Timeline(CrushLevelTimelineController.ButtonMode mode, out CrushLevelTimelineController controller)
+    {
+        controller = MinigameStage.Build<CrushLevelTimelineController>(c => SceneFile.Set(c, "_buttonMode", mode));
+        return controller.GetComponent<TimelinePuzzle>();
+    }
+
+    [Fact]
+    public void PressingTheButtonFastEnoughPlaysTheTimelineToTheEnd()
+    {
+        var timeline = Timeline(CrushLevelTimelineController.ButtonMode.Single, out var controller);
+        bool complete = false;
+        timeline.OnPuzzleCompleteEvent += p => complete = true;
+
+        for (int i = 0; i < 110; i++) Tap(MinigameStage.Part<UISimpleButton>(controller, "_buttonCenter"));
+        Play(0.1f);
+
+        Assert.True(complete);
+        AssertNoExceptions();
+    }
+
+    [Fact]
+    public void WithTwoButtonsOnlyAlternatePressesCountAndTheTimelineRunsBackUnpressed()
+    {
+        var timeline = Timeline(CrushLevelTimelineController.ButtonMode.Double, out var controller);
+        var left = MinigameStage.Part<UISimpleButton>(controller, "_buttonLeft");
+        var right = MinigameStage.Part<UISimpleButton>(controller, "_buttonRight");
+        Assert.False(MinigameStage.Part<UISimpleButton>(controller, "_buttonCenter").gameObject.activeSelf);
+
+        Tap(left);
+        Tap(left);
+        Tap(right);
+        Assert.Equal(0.02f, timeline.Progress, 4);
+        Play(1f);
+
+        Assert.Equal(0f, timeline.Progress, 4);
+    }
+}

@@ -1,0 +1,23 @@
+using Levels.WakeUp;
+using UnityEngine;
+using Xunit;
+
+public class WakeUpLevelPanelPullPaintObjectTests : GameTest
+{
+    // The paint pulls to the right, a quarter of the screen high at most: released past half way, it comes away.
+    [Theory, InlineData(100f, false), InlineData(250f, true)]
+    public void PaintPulledPastHalfWayComesAway(float pull, bool pulledAway)
+    {
+        var paint = MinigameStage.Build<WakeUpLevelPanelPullPaintObject>(ui: false);
+        bool complete = false;
+        paint.OnCompleteAction += () => complete = true;
+        var start = paint.transform.position;
+
+        PlayerInput.Drag(MinigameStage.Part<Touchable>(paint, "_touchable").gameObject, new Vector2(pull, 0f));
+        Play(1f);
+
+        Assert.Equal(pulledAway, complete);
+        Assert.Equal(pulledAway ? WakeUpLevelPanelPullPaintObject.DRAG_VALUE_MAX : 0f, paint.transform.position.x - start.x, 3);
+        AssertNoExceptions();
+    }
+}
