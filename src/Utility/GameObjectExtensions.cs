@@ -6,7 +6,7 @@ using UnityEngine;
 public static class GameObjectExtensions
 {
     /// <summary>
-    /// Destroys every child of the game object (at the end of the frame, as Destroy does)
+    /// Destroys every active child of the game object (at the end of the frame, as Destroy does)
     /// </summary>
     public static void DestroyChildren(this GameObject gameObject)
     {

@@ -103,13 +103,14 @@ public static class TransformExtensions
     #region Hierarchy
 
     /// <summary>
-    /// Destroys every child of the transform (at the end of the frame, as Destroy does)
+    /// Destroys every active child of the transform (at the end of the frame, as Destroy does); the
+    /// callers hide what they keep (a template, a header) before they clear a list
     /// </summary>
     public static void DestroyChildren(this Transform transform)
     {
         for (int i = transform.childCount - 1; i >= 0; i--)
         {
-            Object.Destroy(transform.GetChild(i).gameObject);
+            if (transform.GetChild(i).gameObject.activeSelf) Object.Destroy(transform.GetChild(i).gameObject);
         }
     }
 

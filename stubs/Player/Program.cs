@@ -1,6 +1,7 @@
-// Stand-in for the Unity player (the host program): registers the scene table, loads scene_start,
-// plays frames at 60 a second of game time and reads the player's commands from standard input:
-// wait S, tap NAME, drag NAME DX DY, key K, scene, dump. It quits at the end of input.
+// Stand-in for the Unity player (the host program): registers the scene table, loads scene_start (or the
+// scene its argument names, as the editor plays the scene open in it), plays frames at 60 a second of game
+// time and reads the player's commands from standard input: wait S, tap NAME (the rest of the line: a name
+// may hold spaces), drag NAME DX DY, key K, scene, dump. It quits at the end of input.
 using System;
 using System.Globalization;
 using System.IO;
@@ -12,11 +13,11 @@ public static class Program
 {
     public const float FrameTime = 1f / 60f;
 
-    public static void Main()
+    public static void Main(string[] args)
     {
         SceneTable.Register();
         EngineHost.UsePlayerPrefsFile(Path.Combine(AppContext.BaseDirectory, "playerprefs.json"));
-        EngineHost.LoadScene("scene_start");
+        EngineHost.LoadScene(args.Length > 0 ? args[0] : "scene_start");
 
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -48,7 +49,7 @@ public static class Program
                 EngineHost.Play(Number(words[1]), FrameTime);
                 break;
             case "tap":
-                PlayerInput.Tap(Find(words[1]));
+                PlayerInput.Tap(Find(string.Join(" ", words.Skip(1))));
                 break;
             case "drag":
                 PlayerInput.Drag(Find(words[1]), new Vector2(Number(words[2]), Number(words[3])));

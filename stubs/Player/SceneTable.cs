@@ -38,12 +38,14 @@ public static class SceneTable
     public static void Register()
     {
         EngineHost.RegisterScene("scene_start", typeof(StartScene), typeof(Camera));
-        EngineHost.RegisterScene("scene_menu", typeof(MenuScene));
-        EngineHost.RegisterScene("scene_debug", typeof(DebugScene), typeof(DebugSceneCommandsPanel), typeof(DebugSceneMiscPanel),
+        EngineHost.RegisterScene("scene_menu", MenuSceneFile.Finish, typeof(MenuScene));
+        EngineHost.RegisterScene("scene_debug", ScreenFiles.Debug, typeof(DebugScene), typeof(DebugSceneCommandsPanel), typeof(DebugSceneMiscPanel),
             typeof(DebugSceneVersionNumber), typeof(DebugSceneAudioSettings));
-        EngineHost.RegisterScene("scene_credits", typeof(CreditsScene), typeof(Camera));
+        EngineHost.RegisterScene("scene_credits", ScreenFiles.Credits, typeof(CreditsScene), typeof(Camera));
         EngineHost.RegisterScene("scene_end_landing", typeof(EndScene));
-        EngineHost.RegisterScene("scene_session_log", typeof(SceneSessionUIScene), typeof(Camera));
+        EngineHost.RegisterScene("scene_session_log", ScreenFiles.SessionLog, typeof(SceneSessionUIScene), typeof(Camera));
+        EngineHost.RegisterPrefab(typeof(LevelUI), ScreenFiles.LevelUI);
+        EngineHost.RegisterPrefab(typeof(Systems.DialogueBox.DialogueBoxUI), ScreenFiles.DialogueBoxUI);
         foreach (var level in Levels)
         {
             EngineHost.RegisterScene(LevelScene(level), Finisher(level), level, typeof(LevelCamera));

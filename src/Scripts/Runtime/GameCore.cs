@@ -19,6 +19,7 @@ public class GameCore : AbstractMonoBehaviour
         Instance = new GameObject("GameCore").AddComponent<GameCore>();
         DontDestroyOnLoad(Instance.gameObject);
 
+        CollageData.Data.Init();
         PlayerData.Data.TotalSessions++;
         PlayerData.Data.TotalSessionsThisPlaythrough++;
         AnalyticsManager.OnApplicationLaunched();

@@ -21,6 +21,7 @@ namespace UnityEngine
         private static readonly List<string> SceneOrder = new List<string>();
         private static readonly Dictionary<string, MethodInfo> Methods = new Dictionary<string, MethodInfo>();
         private static readonly Dictionary<Type, Type[]> Companions = new Dictionary<Type, Type[]>();
+        private static readonly Dictionary<Type, Action<GameObject>> PrefabFinishers = new Dictionary<Type, Action<GameObject>>();
         private static string _pendingScene;
         private static AsyncOperation _pendingOperation;
         private static Touch[] _nextTouches = new Touch[0];
@@ -93,6 +94,15 @@ namespace UnityEngine
                 foreach (var companion in companions) AddSceneComponent(go, companion);
             }
             return component;
+        }
+
+        /// <summary>
+        /// Registers what the prefab of this component type holds beyond its filled fields (its designer's
+        /// values, its parts' places): finish lays it out once it is built and filled, before it is used.
+        /// </summary>
+        public static void RegisterPrefab(Type componentType, Action<GameObject> finish)
+        {
+            PrefabFinishers[componentType] = finish;
         }
 
         /// <summary>Keeps PlayerPrefs in this file (null: in memory only).</summary>
@@ -499,6 +509,7 @@ namespace UnityEngine
                 {
                     AddSceneComponent(go, componentType);
                     SceneFiller.FillObject(go);
+                    if (PrefabFinishers.TryGetValue(componentType, out var finish)) finish(go);
                 }
                 return go;
             }
