@@ -28,6 +28,9 @@ public abstract class GameTest : IDisposable
             var field = type.GetField(name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
             field.SetValue(null, field.FieldType == typeof(bool) && name == "IsVisible" ? (object)true : null);
         }
+        // The loading screen's settings for the next load, as at launch (a test may end mid-load).
+        typeof(RenmelorLoadingScreen).GetMethod("ResetValues", BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(RenmelorLoadingScreen)), null);
         SceneTable.Register();
     }
 

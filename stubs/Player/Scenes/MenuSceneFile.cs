@@ -1,7 +1,7 @@
-// Stand-in for the menu scene's file (Unity engine's scene data): each panel's column and the panel its
-// back button (and the device's back key) returns to, the title's letters and the screen's corners that
-// take the hidden codes, the chapter list's rows inside the scroll view, the act header's term, and the
-// vibration and iCloud buttons inside the rows that hide them.
+// Stand-in for the menu scene's file (Unity engine's scene data): the panels on the master panel that slides
+// over the screen, each panel's column and the panel its back button (and the device's back key) returns
+// to, the title's letters and the screen's corners that take the hidden codes, the chapter list's rows
+// inside the scroll view, the act header's term, and the vibration and iCloud buttons inside their rows.
 using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.Events;
@@ -12,6 +12,11 @@ public static class MenuSceneFile
     public static void Finish(GameObject[] roots)
     {
         var menu = SceneFile.Root<MenuScene>(roots);
+        var master = (RectTransform)SceneFile.Get(menu, "_masterPanel");
+        master.SetParent(((Component)SceneFile.Get(menu, "_canvas")).transform, false);
+        master.anchorMin = Vector2.zero;
+        master.anchorMax = Vector2.one;
+        master.sizeDelta = Vector2.zero;
         Panel(menu, "_homePanel", 1, MenuScene.State.None);
         Panel(menu, "_aboutPanel", 0, MenuScene.State.Home);
         Panel(menu, "_aboutCreditsPanel", 0, MenuScene.State.About);
@@ -44,6 +49,7 @@ public static class MenuSceneFile
     private static Component Panel(MenuScene menu, string field, int column, MenuScene.State previous)
     {
         var panel = (Component)SceneFile.Get(menu, field);
+        panel.transform.SetParent((Transform)SceneFile.Get(menu, "_masterPanel"), false);
         SceneFile.Set(panel, "_column", column);
         SceneFile.Set(panel, "_previousPanel", previous);
         if (previous != MenuScene.State.None) ScreenFiles.NavButton(panel, "_backButton", field.Substring(1).Replace("Panel", "") + "Back", NavButtonState.Visible);

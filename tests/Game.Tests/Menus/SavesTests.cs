@@ -12,7 +12,7 @@ public class SavesTests : MenuTest
             Tap("startButton");
             PlayUntil("scene_wakeup");
             Find<AbstractLevel>().CompleteLevel();
-            Play(1f);
+            PlayUntil("scene_adulthood3");
         });
         foreach (var analytics in new[] { "APPLICATION_LAUNCHED {}", "GAME_STARTED {playthrough_count: 0}", "LEVEL_START {level_name: scene_wakeup}", "LEVEL_END {level_name: scene_wakeup, was_completed: True" })
         {
