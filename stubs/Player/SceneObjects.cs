@@ -11,11 +11,13 @@ public static class SceneObjects
         return Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Select(t => t.gameObject);
     }
 
-    /// <summary>The first active object of that name; "Parent/Name" names it under an object of that name.</summary>
+    /// <summary>The first active object of that name; else "Parent/Name" names one under an object named Parent.</summary>
     public static GameObject Find(string name)
     {
+        var objects = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).ToList();
         var path = name.Split('/');
-        return Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(go => go.name == path[path.Length - 1] && Under(go.transform.parent, path, path.Length - 2));
+        return objects.FirstOrDefault(go => go.name == name)
+            ?? objects.FirstOrDefault(go => go.name == path[path.Length - 1] && Under(go.transform.parent, path, path.Length - 2));
     }
 
     private static bool Under(Transform t, string[] path, int i)

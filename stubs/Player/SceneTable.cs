@@ -1,6 +1,7 @@
 // Stand-in for the Unity player's scene files (Unity engine): each scene name and the root
 // component type(s) that scene holds; the engine stand-in builds a scene's objects from these.
-// Every level scene holds its level and the level camera rig.
+// Every level scene holds its level and the level camera rig; the rig wakes first (its script
+// execution order), as the camera regions of the level's panels measure themselves by its camera.
 using System;
 using UnityEngine;
 
@@ -37,13 +38,17 @@ public static class SceneTable
 
     public static void Register()
     {
+        EngineHost.RegisterExecutionOrder(typeof(Puzzles.Jigsaw.JigsawPuzzle), -100);
+        Shaders.Register();
         EngineHost.RegisterScene("scene_start", typeof(StartScene), typeof(Camera));
-        EngineHost.RegisterScene("scene_menu", typeof(MenuScene));
-        EngineHost.RegisterScene("scene_debug", typeof(DebugScene), typeof(DebugSceneCommandsPanel), typeof(DebugSceneMiscPanel),
+        EngineHost.RegisterScene("scene_menu", MenuSceneFile.Finish, typeof(MenuScene));
+        EngineHost.RegisterScene("scene_debug", ScreenFiles.Debug, typeof(DebugScene), typeof(DebugSceneCommandsPanel), typeof(DebugSceneMiscPanel),
             typeof(DebugSceneVersionNumber), typeof(DebugSceneAudioSettings));
-        EngineHost.RegisterScene("scene_credits", typeof(CreditsScene), typeof(Camera));
+        EngineHost.RegisterScene("scene_credits", ScreenFiles.Credits, typeof(CreditsScene), typeof(Camera));
         EngineHost.RegisterScene("scene_end_landing", typeof(EndScene));
-        EngineHost.RegisterScene("scene_session_log", typeof(SceneSessionUIScene), typeof(Camera));
+        EngineHost.RegisterScene("scene_session_log", ScreenFiles.SessionLog, typeof(SceneSessionUIScene), typeof(Camera));
+        EngineHost.RegisterPrefab(typeof(LevelUI), ScreenFiles.LevelUI);
+        EngineHost.RegisterPrefab(typeof(Systems.DialogueBox.DialogueBoxUI), ScreenFiles.DialogueBoxUI);
         EngineHost.RegisterCompanions(typeof(Levels.Crash2.Crash2Level), typeof(Levels.Crash2.Crash2LevelAudioManager), typeof(Levels.Crash2.Crash2LevelAudioManagerPerPuzzle));
         foreach (var level in Levels)
         {

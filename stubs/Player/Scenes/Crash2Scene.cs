@@ -18,23 +18,23 @@ public static class Crash2Scene
         var puzzles = renderers.Select((r, i) => i < filled.Length ? filled[i] : SceneFile.Add(level, "puzzles[" + i + "]", typeof(DialPuzzle)).GetComponent<DialPuzzle>()).ToArray();
         for (int i = 0; i < puzzles.Length; i++)
         {
-            ChapterScene.Dial(puzzles[i], renderers[i], i == 3 ? 3 : 2);
+            PuzzleScenes.Dial(puzzles[i], renderers[i], i == 3 ? 3 : 2);
             puzzles[i].transform.position = Vector3.down * PanelSpacing * (i + 1);
         }
-        ChapterScene.Point(level, "_puzzles", puzzles);
+        PuzzleScenes.Point(level, "_puzzles", puzzles);
         var end = (CameraRegionComponent)SceneFile.Get(level, "_cameraRegionEnd");
         end.transform.position = Vector3.down * PanelSpacing * (puzzles.Length + 1);
 
         var scroller = (ContentScroller)SceneFile.Get(level, "_contentScroller");
-        ChapterScene.Point(scroller, "_startRegion", SceneFile.Get(level, "_cameraRegionStart"));
-        ChapterScene.Point(scroller, "_endRegion", puzzles[0].GetComponent<CameraRegionComponent>());
+        PuzzleScenes.Point(scroller, "_startRegion", SceneFile.Get(level, "_cameraRegionStart"));
+        PuzzleScenes.Point(scroller, "_endRegion", puzzles[0].GetComponent<CameraRegionComponent>());
         SceneFile.Set(scroller, "_enabledOnStart", true);
 
-        ChapterScene.Point(level.GetComponent<Crash2LevelAudioManager>(), "_puzzles", puzzles);
-        ChapterScene.Point(level.GetComponent<Crash2LevelAudioManagerPerPuzzle>(), "_puzzles", puzzles);
+        PuzzleScenes.Point(level.GetComponent<Crash2LevelAudioManager>(), "_puzzles", puzzles);
+        PuzzleScenes.Point(level.GetComponent<Crash2LevelAudioManagerPerPuzzle>(), "_puzzles", puzzles);
 
         var picture = SceneFile.Add(((GameObject)SceneFile.Get(level, "_outro")).transform, "picture",
             typeof(MeshRenderer), typeof(Crash2LevelMaterialAnimator), typeof(Crash2LevelObjectSpinner));
-        ChapterScene.Point(picture.GetComponent<Crash2LevelMaterialAnimator>(), "_renderer", picture.GetComponent<MeshRenderer>());
+        PuzzleScenes.Point(picture.GetComponent<Crash2LevelMaterialAnimator>(), "_renderer", picture.GetComponent<MeshRenderer>());
     }
 }

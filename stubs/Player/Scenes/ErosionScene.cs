@@ -10,6 +10,7 @@ public static class ErosionScene
         var level = SceneFile.Root<ErosionLevel>(roots);
         var nodes = SceneFile.Sequence(ChapterScene.NewSequence(level),
             typeof(ErosionLevelIntroPanel), typeof(ErosionLevelDeskPanel), typeof(ErosionLevelThemPanel), typeof(ErosionLevelKrishPanel));
-        ChapterScene.Point(nodes[3].GetComponent<ErosionLevelKrishPanel>(), "_nextButton", SceneFile.Get(level, "_endLevelButton"));
+        PuzzleScenes.Point(nodes[3].GetComponent<ErosionLevelKrishPanel>(), "_nextButton", SceneFile.Get(level, "_endLevelButton"));
+        PuzzleScenes.Dream((Puzzles.Dream.DreamPuzzle)SceneFile.Get(nodes[3].GetComponent<ErosionLevelKrishPanel>(), "_puzzle"));
     }
 }

@@ -1,8 +1,8 @@
 // Stand-in for the scene file of the Wake Up chapter (Unity engine's scene data): its panels in
-// order. The title's button and the strip's end button stand shown; the clock takes touches
-// through its circle collider; the window is last: its dial
-// puzzle (on a node of its own, out of the sequence) brings up the chapter's end button. Nothing
-// completes the money panel's node and its button has no listener, so its node is switched off.
+// order, the title card on the first. The title's button and the strip's end button stand shown;
+// the clock takes touches through its circle collider; the window is last: its dial puzzle (on a
+// node of its own, out of the sequence, where its scroller ends) brings up the chapter's end button.
+// Nothing completes the money panel's node and its button has no listener, so its node is off.
 using Levels.WakeUp;
 using Puzzles.Dial;
 using UnityEngine;
@@ -23,6 +23,7 @@ public static class WakeUpScene
         SceneFile.Set(sequence.Nodes[5], "_enabled", false);
 
         SceneFile.Set(SceneFile.Get(nodes[0].GetComponent<WakeUpLevelPanelTitle>(), "_button"), "_state", NavButtonState.Visible);
+        ScreenFiles.TitleCard(nodes[0].transform);
         ((Component)SceneFile.Get(SceneFile.Get(nodes[1].GetComponent<WakeUpLevelPanelPush>(), "_minigame"), "_button")).gameObject.AddComponent<SpriteRenderer>();
 
         ((Component)SceneFile.Get(nodes[3].GetComponent<WakeUpLevelPanelClock>(), "_clock")).gameObject.AddComponent<CircleCollider2D>();
@@ -34,9 +35,9 @@ public static class WakeUpScene
         SceneFile.Add(strip, "storeItems", typeof(WakeUpLevelPanelStripScrollBehaviourStoreItem));
 
         var window = nodes[6].GetComponent<WakeUpLevelPanelWindow>();
-        ChapterScene.Scroller((ContentScroller)SceneFile.Get(window, "_scroller"), nodes[6], PanelSpacing / 2f);
-        ChapterScene.Point(window, "_endLevelButton", SceneFile.Get(level, "_endLevelButton"));
         var puzzle = (DialPuzzle)SceneFile.Get(window, "_puzzle");
-        ChapterScene.Dial(puzzle, typeof(WakeUpLevelPanelWindowDialRenderer));
+        puzzle.transform.position = ChapterScene.Scroller((ContentScroller)SceneFile.Get(window, "_scroller"), nodes[6], PanelSpacing / 2f);
+        PuzzleScenes.Point(window, "_endLevelButton", SceneFile.Get(level, "_endLevelButton"));
+        PuzzleScenes.Dial(puzzle, typeof(WakeUpLevelPanelWindowDialRenderer), 2);
     }
 }

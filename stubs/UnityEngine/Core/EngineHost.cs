@@ -21,6 +21,8 @@ namespace UnityEngine
         private static readonly List<string> SceneOrder = new List<string>();
         private static readonly Dictionary<string, MethodInfo> Methods = new Dictionary<string, MethodInfo>();
         private static readonly Dictionary<Type, Type[]> Companions = new Dictionary<Type, Type[]>();
+        private static readonly Dictionary<Type, int> ExecutionOrder = new Dictionary<Type, int>();
+        private static readonly Dictionary<Type, Action<GameObject>> PrefabFinishers = new Dictionary<Type, Action<GameObject>>();
         private static string _pendingScene;
         private static AsyncOperation _pendingOperation;
         private static Touch[] _nextTouches = new Touch[0];
@@ -83,6 +85,24 @@ namespace UnityEngine
             Companions[type] = companions;
         }
 
+        /// <summary>
+        /// Stand-in for the project's Script Execution Order settings: scripts of this type (or a type derived
+        /// from it) wake before (negative order) or after (positive) the default ones woken with them.
+        /// </summary>
+        public static void RegisterExecutionOrder(Type type, int order)
+        {
+            ExecutionOrder[type] = order;
+        }
+
+        private static int OrderOf(MonoBehaviour behaviour)
+        {
+            for (var t = behaviour.GetType(); t != null; t = t.BaseType)
+            {
+                if (ExecutionOrder.TryGetValue(t, out int order)) return order;
+            }
+            return 0;
+        }
+
         /// <summary>Adds a component to a scene or prefab object, with the companions registered for its type.</summary>
         internal static Component AddSceneComponent(GameObject go, Type type)
         {
@@ -95,6 +115,21 @@ namespace UnityEngine
             return component;
         }
 
+        /// <summary>Registers what the shader of the material asset of that name draws when blitted (the game's shaders are not here).</summary>
+        public static void RegisterShaderPass(string material, ShaderPass pass)
+        {
+            Graphics.Passes[material] = pass;
+        }
+
+        /// <summary>
+        /// Registers what the prefab of this component type holds beyond its filled fields (its designer's
+        /// values, its parts' places): finish lays it out once it is built and filled, before it is used.
+        /// </summary>
+        public static void RegisterPrefab(Type componentType, Action<GameObject> finish)
+        {
+            PrefabFinishers[componentType] = finish;
+        }
+
         /// <summary>Keeps PlayerPrefs in this file (null: in memory only).</summary>
         public static void UsePlayerPrefsFile(string path)
         {
@@ -104,7 +139,7 @@ namespace UnityEngine
         /// <summary>Destroys everything and resets the clock, input, screen and loaded assets.</summary>
         public static void Reset()
         {
-            foreach (var go in Objects.ToArray()) DestroyNow(go);
+            foreach (var go in Objects.AsEnumerable().Reverse().ToArray()) DestroyNow(go);
             Objects.Clear();
             Behaviours.Clear();
             PendingStart.Clear();
@@ -146,14 +181,18 @@ namespace UnityEngine
             else Input.KeysHeld.Remove(key);
         }
 
+        /// <summary>Sets the device's acceleration (in g, gravity included); the gyroscope's user acceleration is what is left without gravity.</summary>
         public static void SetAcceleration(Vector3 acceleration)
         {
             Input.acceleration = acceleration;
+            Input.gyro.userAcceleration = acceleration - Input.gyro.gravity;
         }
 
+        /// <summary>Turns the device: its attitude, and gravity as the device now feels it.</summary>
         public static void SetGyroAttitude(Quaternion attitude)
         {
             Input.gyro.attitude = attitude;
+            Input.gyro.gravity = Quaternion.Inverse(attitude) * Input.Gravity;
         }
 
         /// <summary>Plays one frame of the given length.</summary>
@@ -303,13 +342,12 @@ namespace UnityEngine
             Call(b, "OnDisable");
         }
 
-        // Children wake before their parents, so that a scene's managers find their parts ready.
+        // Children wake before their parents, so that a scene's managers find their parts ready; the
+        // execution order set for a script comes first.
         private static void Activate(GameObject root)
         {
-            foreach (var go in Hierarchy(root, true, true).ToArray())
-            {
-                foreach (var b in go.ComponentList.OfType<MonoBehaviour>().ToArray()) Awaken(b);
-            }
+            var behaviours = Hierarchy(root, true, true).SelectMany(go => go.ComponentList.OfType<MonoBehaviour>()).ToArray();
+            foreach (var b in behaviours.OrderBy(OrderOf)) Awaken(b);
         }
 
         private static void Deactivate(GameObject root)
@@ -499,6 +537,7 @@ namespace UnityEngine
                 {
                     AddSceneComponent(go, componentType);
                     SceneFiller.FillObject(go);
+                    if (PrefabFinishers.TryGetValue(componentType, out var finish)) finish(go);
                 }
                 return go;
             }

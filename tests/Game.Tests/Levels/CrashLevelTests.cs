@@ -14,7 +14,8 @@ public class CrashLevelTests : LevelTest
         foreach (var puzzle in Field<CrashPuzzle[]>(level, "_puzzles"))
         {
             PlayUntil(() => puzzle.Started);
-            PlayerInput.Drag(puzzle.GetComponentInChildren<VisualTuner>().gameObject, new Vector2(500, 0));
+            Play(2f);
+            foreach (var tuner in puzzle.GetComponentsInChildren<VisualTuner>()) DragTo(tuner.transform, tuner.transform.position + Vector3.right * -tuner.Value / tuner.sensitivity);
             PlayUntil(() => puzzle.IsSolved);
         }
         var outro = Field<ContentNode>(level, "_outroNode");

@@ -12,17 +12,17 @@ public class DreamsLevelTests : LevelTest
         EnterChapter(Scenes.scene_dreams);
         var level = Find<DreamsLevel>();
         TapWhenShown(Field<NavButton>(Find<DreamsLevelTitlePanel>(), "_button"));
-        Paint(Field<DreamPuzzle>(level, "_firstKrishPuzzle"));
+        Reveal(Field<DreamPuzzle>(level, "_firstKrishPuzzle"));
         var final = Field<ContentNode>(level, "_finalKrishPuzzlePanel").GetComponent<DreamsLevelScrollPuzzlePanel>();
         PlayUntil(() => final.GetComponent<ContentNode>().CurrentState == ContentNode.State.Started);
         ScrollUntil(() => Field<DreamPuzzle>(level, "_finalKrishPuzzle").Started);
-        Paint(Field<DreamPuzzle>(level, "_finalKrishPuzzle"));
+        Reveal(Field<DreamPuzzle>(level, "_finalKrishPuzzle"));
         TapWhenShown(Field<NavButton>(Reach<DreamsLevelTramPanel>(), "_button"));
         var strip = Field<ContentNode>(level, "_midtroStrip").GetComponent<DreamsLevelScrollPanel>();
         PlayUntil(() => strip.GetComponent<ContentNode>().CurrentState == ContentNode.State.Started);
         ScrollUntil(() => Field<bool>(Field<ContentScroller>(strip, "_scroller"), "_isAtEnd"));
         TapWhenShown(Field<NavButton>(strip, "_button"));
-        Paint(Field<DreamPuzzle>(level, "_firstFlorencePuzzle"));
+        Reveal(Field<DreamPuzzle>(level, "_firstFlorencePuzzle"));
         PlayUntil(() => Field<ContentNode>(level, "_outro").CurrentState == ContentNode.State.Started);
         ScrollUntil(() => Field<bool>(Field<ContentScroller>(Field<ContentNode>(level, "_outro").GetComponent<DreamsLevelScrollPanel>(), "_scroller"), "_isAtEnd"));
         TapWhenShown(Field<NavButton>(level, "_endButton"));
@@ -30,10 +30,9 @@ public class DreamsLevelTests : LevelTest
     }
 
     // The player paints over the dream once it has started, then taps its panel's button.
-    private static void Paint(DreamPuzzle puzzle)
+    private static void Reveal(DreamPuzzle puzzle)
     {
-        PlayUntil(() => puzzle.Started);
-        PlayerInput.Drag(puzzle.GetComponentInChildren<MeshCollider>().gameObject, new Vector2(300, 300));
+        Paint(puzzle);
         TapWhenShown(Field<NavButton>(puzzle.transform.parent.GetComponent<AbstractDreamsLevelPanel>(), "_button"));
     }
 }

@@ -17,7 +17,7 @@ public class ErosionLevelTests : LevelTest
         PlayerInput.Turn(Field<AnalogClockMinigame>(them, "_clock").gameObject, 8f);
         TapWhenShown(Field<NavButton>(them, "_nextButton"));
         var krish = Find<ErosionLevelKrishPanel>();
-        PlayerInput.Drag(Field<Puzzles.Dream.DreamPuzzle>(krish, "_puzzle").GetComponentInChildren<MeshCollider>().gameObject, new Vector2(300, 300));
+        Paint(Field<Puzzles.Dream.DreamPuzzle>(krish, "_puzzle"));
         TapWhenShown(Field<NavButton>(krish, "_nextButton"));
         AssertHandedOn(Scenes.scene_erosion);
     }

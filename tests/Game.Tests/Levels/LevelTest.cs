@@ -59,19 +59,39 @@ public abstract class LevelTest : GameTest
         }
     }
 
-    /// <summary>Turns each dial of the puzzle by a slow drag until its picture lines up (the offset the player sees).</summary>
+    /// <summary>Once its dials have slid in, turns each by the drag that lines its picture up (the offset the player sees), held still before lifting.</summary>
     protected static void SolveDials(Puzzles.Dial.DialPuzzle puzzle)
     {
-        foreach (var row in Field<Puzzles.Dial.DialPuzzleInputRow[]>(Field<Puzzles.Dial.DialPuzzleInput>(puzzle, "_dialPuzzleInput"), "_dials"))
+        var rows = Field<Puzzles.Dial.DialPuzzleInputRow[]>(Field<Puzzles.Dial.DialPuzzleInput>(puzzle, "_dialPuzzleInput"), "_dials");
+        PlayUntil(() => puzzle.DialValues != null && rows[rows.Length - 1].gameObject.activeInHierarchy);
+        Play(2f);
+        for (int i = 0; i < rows.Length; i++)
         {
-            PlayUntil(() => row.gameObject.activeInHierarchy);
-            float turn = 1f - Field<float>(row, "_value");
-            var camera = Camera.main;
-            var from = camera.WorldToScreenPoint(row.transform.position);
-            var to = camera.WorldToScreenPoint(row.transform.position + Vector3.right * turn * row.transform.localScale.x / 2f);
-            PlayerInput.Drag(Field<Touchable>(row, "_touchable").gameObject, new Vector2(to.x - from.x, 0f), 60);
+            var touchable = Field<Touchable>(rows[i], "_touchable").transform;
+            DragTo(touchable, touchable.position + Vector3.right * (1f - puzzle.DialValues[i]) / 2f);
         }
         PlayUntil(() => puzzle.ContentNode.CurrentState == ContentNode.State.Complete);
+    }
+
+    /// <summary>A finger put on the thing, moved to the world point, held still a few frames and lifted.</summary>
+    protected static void DragTo(Transform thing, Vector3 to)
+    {
+        var from = Camera.main.WorldToScreenPoint(thing.position);
+        PlayerInput.Touch(from, (Vector2)(Camera.main.WorldToScreenPoint(to) - from), 3);
+        Play(1f);
+    }
+
+    /// <summary>Strokes across the dream's picture (half a unit square about its centre), one band after another, until it is revealed.</summary>
+    protected static void Paint(Puzzles.Dream.DreamPuzzle puzzle)
+    {
+        PlayUntil(() => puzzle.Started);
+        for (float y = 0.1875f; !puzzle.IsSolved; y -= 0.125f)
+        {
+            Assert.True(y > -0.25f, "painted all over, not revealed");
+            var from = Camera.main.WorldToScreenPoint(puzzle.transform.TransformPoint(new Vector3(-0.24f, y)));
+            PlayerInput.Touch(from, (Vector2)(Camera.main.WorldToScreenPoint(puzzle.transform.TransformPoint(new Vector3(0.24f, y))) - from));
+            Play(0.2f);
+        }
     }
 
     /// <summary>The chapter played through without a fault, completed in the save, and the next one of the level list loaded.</summary>
