@@ -2,7 +2,7 @@ using Levels.Crash2;
 using Puzzles.Dial;
 using Xunit;
 
-public class Crash2LevelTests : LevelTest
+public class Crash2LevelTests : LevelPlaythroughTest
 {
     [Fact]
     public void FourDialPuzzlesScrolledToAndFocusedHandOnToTheNextChapter()

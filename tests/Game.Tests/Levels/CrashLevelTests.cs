@@ -3,7 +3,7 @@ using Puzzles.Tuning;
 using UnityEngine;
 using Xunit;
 
-public class CrashLevelTests : LevelTest
+public class CrashLevelTests : LevelPlaythroughTest
 {
     // CrashLevel's end button does nothing: the strip plays to its outro and the chapter stays.
     [Fact]

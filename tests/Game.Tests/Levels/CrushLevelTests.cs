@@ -1,7 +1,7 @@
 using Levels.Crush;
 using Xunit;
 
-public class CrushLevelTests : LevelTest
+public class CrushLevelTests : LevelPlaythroughTest
 {
     // CrushLevel is empty: its timelines play through, and nothing completes the chapter.
     [Fact]

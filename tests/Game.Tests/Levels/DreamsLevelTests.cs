@@ -4,7 +4,7 @@ using Puzzles.Dream;
 using UnityEngine;
 using Xunit;
 
-public class DreamsLevelTests : LevelTest
+public class DreamsLevelTests : LevelPlaythroughTest
 {
     [Fact]
     public void DreamsPaintedTramRiddenAndStripsScrolledHandOnToTheNextChapter()

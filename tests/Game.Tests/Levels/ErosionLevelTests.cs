@@ -3,7 +3,7 @@ using Levels.Minigames.AnalogClock;
 using UnityEngine;
 using Xunit;
 
-public class ErosionLevelTests : LevelTest
+public class ErosionLevelTests : LevelPlaythroughTest
 {
     [Fact]
     public void ClocksTurnedAndKrishPaintedHandOnToTheNextChapter()

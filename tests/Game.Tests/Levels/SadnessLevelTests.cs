@@ -2,7 +2,7 @@ using Levels.Minigames.AnalogClock;
 using Levels.Sadness;
 using Xunit;
 
-public class SadnessLevelTests : LevelTest
+public class SadnessLevelTests : LevelPlaythroughTest
 {
     [Fact]
     public void ClockTurnedAndMumCalledHandOnToTheNextChapter()

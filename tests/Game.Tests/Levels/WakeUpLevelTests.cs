@@ -5,7 +5,7 @@ using Puzzles.Dial;
 using UnityEngine;
 using Xunit;
 
-public class WakeUpLevelTests : LevelTest
+public class WakeUpLevelTests : LevelPlaythroughTest
 {
     [Fact]
     public void WokenUpPulledClockTurnedStripScrolledAndWindowFocusedHandOnToTheNextChapter()

@@ -7,7 +7,7 @@ using Xunit;
 /// Base of the chapters' tests: a chapter entered from its row in the chapter select, its panels
 /// played by touches, and the hand-over to the next chapter checked.
 /// </summary>
-public abstract class LevelTest : GameTest
+public abstract class LevelPlaythroughTest : GameTest
 {
     /// <summary>Taps the chapter's row in the chapter select (the chapters before it complete in the save) and waits for the chapter.</summary>
     protected static void EnterChapter(Scenes scene)
