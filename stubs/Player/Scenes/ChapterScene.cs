@@ -1,7 +1,9 @@
 // Stand-in for what the chapters' scene files set on their sequences (Unity engine's scene data):
 // a sequence object of its own, nodes that wait for a button rather than move on by themselves,
-// nodes whose way to the next is a custom transition the level supplies, and scrollers from a panel
-// down. (Puzzles are laid out as PuzzleScenes does.)
+// nodes whose way to the next is a custom transition the level supplies, scrollers from a panel
+// down, and arrays of scene objects longer than the two filled in. (Puzzles are laid out as
+// PuzzleScenes does.)
+using System.Linq;
 using Renmelor.CSM;
 using UnityEngine;
 
@@ -37,5 +39,15 @@ public static class ChapterScene
         var end = (CameraRegionComponent)SceneFile.Get(scroller, "_endRegion");
         end.transform.position = node.transform.position + Vector3.down * distance;
         return end.transform.position;
+    }
+
+    /// <summary>The array field holds that many objects: the filled ones and more made like them under the script; returns them.</summary>
+    public static T[] More<T>(Component owner, string field, int count) where T : Component
+    {
+        var filled = (T[])SceneFile.Get(owner, field);
+        var all = Enumerable.Range(0, count).Select(i => i < filled.Length ? filled[i]
+            : SceneFile.Add(owner, field.TrimStart('_') + "[" + i + "]", typeof(T)).GetComponent<T>()).ToArray();
+        SceneFile.Set(owner, field, all);
+        return all;
     }
 }

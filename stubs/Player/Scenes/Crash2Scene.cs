@@ -1,7 +1,6 @@
 // Stand-in for the scene file of the second Crash chapter (Unity engine's scene data): four dial
 // puzzles (frames 1 to 4, the last with three dials) down a scrolled strip, from the start region to the end region, with the
 // audio managers that follow them and the outro's spinning, animated picture.
-using System.Linq;
 using Levels.Crash2;
 using Puzzles.Dial;
 using UnityEngine;
@@ -14,14 +13,12 @@ public static class Crash2Scene
     {
         var level = SceneFile.Root<Crash2Level>(roots);
         var renderers = new[] { typeof(Frame1DialRenderer), typeof(Frame2DialRenderer), typeof(Frame3DialRenderer), typeof(Frame4DialRenderer) };
-        var filled = (DialPuzzle[])SceneFile.Get(level, "_puzzles");
-        var puzzles = renderers.Select((r, i) => i < filled.Length ? filled[i] : SceneFile.Add(level, "puzzles[" + i + "]", typeof(DialPuzzle)).GetComponent<DialPuzzle>()).ToArray();
+        var puzzles = ChapterScene.More<DialPuzzle>(level, "_puzzles", renderers.Length);
         for (int i = 0; i < puzzles.Length; i++)
         {
             PuzzleScenes.Dial(puzzles[i], renderers[i], i == 3 ? 3 : 2);
             puzzles[i].transform.position = Vector3.down * PanelSpacing * (i + 1);
         }
-        PuzzleScenes.Point(level, "_puzzles", puzzles);
         var end = (CameraRegionComponent)SceneFile.Get(level, "_cameraRegionEnd");
         end.transform.position = Vector3.down * PanelSpacing * (puzzles.Length + 1);
 

@@ -49,13 +49,13 @@ public abstract class LevelPlaythroughTest : GameTest
         return (T)SceneFile.Get(target, field);
     }
 
-    /// <summary>Swipes up on the empty screen (scrolling down the strip) until the condition holds.</summary>
+    /// <summary>Swipes up from the bottom of the screen (scrolling down the strip) until the condition holds.</summary>
     protected static void ScrollUntil(Func<bool> condition)
     {
         for (int i = 0; !condition(); i++)
         {
             Assert.True(i < 10, "scrolled to no end");
-            PlayerInput.Touch(new Vector2(375, 300), new Vector2(0, 700));
+            PlayerInput.Touch(new Vector2(375, 60), new Vector2(0, 700));
         }
     }
 
@@ -79,6 +79,13 @@ public abstract class LevelPlaythroughTest : GameTest
         var from = Camera.main.WorldToScreenPoint(thing.position);
         PlayerInput.Touch(from, (Vector2)(Camera.main.WorldToScreenPoint(to) - from), 3);
         Play(1f);
+    }
+
+    /// <summary>Drops each piece of the jigsaw in its place.</summary>
+    protected static void SolveJigsaw(Puzzles.Jigsaw.JigsawPuzzle puzzle)
+    {
+        foreach (var piece in puzzle.Pieces) DragTo(piece.transform, piece.transform.parent.TransformPoint(piece.SolutionOffset));
+        PlayUntil(() => puzzle.IsSolved);
     }
 
     /// <summary>Strokes across the dream's picture (half a unit square about its centre), one band after another, until it is revealed.</summary>
