@@ -81,11 +81,11 @@ public abstract class LevelPlaythroughTest : GameTest
         Play(1f);
     }
 
-    /// <summary>Drops each piece of the jigsaw in its place.</summary>
-    protected static void SolveJigsaw(Puzzles.Jigsaw.JigsawPuzzle puzzle)
+    /// <summary>Drops each piece of the jigsaw in its place (until the condition holds: by default, the jigsaw solved).</summary>
+    protected static void SolveJigsaw(Puzzles.Jigsaw.JigsawPuzzle puzzle, Func<bool> done = null)
     {
         foreach (var piece in puzzle.Pieces) DragTo(piece.transform, piece.transform.parent.TransformPoint(piece.SolutionOffset));
-        PlayUntil(() => puzzle.IsSolved);
+        PlayUntil(done ?? (() => puzzle.IsSolved));
     }
 
     /// <summary>Strokes across the dream's picture (half a unit square about its centre), one band after another, until it is revealed.</summary>
