@@ -3,6 +3,8 @@ using System;
 
 namespace UnityEngine
 {
+    // Serialized with the objects that hold it, so Instantiate copies it as Unity does.
+    [Serializable]
     public class AnimationCurve
     {
         private Keyframe[] m_Keys;
