@@ -60,13 +60,13 @@ public abstract class AbstractLevel : AbstractMonoBehaviour
         if (_isComplete) return;
         _isComplete = true;
 
+        // An older or a test level is outside the level list: no chapter to record, no next scene.
+        if (LevelInfo == null) return;
+
         LevelManager.OnLevelComplete(this);
 
-        if (LevelInfo != null)
-        {
-            PlayerData.Data.SetLevelComplete(LevelInfo.LevelID);
-            AnalyticsManager.OnLevelEnd(Scene, true, Time.time - _startTime, PlayerData.Data.GetLevelCompleteCount(LevelInfo.LevelID));
-        }
+        PlayerData.Data.SetLevelComplete(LevelInfo.LevelID);
+        AnalyticsManager.OnLevelEnd(Scene, true, Time.time - _startTime, PlayerData.Data.GetLevelCompleteCount(LevelInfo.LevelID));
         SceneSessionData.Data.LevelComplete(Scene);
 
         if (LevelManager.HasNextLevel)
