@@ -1,6 +1,6 @@
 // Stand-in for the phone's touch screen (host program): a finger put down at a screen point (or on
 // an object, which the EventSystem then takes as the one hit), moved over a few frames, held still
-// for some frames (none by default) and lifted.
+// for some frames (none by default) and lifted; or turned round an object's centre.
 using UnityEngine;
 
 public static class PlayerInput
@@ -16,6 +16,29 @@ public static class PlayerInput
     {
         EngineHost.PointerTarget = target;
         Touch(SceneObjects.ScreenPosition(target), legs);
+        EngineHost.PointerTarget = null;
+    }
+
+    /// <summary>A drag on the object held still for some frames before the finger lifts (so that nothing spins on).</summary>
+    public static void Drag(GameObject target, Vector2 delta, int holdFrames)
+    {
+        EngineHost.PointerTarget = target;
+        Touch(SceneObjects.ScreenPosition(target), delta, holdFrames);
+        EngineHost.PointerTarget = null;
+    }
+
+    /// <summary>A finger turned around the object's centre on the screen, clockwise, a turn a second.</summary>
+    public static void Turn(GameObject target, float turns, float radius = 100f)
+    {
+        EngineHost.PointerTarget = target;
+        var centre = SceneObjects.ScreenPosition(target);
+        int steps = Mathf.CeilToInt(turns * 60);
+        for (int i = 0; i <= steps; i++)
+        {
+            float angle = -i * turns * 2f * Mathf.PI / steps;
+            var phase = i == 0 ? TouchPhase.Began : i == steps ? TouchPhase.Ended : TouchPhase.Moved;
+            Set(phase, centre + radius * new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)), Vector2.zero);
+        }
         EngineHost.PointerTarget = null;
     }
 

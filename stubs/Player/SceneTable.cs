@@ -49,6 +49,7 @@ public static class SceneTable
         EngineHost.RegisterScene("scene_session_log", ScreenFiles.SessionLog, typeof(SceneSessionUIScene), typeof(Camera));
         EngineHost.RegisterPrefab(typeof(LevelUI), ScreenFiles.LevelUI);
         EngineHost.RegisterPrefab(typeof(Systems.DialogueBox.DialogueBoxUI), ScreenFiles.DialogueBoxUI);
+        EngineHost.RegisterCompanions(typeof(Levels.Crash2.Crash2Level), typeof(Levels.Crash2.Crash2LevelAudioManager), typeof(Levels.Crash2.Crash2LevelAudioManagerPerPuzzle));
         foreach (var level in Levels)
         {
             EngineHost.RegisterScene(LevelScene(level), Finisher(level), typeof(LevelCamera), level);

@@ -13,14 +13,16 @@ using UnityEngine;
 
 public static class PuzzleScenes
 {
-    /// <summary>Points a filled field at other objects of the scene: the children filled in for it go.</summary>
+    /// <summary>Points a filled field at other objects of the scene: the children filled in for it (and not kept) go.</summary>
     public static void Point(Component target, string field, object value)
     {
         var old = SceneFile.Get(target, field);
         SceneFile.Set(target, field, value);
-        foreach (var filled in old as IEnumerable ?? new[] { old })
+        var kept = (value as IEnumerable ?? new[] { value }).Cast<object>().ToList();
+        foreach (var filled in (old as IEnumerable ?? new[] { old }).Cast<object>().Where(o => !kept.Contains(o)))
         {
-            if (filled is Component c && c.transform.parent == target.transform) UnityEngine.Object.DestroyImmediate(c.gameObject);
+            var go = filled as GameObject ?? (filled as Component)?.gameObject;
+            if (go != null && go.transform.parent == target.transform) UnityEngine.Object.DestroyImmediate(go);
         }
     }
 
