@@ -1,6 +1,7 @@
 // Stand-in for the Unity player's scene files (Unity engine): each scene name and the root
 // component type(s) that scene holds; the engine stand-in builds a scene's objects from these.
-// Every level scene holds its level and the level camera rig.
+// Every level scene holds its level and the level camera rig; the rig wakes first (its script
+// execution order), as the camera regions of the level's panels measure themselves by its camera.
 using System;
 using UnityEngine;
 
@@ -37,6 +38,8 @@ public static class SceneTable
 
     public static void Register()
     {
+        // A packing item is touched and measured by its collider.
+        EngineHost.RegisterCompanions(typeof(Levels.Minigames.Shelf.ShelfMinigameItem), typeof(Touchable), typeof(BoxCollider2D));
         EngineHost.RegisterScene("scene_start", typeof(StartScene), typeof(Camera));
         EngineHost.RegisterScene("scene_menu", typeof(MenuScene));
         EngineHost.RegisterScene("scene_debug", typeof(DebugScene), typeof(DebugSceneCommandsPanel), typeof(DebugSceneMiscPanel),
@@ -46,7 +49,7 @@ public static class SceneTable
         EngineHost.RegisterScene("scene_session_log", typeof(SceneSessionUIScene), typeof(Camera));
         foreach (var level in Levels)
         {
-            EngineHost.RegisterScene(LevelScene(level), Finisher(level), level, typeof(LevelCamera));
+            EngineHost.RegisterScene(LevelScene(level), Finisher(level), typeof(LevelCamera), level);
         }
     }
 }

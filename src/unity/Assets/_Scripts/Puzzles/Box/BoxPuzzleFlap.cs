@@ -104,7 +104,7 @@ namespace Puzzles.Box
         /// </summary>
         public BoxPuzzle.State CurrentState
         {
-            get { return Mathf.Abs(_rotation) > STATE_ROTATION_THRESSHOLD ? BoxPuzzle.State.Closed : BoxPuzzle.State.Opened; }
+            get { return Mathf.Abs(_rotation) > STATE_ROTATION_THRESSHOLD ? BoxPuzzle.State.Opened : BoxPuzzle.State.Closed; }
         }
 
         #endregion
