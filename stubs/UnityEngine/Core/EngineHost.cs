@@ -477,6 +477,8 @@ namespace UnityEngine
                 }
                 SceneFinishers.TryGetValue(name, out var finish);
                 if (finish != null) finish(roots.ToArray());
+                // The scene file's own top-level objects wake with the roots.
+                roots.AddRange(LiveObjects().Where(go => go.transform.parent == null && !go.DontDestroy && !roots.Contains(go)));
             }
             finally
             {

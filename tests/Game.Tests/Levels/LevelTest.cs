@@ -67,6 +67,22 @@ public abstract class LevelTest : GameTest
         EngineHost.Step(Program.FrameTime);
     }
 
+    /// <summary>Drags a packing item onto the middle of a shelf (or a tray's storage).</summary>
+    protected static void Shelve(Component item, Component shelf)
+    {
+        Play(0.5f);
+        DragTo(item, shelf.GetComponent<BoxCollider2D>().bounds.center);
+    }
+
+    /// <summary>Swings both flaps of the panel's box over.</summary>
+    protected static void SwingBoxFlaps(Component panel)
+    {
+        var box = (Puzzles.Box.BoxPuzzle)SceneFile.Get(AwaitPanel(panel), "_boxPuzzle");
+        DragBy((Component)SceneFile.Get(box, "_right"), new Vector2(375f, 0f));
+        DragBy((Component)SceneFile.Get(box, "_left"), new Vector2(-375f, 0f));
+        Until(() => box.IsSolved);
+    }
+
     /// <summary>The level completed: recorded in the save, and the next chapter of the list loads.</summary>
     protected void AssertHandedOn()
     {

@@ -14,15 +14,11 @@ public class MovingOut2LevelTests : LevelTest
         {
             AwaitPanel(room);
             Play(1f);
-            var storage = (Component)SceneFile.Get(Find<ShelfMinigameTray>(), "_storage");
-            foreach (var item in (ShelfMinigameItem[])SceneFile.Get(room, "_hisItems")) DragTo(item, storage.transform.position);
+            foreach (var item in (ShelfMinigameItem[])SceneFile.Get(room, "_hisItems")) Shelve(item, (Component)SceneFile.Get(Find<ShelfMinigameTray>(), "_storage"));
         }
         AwaitPanel(Find<MovingOut2LevelPanelCouch>());
         Press((NavButton)SceneFile.Get(Find<MovingOut2LevelPanelCouch>(), "_navButton"));
-        var box = (Puzzles.Box.BoxPuzzle)SceneFile.Get(AwaitPanel(Find<MovingOut2LevelPanelBox>()), "_boxPuzzle");
-        DragBy((Component)SceneFile.Get(box, "_right"), new Vector2(375f, 0f));
-        DragBy((Component)SceneFile.Get(box, "_left"), new Vector2(-375f, 0f));
-        Until(() => box.IsSolved);
+        SwingBoxFlaps(Find<MovingOut2LevelPanelBox>());
 
         Press((NavButton)SceneFile.Get(level, "_nextLevelButton"));
         AssertHandedOn();
