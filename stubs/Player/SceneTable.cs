@@ -39,8 +39,10 @@ public static class SceneTable
     public static void Register()
     {
         // A packing item is touched and measured by its collider; a shelf takes what is dropped on its collider.
+        // A grid item is touched on its collider.
         EngineHost.RegisterCompanions(typeof(Levels.Minigames.Shelf.ShelfMinigameItem), typeof(Touchable), typeof(BoxCollider2D));
         EngineHost.RegisterCompanions(typeof(Levels.Minigames.Shelf.ShelfMinigame), typeof(BoxCollider2D));
+        EngineHost.RegisterCompanions(typeof(Levels.Minigames.Grid.GridMinigameItem), typeof(BoxCollider2D));
         EngineHost.RegisterScene("scene_start", typeof(StartScene), typeof(Camera));
         EngineHost.RegisterScene("scene_menu", typeof(MenuScene));
         EngineHost.RegisterScene("scene_debug", typeof(DebugScene), typeof(DebugSceneCommandsPanel), typeof(DebugSceneMiscPanel),

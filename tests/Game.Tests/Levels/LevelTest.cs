@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 /// <summary>
@@ -10,7 +12,7 @@ public abstract class LevelTest : GameTest
 {
     private LevelManagerLevel _row;
 
-    protected T Open<T>(string levelId) where T : AbstractLevel
+    public T Open<T>(string levelId) where T : AbstractLevel
     {
         _row = LevelManager.Instance.GetLevelInfoByID(levelId);
         LoadScene(_row.SceneID.ToString());
@@ -30,7 +32,7 @@ public abstract class LevelTest : GameTest
     protected static T AwaitPanel<T>(T panel) where T : Component
     {
         var node = panel.GetComponent<ContentNode>();
-        var sequence = node.GetComponentInParent<ContentSequence>();
+        var sequence = Object.FindObjectsOfType<ContentSequence>().First(s => s.Nodes.Any(n => n.node == node));
         Until(() => sequence.CurrentNode == node && sequence.CurrentState == ContentSequence.State.Running);
         return panel;
     }
@@ -83,12 +85,12 @@ public abstract class LevelTest : GameTest
         Until(() => box.IsSolved);
     }
 
-    /// <summary>The level completed: recorded in the save, and the next chapter of the list loads.</summary>
-    protected void AssertHandedOn()
+    /// <summary>The level completed without a fault: recorded in the save, and the next chapter of the list loads.</summary>
+    public void AssertHandedOn()
     {
         Assert.True(PlayerData.Data.IsLevelComplete(_row.LevelID));
+        AssertNoExceptions();
         var next = LevelManager.Instance.GetNextLevelScene(_row.SceneID);
         Until(() => ActiveScene == next.ToString());
-        AssertNoExceptions();
     }
 }

@@ -1,0 +1,41 @@
+using System.Linq;
+using Levels.Minigames.Grid;
+using Levels.MovingIn3;
+using UnityEngine;
+using Xunit;
+
+public class MovingIn3LevelTests : LevelTest
+{
+    [Fact]
+    public void SettlesInRoomByRoomThenSavesTheRoomsWithHisThingsAdded()
+    {
+        PlayThrough(this);
+
+        var kitchen = PlayerData.Data.GetMovingPanelsData().Single(p => p.persistenceID == 4).grids.Single();
+        Assert.Equal(40, kitchen.persistenceID);
+        Assert.Equal(new[] { 400, 401, 402, 403, 404 }, kitchen.items.Select(i => i.persistenceID).OrderBy(i => i));
+        Assert.Contains(kitchen.items, i => i.persistenceID == 403 && i.position.x == 0 && i.position.y == 0);
+        Assert.Contains(kitchen.items, i => i.persistenceID == 404 && i.position.x == 1 && i.position.y == 0);
+    }
+
+    /// <summary>Plays the chapter through, putting her things in each room's top row, left to right.</summary>
+    public static void PlayThrough(LevelTest test)
+    {
+        var level = test.Open<MovingIn3Level>("movingin3");
+        Tap(AwaitPanel(Find<MovingIn3LevelPanelYear>()));
+        Press((NavButton)SceneFile.Get(AwaitPanel(Find<MovingIn3LevelPanelIntro>()), "_nextButton"));
+        SwingBoxFlaps(Find<MovingIn3LevelPanelBox>());
+        foreach (var room in Object.FindObjectsOfType<AbstractMovingIn3LevelItemsPanel>().OrderBy(p => p.transform.position.x))
+        {
+            AwaitPanel(room);
+            Play(1f);
+            var grid = room.GetComponentInChildren<GridMinigame>();
+            var hers = (GridMinigameItem[])SceneFile.Get(room, "_trayedItems");
+            for (int i = 0; i < hers.Length; i++) DragTo(hers[i], grid.transform.position + (Vector3)grid.GetCellPosition(i, 0));
+        }
+        Press((NavButton)SceneFile.Get(AwaitPanel(Find<MovingIn3LevelPanelCouch>()), "_nextButton"));
+        AwaitPanel((ContentScroller)SceneFile.Get(level, "_scroller"));
+        Press((NavButton)SceneFile.Get(level, "_levelEndButton"));
+        test.AssertHandedOn();
+    }
+}
