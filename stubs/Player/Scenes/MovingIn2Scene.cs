@@ -30,9 +30,9 @@ public static class MovingIn2Scene
             .Concat(Enumerable.Range(2, 4).Select(i => SceneFile.Add(shoes, "shoes" + i, typeof(ShelfMinigameItem)).GetComponent<ShelfMinigameItem>())).ToArray());
         SceneFile.Set(shoes, "_traySlots", 6);
 
-        SceneFile.Set(level, "_finalPanel", nodes[7].GetComponent<ContentNode>());
-        SceneFile.Set(level, "_outro", nodes[9].GetComponent<ContentNode>());
-        SceneFile.Set(level, "_stripScroller", nodes[9].GetComponent<StripScroller>());
+        LevelScenes.Wire(level, "_finalPanel", nodes[7].GetComponent<ContentNode>());
+        LevelScenes.Wire(level, "_outro", nodes[9].GetComponent<ContentNode>());
+        LevelScenes.Wire(level, "_stripScroller", nodes[9].GetComponent<StripScroller>());
         SceneFile.Set(SceneFile.Get(level, "_navButton"), "_state", NavButtonState.Visible);
     }
 

@@ -88,7 +88,7 @@ public abstract class LevelTest : GameTest
     /// <summary>The level completed without a fault: recorded in the save, and the next chapter of the list loads.</summary>
     public void AssertHandedOn()
     {
-        Assert.True(PlayerData.Data.IsLevelComplete(_row.LevelID));
+        Until(() => PlayerData.Data.IsLevelComplete(_row.LevelID));
         AssertNoExceptions();
         var next = LevelManager.Instance.GetNextLevelScene(_row.SceneID);
         Until(() => ActiveScene == next.ToString());
