@@ -53,7 +53,7 @@ public static class Program
                 PlayerInput.Tap(Find(string.Join(" ", words.Skip(1))));
                 break;
             case "drag":
-                PlayerInput.Drag(Find(words[1]), new Vector2(Number(words[2]), Number(words[3])));
+                PlayerInput.Drag(Find(string.Join(" ", words.Skip(1).SkipLast(2))), new Vector2(Number(words[^2]), Number(words[^1])));
                 break;
             case "turn":
                 PlayerInput.Turn(Find(words[1]), Number(words[2]));

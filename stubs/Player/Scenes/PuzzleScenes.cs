@@ -4,12 +4,15 @@
 using System;
 using System.Collections;
 using System.Linq;
+using Puzzles.Art;
 using Puzzles.Dial;
 using Puzzles.Dream;
 using Levels.Crash;
 using Puzzles.Jigsaw;
+using Puzzles.Math;
 using Puzzles.Tuning;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class PuzzleScenes
 {
@@ -119,5 +122,24 @@ public static class PuzzleScenes
             for (int x = 0; x < 64; x++) brush.SetPixel(x, y, new Color(1f, 1f, 1f, new Vector2(x - 31.5f, y - 31.5f).magnitude < 32f ? 1f : 0f));
         }
         SceneFile.Set(puzzle, "_brushTexture", brush);
+    }
+
+    /// <summary>A collage puzzle on its canvas (a unit a canvas pixel): the paper above, the two swatches below it.</summary>
+    public static void Collage(ArtPuzzle puzzle)
+    {
+        ((RectTransform)SceneFile.Get(puzzle, "_collageRegion")).localPosition = new Vector3(0f, 300f);
+        var swatches = (ArtPuzzleSwatch[])SceneFile.Get(puzzle, "_swatches");
+        swatches[0].transform.localPosition = new Vector3(-150f, -300f);
+        swatches[1].transform.localPosition = new Vector3(150f, -300f);
+    }
+
+    /// <summary>An addition puzzle on its canvas: the question above, the answer field beside it, the number pieces' template (touched on its image) in its grid below.</summary>
+    public static void Addition(MathPuzzle puzzle)
+    {
+        var template = (MathPuzzlePiece)SceneFile.Get(puzzle, "_pieceTemplate");
+        template.transform.SetParent(SceneFile.Add(puzzle, "pieces", typeof(GridLayoutGroup)).transform, false);
+        template.transform.localPosition = new Vector3(0f, -300f);
+        SceneFile.Set(template, "_targets", new Graphic[] { template.gameObject.AddComponent<Image>() });
+        ((Image)SceneFile.Get(puzzle, "_answerField")).transform.localPosition = new Vector3(0f, 300f);
     }
 }

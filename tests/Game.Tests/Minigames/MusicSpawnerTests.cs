@@ -24,9 +24,9 @@ public class MusicSpawnerTests : GameTest
         return spawner;
     }
 
-    private List<MusicNote> ShownNotes()
+    internal static List<MusicNote> ShownNotes(MusicNote prefab)
     {
-        return ObjectPool.GetSpawned(_prefab, null, false).Where(n => !(bool)SceneFile.Get(n, "_hidden")).ToList();
+        return ObjectPool.GetSpawned(prefab, null, false).Where(n => !(bool)SceneFile.Get(n, "_hidden")).ToList();
     }
 
     [Fact]
@@ -40,7 +40,7 @@ public class MusicSpawnerTests : GameTest
 
         for (int i = 0; i < 20 && !complete; i++)
         {
-            foreach (var note in ShownNotes()) Tap(MinigameStage.Part<Touchable>(note, "_touchable"));
+            foreach (var note in ShownNotes(_prefab)) Tap(MinigameStage.Part<Touchable>(note, "_touchable"));
             Play(0.5f);
         }
         Play(6f);
@@ -58,6 +58,6 @@ public class MusicSpawnerTests : GameTest
         StartedSpawner();
         Play(5f);
 
-        Assert.Single(ShownNotes());
+        Assert.Single(ShownNotes(_prefab));
     }
 }

@@ -5,16 +5,9 @@ using Xunit;
 
 public class ArtPuzzleTests : PuzzleSceneTest
 {
-    // The paper above, the two swatches below it.
     private ArtPuzzle Build()
     {
-        var puzzle = BuildOnCanvas<ArtPuzzle>(p =>
-        {
-            Get<RectTransform>(p, "_collageRegion").localPosition = new Vector3(0f, 300f);
-            var swatches = Get<ArtPuzzleSwatch[]>(p, "_swatches");
-            swatches[0].transform.localPosition = new Vector3(-150f, -300f);
-            swatches[1].transform.localPosition = new Vector3(150f, -300f);
-        });
+        var puzzle = BuildOnCanvas<ArtPuzzle>(PuzzleScenes.Collage);
         puzzle.StartPuzzle();
         Play(1f);
         return puzzle;
@@ -27,7 +20,7 @@ public class ArtPuzzleTests : PuzzleSceneTest
         Play(0.5f);
     }
 
-    private static ArtPuzzlePiece[] PlaceSix(ArtPuzzle puzzle)
+    internal static ArtPuzzlePiece[] PlaceSix(ArtPuzzle puzzle)
     {
         var pieces = Get<ArtPuzzleSwatch[]>(puzzle, "_swatches").SelectMany(s => s.Pieces.Take(3)).ToArray();
         foreach (var piece in pieces) Drag(piece, puzzle.Region.position);

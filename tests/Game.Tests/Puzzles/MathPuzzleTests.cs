@@ -6,20 +6,12 @@ using Xunit;
 
 public class MathPuzzleTests : PuzzleSceneTest
 {
-    // The question above, the answer field beside it, the number pieces' template in its grid below.
     private MathPuzzle Build()
     {
-        return BuildOnCanvas<MathPuzzle>(p =>
-        {
-            var template = Get<MathPuzzlePiece>(p, "_pieceTemplate");
-            template.transform.SetParent(SceneFile.Add(p, "pieces", typeof(GridLayoutGroup)).transform, false);
-            template.transform.localPosition = new Vector3(0f, -300f);
-            SceneFile.Set(template, "_targets", new Graphic[] { template.gameObject.AddComponent<Image>() });
-            Get<Image>(p, "_answerField").transform.localPosition = new Vector3(0f, 300f);
-        });
+        return BuildOnCanvas<MathPuzzle>(PuzzleScenes.Addition);
     }
 
-    private static void DragOntoTheAnswer(MathPuzzle puzzle, int value)
+    internal static void DragOntoTheAnswer(MathPuzzle puzzle, int value)
     {
         var piece = Object.FindObjectsOfType<MathPuzzlePiece>().First(x => x.Value == value);
         var screen = Camera.main.WorldToScreenPoint(piece.transform.position);
@@ -27,7 +19,7 @@ public class MathPuzzleTests : PuzzleSceneTest
         Play(1f);
     }
 
-    private static int Answer(MathPuzzle puzzle)
+    internal static int Answer(MathPuzzle puzzle)
     {
         int first = int.Parse(Get<Text>(puzzle, "_firstTermLabel").text.TrimEnd('+', ' '));
         return int.Parse(Get<Text>(puzzle, "_solutionLabel").text.TrimStart('=', ' ')) - first;
