@@ -1,0 +1,26 @@
+using Levels.Minigames.Shelf;
+using Levels.Moving.Out;
+using UnityEngine;
+using Xunit;
+
+public class MovingOut2LevelTests : LevelTest
+{
+    [Fact]
+    public void PacksHisThingsRoomByRoomClosesTheBoxThenHandsOn()
+    {
+        var level = Open<MovingOut2Level>("movingout2");
+        Press((NavButton)SceneFile.Get(Find<MovingOut2LevelPanelTitle>(), "_nextButton"));
+        foreach (var room in new Levels.Moving.AbstractMovingLevelPanel[] { Find<MovingOut2LevelPanelCloset>(), Find<MovingOut2LevelPanelShoes>(), Find<MovingOut2LevelPanelKitchen>(), Find<MovingOut2LevelPanelLivingRoom>() })
+        {
+            AwaitPanel(room);
+            Play(1f);
+            foreach (var item in (ShelfMinigameItem[])SceneFile.Get(room, "_hisItems")) Shelve(item, (Component)SceneFile.Get(Find<ShelfMinigameTray>(), "_storage"));
+        }
+        AwaitPanel(Find<MovingOut2LevelPanelCouch>());
+        Press((NavButton)SceneFile.Get(Find<MovingOut2LevelPanelCouch>(), "_navButton"));
+        SwingBoxFlaps(Find<MovingOut2LevelPanelBox>());
+
+        Press((NavButton)SceneFile.Get(level, "_nextLevelButton"));
+        AssertHandedOn();
+    }
+}
