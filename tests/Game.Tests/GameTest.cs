@@ -17,6 +17,7 @@ public abstract class GameTest : IDisposable
     {
         (typeof(PlayerData), "_data"), (typeof(SettingsData), "_data"), (typeof(CollageData), "_data"),
         (typeof(SceneSessionData), "_data"), (typeof(MenuScene), "StartOnChapters"), (typeof(LevelUI), "IsVisible"),
+        (typeof(Systems.DialogueBox.DialogueBoxUI), "<IsActive>k__BackingField"),
     };
 
     protected GameTest()

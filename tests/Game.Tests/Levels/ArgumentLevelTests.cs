@@ -25,8 +25,8 @@ public class ArgumentLevelTests : LevelPlaythroughTest
         {
             PlayUntil(() => Field<JigsawPuzzle>(two, "_activeHerPuzzle") != null || Field<bool>(two, "_isComplete"));
             var hers = Field<JigsawPuzzle>(two, "_activeHerPuzzle");
+            Play(1f);
             if (hers != null && !hers.IsSolved) SolveJigsaw(hers, () => hers.IsSolved || Field<bool>(two, "_isComplete"));
-            Play(0.5f);
         }
         var flip = Field<FlipPuzzle>(level, "_flipPuzzle");
         var tram = Field<ContentScroller>(level, "_tramScroller");
