@@ -24,10 +24,10 @@ public static class ArgumentScene
         var his = (AIJigsawPuzzle[])SceneFile.Get(one, "_hisPuzzles");
         for (int i = 0; i < hers.Length; i++)
         {
-            Jigsaw(hers[i]);
+            ChapterScene.PushedJigsaw(hers[i]);
             his[i].transform.localPosition = Vector3.right * PuzzleSpacing;
         }
-        foreach (var puzzle in (JigsawPuzzle[])SceneFile.Get(two, "_herPuzzleTemplates")) Jigsaw(puzzle);
+        foreach (var puzzle in (JigsawPuzzle[])SceneFile.Get(two, "_herPuzzleTemplates")) ChapterScene.PushedJigsaw(puzzle);
         var pool = (ArgumentLevelBubblePool)SceneFile.Get(one, "_bubblePool");
         PuzzleScenes.Point(two, "_bubblePool", pool);
         foreach (var template in new[] { "_hisBubbleTemplate", "_herBubbleTemplate" }) ((Component)SceneFile.Get(pool, template)).gameObject.AddComponent<SpriteRenderer>();
@@ -54,14 +54,6 @@ public static class ArgumentScene
         var end = ((Component)SceneFile.Get(level, "_endLevelButton")).gameObject.AddComponent<ArgumentLevelButton>();
         PuzzleScenes.Point(end, "_contentNode", outro);
         SceneFile.Set(end, "_showOnContentNodeStart", true);
-    }
-
-    // Her jigsaw: pieces pushed out of place.
-    private static JigsawPuzzle Jigsaw(JigsawPuzzle puzzle)
-    {
-        PuzzleScenes.Jigsaw(puzzle, 0.2f);
-        puzzle.PushPieces(0.15f);
-        return puzzle;
     }
 
     private static void Scroller(ContentScroller scroller, object start, object end)

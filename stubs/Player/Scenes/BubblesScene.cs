@@ -50,9 +50,7 @@ public static class BubblesScene
     // A jigsaw in a bubble: pieces pushed out of place, hidden once solved.
     private static void Jigsaw(JigsawPuzzle puzzle)
     {
-        PuzzleScenes.Jigsaw(puzzle, 0.2f);
-        puzzle.PushPieces(0.15f);
-        puzzle.gameObject.AddComponent<BubblesLevelHideJigsawBehaviour>();
+        ChapterScene.PushedJigsaw(puzzle).gameObject.AddComponent<BubblesLevelHideJigsawBehaviour>();
     }
 
     // Decor behaviours on an object of their own in the frame; returns the last.

@@ -50,4 +50,12 @@ public static class ChapterScene
         SceneFile.Set(owner, field, all);
         return all;
     }
+
+    /// <summary>A jigsaw laid out as PuzzleScenes.Jigsaw does (pieces 0.2 wide), its pieces pushed out of place.</summary>
+    public static Puzzles.Jigsaw.JigsawPuzzle PushedJigsaw(Puzzles.Jigsaw.JigsawPuzzle puzzle)
+    {
+        PuzzleScenes.Jigsaw(puzzle, 0.2f);
+        puzzle.PushPieces(0.15f);
+        return puzzle;
+    }
 }

@@ -12,8 +12,7 @@ public static class DriftingScene
     {
         var level = SceneFile.Root<DriftingLevel>(roots);
         var puzzle = (JigsawPuzzle)SceneFile.Get(level, "_puzzle");
-        PuzzleScenes.Jigsaw(puzzle, 0.2f);
-        puzzle.PushPieces(0.15f);
+        ChapterScene.PushedJigsaw(puzzle);
         puzzle.transform.position = Vector3.down * 1.2f;
         PuzzleScenes.Point(level, "_cameraRegion", puzzle.GetComponent<CameraRegionComponent>());
         SceneFile.Set(level, "_solutionDistance", 0.1f);

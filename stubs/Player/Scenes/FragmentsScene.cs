@@ -18,9 +18,7 @@ public static class FragmentsScene
         var borders = ChapterScene.More<Transform>(level, "_borders", 4);
         for (int i = 0; i < puzzles.Length; i++)
         {
-            PuzzleScenes.Jigsaw(puzzles[i], 0.2f);
-            puzzles[i].PushPieces(0.15f);
-            puzzles[i].transform.position = borders[i].position = Vector3.down * PanelSpacing * (i + 1);
+            ChapterScene.PushedJigsaw(puzzles[i]).transform.position = borders[i].position = Vector3.down * PanelSpacing * (i + 1);
         }
         var end = (NavButton)SceneFile.Get(level, "_endButton");
         end.transform.position = Vector3.down * PanelSpacing * (puzzles.Length + 1);

@@ -25,9 +25,7 @@ public static class Growing3Scene
 
         foreach (var puzzle in ChapterScene.More<JigsawPuzzle>(level, "_puzzles", 3))
         {
-            PuzzleScenes.Jigsaw(puzzle, 0.2f);
-            puzzle.PushPieces(0.15f);
-            puzzle.transform.position = intro.transform.position;
+            ChapterScene.PushedJigsaw(puzzle).transform.position = intro.transform.position;
         }
         foreach (var caption in ChapterScene.More<GrowingLevelLabel>(level, "_captions", 4)) Renderer(caption, "_background");
         Renderer(level, "_frame");

@@ -49,13 +49,13 @@ public abstract class LevelPlaythroughTest : GameTest
         return (T)SceneFile.Get(target, field);
     }
 
-    /// <summary>Swipes up from the bottom of the screen (scrolling down the strip) until the condition holds.</summary>
-    protected static void ScrollUntil(Func<bool> condition)
+    /// <summary>Swipes up from the bottom of the screen (scrolling down the strip; or left: across it) until the condition holds.</summary>
+    protected static void ScrollUntil(Func<bool> condition, bool across = false)
     {
         for (int i = 0; !condition(); i++)
         {
             Assert.True(i < 10, "scrolled to no end");
-            PlayerInput.Touch(new Vector2(375, 60), new Vector2(0, 700));
+            PlayerInput.Touch(new Vector2(375, 60), across ? new Vector2(-700, 0) : new Vector2(0, 700));
         }
     }
 
