@@ -1,8 +1,8 @@
 // Stand-in for what the chapters' scene files set on their sequences (Unity engine's scene data):
 // a sequence object of its own, nodes that wait for a button rather than move on by themselves,
 // nodes whose way to the next is a custom transition the level supplies, scrollers from a panel
-// down, and arrays of scene objects longer than the two filled in. (Puzzles are laid out as
-// PuzzleScenes does.)
+// down, arrays of scene objects longer than the two filled in, and UI games on a canvas of their
+// own. (Puzzles are laid out as PuzzleScenes does.)
 using System.Linq;
 using Renmelor.CSM;
 using UnityEngine;
@@ -57,5 +57,15 @@ public static class ChapterScene
         PuzzleScenes.Jigsaw(puzzle, 0.2f);
         puzzle.PushPieces(0.15f);
         return puzzle;
+    }
+
+    /// <summary>The script's field holds a UI object of that type on a screen canvas of the script's own (in place of the filled one).</summary>
+    public static T OnCanvas<T>(Component owner, string field) where T : Component
+    {
+        var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas), typeof(UnityEngine.UI.GraphicRaycaster));
+        canvas.transform.SetParent(owner.transform, false);
+        var ui = SceneFile.Add(canvas.transform, field.TrimStart('_'), typeof(T)).GetComponent<T>();
+        PuzzleScenes.Point(owner, field, ui);
+        return ui;
     }
 }
