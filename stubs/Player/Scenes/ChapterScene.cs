@@ -1,8 +1,9 @@
 // Stand-in for what the chapters' scene files set on their sequences (Unity engine's scene data):
 // a sequence object of its own, nodes that wait for a button rather than move on by themselves,
 // nodes whose way to the next is a custom transition the level supplies, scrollers from a panel
-// down, arrays of scene objects longer than the two filled in, and UI games on a canvas of their
-// own. (Puzzles are laid out as PuzzleScenes does.)
+// down, arrays of scene objects longer than the two filled in, UI games on a canvas of their own,
+// frames under an object (for the scripts that flip through its children) and the food of a meal.
+// (Puzzles are laid out as PuzzleScenes does.)
 using System.Linq;
 using Renmelor.CSM;
 using UnityEngine;
@@ -59,13 +60,31 @@ public static class ChapterScene
         return puzzle;
     }
 
-    /// <summary>The script's field holds a UI object of that type on a screen canvas of the script's own (in place of the filled one).</summary>
-    public static T OnCanvas<T>(Component owner, string field) where T : Component
+    /// <summary>A screen canvas of the object's own, under it.</summary>
+    public static Transform Canvas(Component owner)
     {
         var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas), typeof(UnityEngine.UI.GraphicRaycaster));
         canvas.transform.SetParent(owner.transform, false);
-        var ui = SceneFile.Add(canvas.transform, field.TrimStart('_'), typeof(T)).GetComponent<T>();
+        return canvas.transform;
+    }
+
+    /// <summary>The script's field holds a UI object of that type on a screen canvas of the script's own (in place of the filled one).</summary>
+    public static T OnCanvas<T>(Component owner, string field) where T : Component
+    {
+        var ui = SceneFile.Add(Canvas(owner), field.TrimStart('_'), typeof(T)).GetComponent<T>();
         PuzzleScenes.Point(owner, field, ui);
         return ui;
+    }
+
+    /// <summary>Child frames under the object, for the scripts that flip through its children.</summary>
+    public static void Frames(Component parent, int count)
+    {
+        for (int i = 0; i < count; i++) SceneFile.Add(parent, "frame" + i);
+    }
+
+    /// <summary>The food of a meal: a food item a name, under the food game.</summary>
+    public static void Meal(Component game, params string[] foods)
+    {
+        foreach (var food in foods) SceneFile.Add(game, food, typeof(Levels.Minigames.Food.FoodMinigameItem));
     }
 }

@@ -5,7 +5,6 @@
 // sit on canvases; her typing at work boils through its frames; mum speaks the second conversation,
 // one reply of which she makes sure to hear.
 using Levels.Faded;
-using Levels.Minigames.Food;
 using Levels.Minigames.MomTalking;
 using Levels.Minigames.PhoneAnswering;
 using Levels.Minigames.Social;
@@ -37,19 +36,16 @@ public static class FadedScene
 
         var morning = nodes[2].GetComponent<FadedLevelPanelSleepingMorning>();
         ChapterScene.OnCanvas<FadedLevelGameAlarm>(morning, "_alarm");
-        var frames = (GameObject)SceneFile.Get(morning, "_framesParent");
-        for (int i = 0; i < 3; i++) SceneFile.Add(frames.transform, "frame" + i);
+        ChapterScene.Frames(((GameObject)SceneFile.Get(morning, "_framesParent")).transform, 3);
         ChapterScene.OnCanvas<ToothbrushMinigame>(nodes[3].GetComponent<FadedLevelPanelBathroom>(), "_game");
         var work = nodes[4].GetComponent<FadedLevelPanelWork>();
         ChapterScene.OnCanvas<WorkMinigame>(work, "_workGame");
-        var typing = (Component)SceneFile.Get(work, "_typingBoiler");
-        for (int i = 0; i < 2; i++) SceneFile.Add(typing, "frame" + i);
+        ChapterScene.Frames((Component)SceneFile.Get(work, "_typingBoiler"), 2);
         ChapterScene.OnCanvas<PhoneAnsweringMinigame>(nodes[5].GetComponent<FadedLevelPanelPhone>(), "_phoneGame");
         var mom = nodes[6].GetComponent<FadedLevelPanelMom>();
         SceneFile.Set(ChapterScene.OnCanvas<MomTalkingMinigame>(mom, "_game"), "_levelLocKey", "second");
         SceneFile.Set(mom, "_importantKey", "visit");
         ChapterScene.OnCanvas<SocialMinigame>(nodes[7].GetComponent<FadedLevelPanelTrainNight>(), "_game");
-        var dinner = (Component)SceneFile.Get(nodes[8].GetComponent<FadedLevelPanelDinner>(), "_game");
-        foreach (var food in new[] { "Noodles", "Tea" }) SceneFile.Add(dinner, food, typeof(FoodMinigameItem));
+        ChapterScene.Meal((Component)SceneFile.Get(nodes[8].GetComponent<FadedLevelPanelDinner>(), "_game"), "Noodles", "Tea");
     }
 }

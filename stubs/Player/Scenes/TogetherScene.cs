@@ -2,7 +2,6 @@
 // order — the title (a timed node that shows the start button), the alarms, breakfast, texting on the
 // tram, work, cooking, the movie, drawing (reached through the level's "painting" pan), the touch pad
 // and the night, whose nav button is the chapter's end button. The touched games sit on canvases.
-using Levels.Minigames.Food;
 using Levels.Minigames.Sexytime;
 using Levels.Minigames.Texting;
 using Levels.Minigames.Work;
@@ -32,10 +31,8 @@ public static class TogetherScene
 
         var morning = nodes[1].GetComponent<TogetherLevelPanelSleepingMorning>();
         ChapterScene.OnCanvas<TogetherLevelGameAlarm>(morning, "_alarm");
-        var frames = (GameObject)SceneFile.Get(morning, "_framesParent");
-        for (int i = 0; i < 3; i++) SceneFile.Add(frames.transform, "frame" + i);
-        var breakfast = (Component)SceneFile.Get(nodes[2].GetComponent<TogetherLevelPanelBreakfast>(), "_game");
-        foreach (var food in new[] { "Toast", "Coffee" }) SceneFile.Add(breakfast, food, typeof(FoodMinigameItem));
+        ChapterScene.Frames(((GameObject)SceneFile.Get(morning, "_framesParent")).transform, 3);
+        ChapterScene.Meal((Component)SceneFile.Get(nodes[2].GetComponent<TogetherLevelPanelBreakfast>(), "_game"), "Toast", "Coffee");
         ChapterScene.OnCanvas<TextingMinigame>(nodes[3].GetComponent<TogetherLevelPanelTrainMorning>(), "_game");
         ChapterScene.OnCanvas<WorkMinigame>(nodes[4].GetComponent<TogetherLevelPanelWork>(), "_workGame");
         PuzzleScenes.Dream((Puzzles.Dream.DreamPuzzle)SceneFile.Get(nodes[7].GetComponent<TogetherLevelPanelDrawing>(), "_puzzle"));

@@ -101,6 +101,70 @@ public abstract class LevelPlaythroughTest : GameTest
         }
     }
 
+    /// <summary>Taps the ringing alarm (each shows after a second) until the panel completes.</summary>
+    protected static void Snooze(Component panel, Component alarm)
+    {
+        Until(panel, () => { Play(1.2f); Tap(alarm); });
+    }
+
+    /// <summary>Taps two cells of the work game showing the same number, pair after pair, until the panel completes.</summary>
+    protected static void MatchNumbers(Component panel, Levels.Minigames.Work.WorkMinigame game)
+    {
+        var cells = Field<System.Collections.Generic.List<Levels.Minigames.Work.WorkMinigameCell>>(game, "_cells");
+        Until(panel, () =>
+        {
+            Play(0.5f);
+            var pair = cells.Where(c => !c.IsSolved).GroupBy(c => c.Value).FirstOrDefault(g => g.Count() > 1)?.Take(2).ToArray();
+            if (pair == null) return;
+            Tap(pair[0]);
+            Tap(pair[1]);
+        });
+    }
+
+    /// <summary>Takes bites of each food of the meal until it is eaten.</summary>
+    protected static void Eat(Levels.Minigames.Food.FoodMinigame meal)
+    {
+        Play(1.2f);
+        foreach (var food in meal.GetComponentsInChildren<Levels.Minigames.Food.FoodMinigameItem>())
+        {
+            for (int i = 0; i < 10 && !food.IsComplete; i++)
+            {
+                Tap(food);
+                Play(0.3f);
+            }
+        }
+    }
+
+    /// <summary>Answers mum's call, then picks a reply to each thing she says until the talk panel completes.</summary>
+    protected static void CallMum(Levels.Minigames.PhoneAnswering.PhoneAnsweringMinigame phone, Component talk)
+    {
+        Play(1f);
+        Tap(Field<UISimpleButton>(phone, "_answerButton"));
+        PlayUntil(() => talk.GetComponent<ContentNode>().CurrentState == ContentNode.State.Started);
+        Until(talk, () => { Play(1.5f); Tap(Field<Levels.Minigames.MomTalking.MomTalkingMinigameChoice[]>(Field<Component>(talk, "_game"), "_choices")[0]); });
+    }
+
+    /// <summary>Likes each card the social game brings until the panel completes.</summary>
+    protected static void LikeCards(Component panel, Levels.Minigames.Social.SocialMinigame game)
+    {
+        Until(panel, () => { Play(1f); Tap(Field<Levels.Minigames.Social.SocialMinigameCardButton>(Field<Component>(game, "_currentCard"), "_buttonHeart")); });
+    }
+
+    /// <summary>Brushes back and forth over the toothbrush game until the panel completes.</summary>
+    protected static void Brush(Component panel)
+    {
+        var game = Field<Component>(panel, "_game").gameObject;
+        Until(panel, () => PlayerInput.Drag(game, new Vector2(240f, 0f), new Vector2(-240f, 0f), new Vector2(240f, 0f)));
+    }
+
+    /// <summary>Does the player's move again and again (up to 100 times) until the panel's node completes.</summary>
+    protected static void Until(Component panel, Action move)
+    {
+        var node = panel.GetComponent<ContentNode>();
+        for (int i = 0; i < 100 && node.CurrentState != ContentNode.State.Complete; i++) move();
+        Assert.Equal(ContentNode.State.Complete, node.CurrentState);
+    }
+
     /// <summary>The chapter played through without a fault, completed in the save, and the next one of the level list loaded.</summary>
     protected static void AssertHandedOn(Scenes scene)
     {
