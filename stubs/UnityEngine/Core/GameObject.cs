@@ -258,6 +258,7 @@ namespace UnityEngine
             go.AddComponent<MeshFilter>();
             go.AddComponent<MeshRenderer>();
             if (type == PrimitiveType.Sphere) go.AddComponent<SphereCollider>();
+            else if (type == PrimitiveType.Quad || type == PrimitiveType.Plane) go.AddComponent<MeshCollider>();
             else go.AddComponent<BoxCollider>();
             return go;
         }

@@ -44,6 +44,13 @@ public abstract class LevelTest : GameTest
         Tap(button);
     }
 
+    /// <summary>Swipes a finger across the middle of the screen, touching nothing.</summary>
+    protected static void Swipe(Vector2 delta)
+    {
+        PlayerInput.Touch(new Vector2(Screen.width, Screen.height) * 0.5f - delta * 0.5f, delta);
+        Play(2f);
+    }
+
     /// <summary>Drags the object to a point of the world, as the main camera shows it, and holds it there a moment before letting go.</summary>
     protected static void DragTo(Component thing, Vector3 world)
     {
