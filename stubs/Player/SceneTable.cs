@@ -38,18 +38,23 @@ public static class SceneTable
 
     public static void Register()
     {
+        EngineHost.RegisterExecutionOrder(typeof(Puzzles.Jigsaw.JigsawPuzzle), -100);
+        Shaders.Register();
         // A packing item is touched and measured by its collider; a shelf takes what is dropped on its collider.
         // A grid item is touched on its collider.
         EngineHost.RegisterCompanions(typeof(Levels.Minigames.Shelf.ShelfMinigameItem), typeof(Touchable), typeof(BoxCollider2D));
         EngineHost.RegisterCompanions(typeof(Levels.Minigames.Shelf.ShelfMinigame), typeof(BoxCollider2D));
         EngineHost.RegisterCompanions(typeof(Levels.Minigames.Grid.GridMinigameItem), typeof(BoxCollider2D));
         EngineHost.RegisterScene("scene_start", typeof(StartScene), typeof(Camera));
-        EngineHost.RegisterScene("scene_menu", typeof(MenuScene));
-        EngineHost.RegisterScene("scene_debug", typeof(DebugScene), typeof(DebugSceneCommandsPanel), typeof(DebugSceneMiscPanel),
+        EngineHost.RegisterScene("scene_menu", MenuSceneFile.Finish, typeof(MenuScene));
+        EngineHost.RegisterScene("scene_debug", ScreenFiles.Debug, typeof(DebugScene), typeof(DebugSceneCommandsPanel), typeof(DebugSceneMiscPanel),
             typeof(DebugSceneVersionNumber), typeof(DebugSceneAudioSettings));
-        EngineHost.RegisterScene("scene_credits", typeof(CreditsScene), typeof(Camera));
+        EngineHost.RegisterScene("scene_credits", ScreenFiles.Credits, typeof(CreditsScene), typeof(Camera));
         EngineHost.RegisterScene("scene_end_landing", typeof(EndScene));
-        EngineHost.RegisterScene("scene_session_log", typeof(SceneSessionUIScene), typeof(Camera));
+        EngineHost.RegisterScene("scene_session_log", ScreenFiles.SessionLog, typeof(SceneSessionUIScene), typeof(Camera));
+        EngineHost.RegisterPrefab(typeof(LevelUI), ScreenFiles.LevelUI);
+        EngineHost.RegisterPrefab(typeof(Systems.DialogueBox.DialogueBoxUI), ScreenFiles.DialogueBoxUI);
+        EngineHost.RegisterCompanions(typeof(Levels.Crash2.Crash2Level), typeof(Levels.Crash2.Crash2LevelAudioManager), typeof(Levels.Crash2.Crash2LevelAudioManagerPerPuzzle));
         foreach (var level in Levels)
         {
             EngineHost.RegisterScene(LevelScene(level), Finisher(level), typeof(LevelCamera), level);

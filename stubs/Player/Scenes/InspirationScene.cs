@@ -1,7 +1,7 @@
 // Stand-in for the scene file of the Inspiration chapter (Unity engine's scene data): its panels in order,
 // side by side, in a content sequence; the strips each scroller runs down, the push button's collider, the
 // untidy things of the room (touched on their colliders), and the little paper drawn up on its collider,
-// its outline boiling through its frames.
+// its outline boiling through its frames; the notepad's pictures and brush.
 using Levels.Inspiration;
 using UnityEngine;
 
@@ -35,6 +35,7 @@ public static class InspirationScene
         var paper = SceneFile.Get(nodes[4].GetComponent<InspirationLevelFlorencePanel>(), "_paper");
         ((Component)SceneFile.Get(paper, "_touchableSmall")).gameObject.AddComponent<BoxCollider2D>();
         var boiler = (Component)SceneFile.Get(paper, "_smallBoiler");
+        PuzzleScenes.Dream((Puzzles.Dream.DreamPuzzle)SceneFile.Get(nodes[5].GetComponent<InspirationLevelDrawingPanel>(), "_notepadPuzzle"));
         for (int i = 0; i < 2; i++) SceneFile.Add(boiler, "frame" + i, typeof(SpriteRenderer));
     }
 }
