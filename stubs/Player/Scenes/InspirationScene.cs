@@ -10,11 +10,11 @@ public static class InspirationScene
     public static void Finish(GameObject[] roots)
     {
         var level = SceneFile.Root<InspirationLevel>(roots);
-        var nodes = SceneFile.Sequence(SceneFile.Add(level, "ContentSequence", typeof(ContentSequence)).GetComponent<ContentSequence>(),
+        var nodes = SceneFile.Sequence(ChapterScene.NewSequence(level),
             typeof(InspirationLevelTitlePanel), typeof(InspirationLevelHelpingPanel), typeof(InspirationLevelRoomPanel),
             typeof(InspirationLevelInspiredPanel), typeof(InspirationLevelFlorencePanel), typeof(InspirationLevelDrawingPanel));
         for (int i = 0; i < nodes.Length; i++) nodes[i].transform.localPosition = new Vector3(2f * i, 0f, 0f);
-        LevelScenes.Wire(level, "_endPanel", nodes[5].GetComponent<InspirationLevelDrawingPanel>());
+        PuzzleScenes.Point(level, "_endPanel", nodes[5].GetComponent<InspirationLevelDrawingPanel>());
 
         foreach (var scroller in level.GetComponentsInChildren<ContentScroller>())
         {

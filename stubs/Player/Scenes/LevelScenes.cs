@@ -8,24 +8,13 @@ using UnityEngine;
 
 public static class LevelScenes
 {
-    /// <summary>Points a field at a scene object in place of the object the field was filled with, which goes.</summary>
-    public static void Wire(Component target, string field, Component value)
-    {
-        var filled = SceneFile.Get(target, field) as Component;
-        SceneFile.Set(target, field, value);
-        if (filled != null && filled != value && filled.transform.parent == target.transform && filled.name == field.TrimStart('_'))
-        {
-            UnityEngine.Object.DestroyImmediate(filled.gameObject);
-        }
-    }
-
     /// <summary>
     /// Lays out a content sequence of panels that stand at the top of the scene (where the level looks
     /// for them), one unit apart; returns the panels' objects.
     /// </summary>
     public static GameObject[] TopLevelSequence(Component level, params Type[] panels)
     {
-        var nodes = SceneFile.Sequence(SceneFile.Add(level, "ContentSequence", typeof(ContentSequence)).GetComponent<ContentSequence>(), panels);
+        var nodes = SceneFile.Sequence(ChapterScene.NewSequence(level), panels);
         for (int i = 0; i < nodes.Length; i++)
         {
             nodes[i].transform.SetParent(null);

@@ -13,7 +13,7 @@ public static class MoveOnScene
             typeof(MoveOnLevelPanelTitle), typeof(MoveOnLevelPanelDesk), typeof(MoveOnLevelPanelPolaroid),
             typeof(MoveOnLevelPanelBox), typeof(MoveOnLevelPanelStore), typeof(MoveOnLevelPanelWindow));
         for (int i = 0; i < nodes.Length; i++) nodes[i].transform.localPosition = new Vector3(i, 0f, 0f);
-        LevelScenes.Wire(level, "_windowPanel", nodes[5].GetComponent<MoveOnLevelPanelWindow>());
+        PuzzleScenes.Point(level, "_windowPanel", nodes[5].GetComponent<MoveOnLevelPanelWindow>());
 
         var desk = nodes[1].GetComponent<MoveOnLevelPanelDesk>();
         foreach (var item in (Component[])SceneFile.Get(desk, "_herItems")) item.gameObject.AddComponent<SpriteRenderer>();
@@ -22,8 +22,8 @@ public static class MoveOnScene
 
         var box = nodes[3].GetComponent<MoveOnLevelPanelBox>();
         var puzzle = SceneFile.Get(box, "_boxPuzzle");
-        LevelScenes.Wire(box, "_flapLeft", (Component)SceneFile.Get(puzzle, "_left"));
-        LevelScenes.Wire(box, "_flapRight", (Component)SceneFile.Get(puzzle, "_right"));
+        PuzzleScenes.Point(box, "_flapLeft", (Component)SceneFile.Get(puzzle, "_left"));
+        PuzzleScenes.Point(box, "_flapRight", (Component)SceneFile.Get(puzzle, "_right"));
         ((Component)SceneFile.Get(box, "_shelfBottom")).transform.localPosition = new Vector3(0f, -0.2f, 0f);
         var polaroid = (Component)SceneFile.Get(box, "_polaroid");
         polaroid.transform.localPosition = new Vector3(0f, 0.3f, 0f);

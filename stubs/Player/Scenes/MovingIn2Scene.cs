@@ -13,7 +13,7 @@ public static class MovingIn2Scene
     public static void Finish(GameObject[] roots)
     {
         var level = SceneFile.Root<MovingIn2Level>(roots);
-        var nodes = SceneFile.Sequence(SceneFile.Add(level, "ContentSequence", typeof(ContentSequence)).GetComponent<ContentSequence>(),
+        var nodes = SceneFile.Sequence(ChapterScene.NewSequence(level),
             typeof(MovingIn2LevelPanelYear), typeof(MovingIn2LevelPanelTitle), typeof(MovingIn2LevelPanelCloset),
             typeof(MovingIn2LevelPanelShoes), typeof(MovingIn2LevelPanelKitchen), typeof(MovingIn2LevelPanelBathroom),
             typeof(MovingIn2LevelPanelLivingRoom), typeof(MovingIn2LevelPanelMap), typeof(MovingIn2LevelPanelCouch),
@@ -30,9 +30,9 @@ public static class MovingIn2Scene
             .Concat(Enumerable.Range(2, 4).Select(i => SceneFile.Add(shoes, "shoes" + i, typeof(ShelfMinigameItem)).GetComponent<ShelfMinigameItem>())).ToArray());
         SceneFile.Set(shoes, "_traySlots", 6);
 
-        LevelScenes.Wire(level, "_finalPanel", nodes[7].GetComponent<ContentNode>());
-        LevelScenes.Wire(level, "_outro", nodes[9].GetComponent<ContentNode>());
-        LevelScenes.Wire(level, "_stripScroller", nodes[9].GetComponent<StripScroller>());
+        PuzzleScenes.Point(level, "_finalPanel", nodes[7].GetComponent<ContentNode>());
+        PuzzleScenes.Point(level, "_outro", nodes[9].GetComponent<ContentNode>());
+        PuzzleScenes.Point(level, "_stripScroller", nodes[9].GetComponent<StripScroller>());
         SceneFile.Set(SceneFile.Get(level, "_navButton"), "_state", NavButtonState.Visible);
     }
 

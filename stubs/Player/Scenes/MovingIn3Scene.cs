@@ -19,8 +19,8 @@ public static class MovingIn3Scene
             var panel = nodes[room].GetComponent<AbstractMovingIn3LevelItemsPanel>();
             LevelScenes.FurnishRoom(panel, room, (Levels.Minigames.Grid.GridMinigameItem[])SceneFile.Get(panel, "_trayedItems"));
         }
-        LevelScenes.Wire(level, "_outro", nodes[8].GetComponent<ContentNode>());
-        LevelScenes.Wire(level, "_scroller", nodes[8].GetComponent<ContentScroller>());
+        PuzzleScenes.Point(level, "_outro", nodes[8].GetComponent<ContentNode>());
+        PuzzleScenes.Point(level, "_scroller", nodes[8].GetComponent<ContentScroller>());
         SceneFile.Set(SceneFile.Get(level, "_levelEndButton"), "_state", NavButtonState.Visible);
     }
 }

@@ -11,7 +11,7 @@ public static class MovingOut2Scene
     {
         var level = SceneFile.Root<MovingOut2Level>(roots);
         SceneFile.Add(level, "Tray", typeof(ShelfMinigameTray));
-        var nodes = SceneFile.Sequence(SceneFile.Add(level, "ContentSequence", typeof(ContentSequence)).GetComponent<ContentSequence>(),
+        var nodes = SceneFile.Sequence(ChapterScene.NewSequence(level),
             typeof(MovingOut2LevelPanelTitle), typeof(MovingOut2LevelPanelCloset), typeof(MovingOut2LevelPanelShoes),
             typeof(MovingOut2LevelPanelKitchen), typeof(MovingOut2LevelPanelLivingRoom), typeof(MovingOut2LevelPanelCouch),
             typeof(MovingOut2LevelPanelBox));
