@@ -12,6 +12,17 @@ public class MemoriesLevelTests : LevelPlaythroughTest
     [Fact]
     public void CollagesSumsAndClockPlayedHandOnAndTheButterflySavedIsGrowing3s()
     {
+        PlayThrough();
+
+        typeof(CollageData).GetField("_data", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        LoadScene("scene_growing3");
+        Assert.Equal(PlayerCollageImageData.State.Available, CollageData.Data.CollageImageState);
+        Assert.Equal(512, Field<Material>(Find<Growing3Level>(), "_butterflyMaterial").mainTexture.width);
+    }
+
+    /// <summary>Plays the chapter from its row to the next, saving the butterfly collage on the way out.</summary>
+    public static void PlayThrough()
+    {
         EnterChapter(Scenes.scene_memories);
         var level = Find<MemoriesLevel>();
         ScrollUntil(() => Field<bool>(Field<ContentScroller>(level, "_introScroller"), "_isAtEnd"));
@@ -42,10 +53,6 @@ public class MemoriesLevelTests : LevelPlaythroughTest
         ScrollUntil(() => Field<bool>(outro, "_isAtEnd"));
         TapWhenShown(Field<NavButton>(level, "_endLevelButton"));
         AssertHandedOn(Scenes.scene_memories);
-
-        typeof(CollageData).GetField("_data", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-        LoadScene("scene_growing3");
-        Assert.Equal(PlayerCollageImageData.State.Available, CollageData.Data.CollageImageState);
-        Assert.Equal(512, Field<Material>(Find<Growing3Level>(), "_butterflyMaterial").mainTexture.width);
+        PlayUntil(() => Find<LoadingScreen>() == null);
     }
 }

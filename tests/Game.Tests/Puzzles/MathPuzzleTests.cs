@@ -13,7 +13,7 @@ public class MathPuzzleTests : PuzzleSceneTest
 
     internal static void DragOntoTheAnswer(MathPuzzle puzzle, int value)
     {
-        var piece = Object.FindObjectsOfType<MathPuzzlePiece>().First(x => x.Value == value);
+        var piece = puzzle.GetComponentsInChildren<MathPuzzlePiece>().First(x => x.Value == value);
         var screen = Camera.main.WorldToScreenPoint(piece.transform.position);
         PlayerInput.Drag(piece.gameObject, (Vector2)(Camera.main.WorldToScreenPoint(Get<Image>(puzzle, "_answerField").transform.position) - screen));
         Play(1f);
