@@ -26,7 +26,8 @@ public static class SceneTable
     // after it in stubs/Player/Scenes, e.g. WakeUpScene for WakeUpLevel, with Finish(GameObject[] roots).
     private static Action<GameObject[]> Finisher(Type level)
     {
-        var file = typeof(SceneTable).Assembly.GetType(level.Name.Replace("Level", "") + "Scene");
+        // (EndLevel's is EndLevelScene: the game has an EndScene of its own.)
+        var file = typeof(SceneTable).Assembly.GetType(level.Name.Replace("Level", "") + "Scene") ?? typeof(SceneTable).Assembly.GetType(level.Name + "Scene");
         var finish = file?.GetMethod("Finish", new[] { typeof(GameObject[]) });
         return finish == null ? null : (Action<GameObject[]>)finish.CreateDelegate(typeof(Action<GameObject[]>));
     }

@@ -44,4 +44,13 @@ public static class LevelScenes
         }).ToArray();
         return things.Skip(3).ToArray();
     }
+
+    /// <summary>A shelf runs half a unit to the right of where it stands, at that height; its collider covers that line.</summary>
+    public static void PlaceShelf(Levels.Minigames.Shelf.ShelfMinigame shelf, float y)
+    {
+        shelf.transform.localPosition = new Vector3(-0.25f, y, 0f);
+        var collider = shelf.GetComponent<BoxCollider2D>();
+        collider.size = new Vector2(0.5f, 0.2f);
+        collider.offset = new Vector2(0.25f, 0f);
+    }
 }

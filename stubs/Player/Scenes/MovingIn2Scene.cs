@@ -19,13 +19,13 @@ public static class MovingIn2Scene
             typeof(MovingIn2LevelPanelLivingRoom), typeof(MovingIn2LevelPanelMap), typeof(MovingIn2LevelPanelCouch),
             typeof(StripScroller));
         for (int i = 0; i < nodes.Length; i++) nodes[i].transform.localPosition = new Vector3(i, 0f, 0f);
-        foreach (var shelf in level.GetComponentsInChildren<ShelfMinigame>(true)) PlaceShelf(shelf, 0.25f);
+        foreach (var shelf in level.GetComponentsInChildren<ShelfMinigame>(true)) LevelScenes.PlaceShelf(shelf, 0.25f);
         var map = nodes[7].GetComponent<MovingIn2LevelPanelMap>();
-        PlaceShelf((ShelfMinigame)SceneFile.Get(map, "_shelfBottom"), -0.3f);
+        LevelScenes.PlaceShelf((ShelfMinigame)SceneFile.Get(map, "_shelfBottom"), -0.3f);
 
         // Three pairs of shoes for each of the two rows wait side by side in the tray.
         var shoes = nodes[3].GetComponent<MovingIn2LevelPanelShoes>();
-        PlaceShelf(((ShelfMinigame[])SceneFile.Get(shoes, "_rows"))[1], -0.1f);
+        LevelScenes.PlaceShelf(((ShelfMinigame[])SceneFile.Get(shoes, "_rows"))[1], -0.1f);
         SceneFile.Set(shoes, "_trayedItems", ((ShelfMinigameItem[])SceneFile.Get(shoes, "_trayedItems"))
             .Concat(Enumerable.Range(2, 4).Select(i => SceneFile.Add(shoes, "shoes" + i, typeof(ShelfMinigameItem)).GetComponent<ShelfMinigameItem>())).ToArray());
         SceneFile.Set(shoes, "_traySlots", 6);
@@ -34,14 +34,5 @@ public static class MovingIn2Scene
         PuzzleScenes.Point(level, "_outro", nodes[9].GetComponent<ContentNode>());
         PuzzleScenes.Point(level, "_stripScroller", nodes[9].GetComponent<StripScroller>());
         SceneFile.Set(SceneFile.Get(level, "_navButton"), "_state", NavButtonState.Visible);
-    }
-
-    // A shelf runs half a unit to the right of where it stands; its collider covers that line.
-    private static void PlaceShelf(ShelfMinigame shelf, float y)
-    {
-        shelf.transform.localPosition = new Vector3(-0.25f, y, 0f);
-        var collider = shelf.GetComponent<BoxCollider2D>();
-        collider.size = new Vector2(0.5f, 0.2f);
-        collider.offset = new Vector2(0.25f, 0f);
     }
 }

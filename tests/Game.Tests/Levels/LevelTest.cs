@@ -9,12 +9,13 @@ using Xunit;
 /// </summary>
 public abstract class LevelTest : LevelPlaythroughTest
 {
-    /// <summary>Waits for the level's content sequence to run the panel's node.</summary>
+    /// <summary>Waits for the level's content sequence to run the panel's node (or, outside any, for the node to start).</summary>
     protected static T AwaitPanel<T>(T panel) where T : Component
     {
         var node = panel.GetComponent<ContentNode>();
-        var sequence = Object.FindObjectsOfType<ContentSequence>().First(s => s.Nodes.Any(n => n.node == node));
-        PlayUntil(() => sequence.CurrentNode == node && sequence.CurrentState == ContentSequence.State.Running);
+        var sequence = Object.FindObjectsOfType<ContentSequence>().FirstOrDefault(s => s.Nodes.Any(n => n.node == node));
+        PlayUntil(() => sequence == null ? node.CurrentState == ContentNode.State.Started
+            : sequence.CurrentNode == node && sequence.CurrentState == ContentSequence.State.Running);
         return panel;
     }
 
@@ -60,7 +61,7 @@ public abstract class LevelTest : LevelPlaythroughTest
     /// <summary>Swings both flaps of the panel's box over.</summary>
     protected static void SwingBoxFlaps(Component panel)
     {
-        var box = (Puzzles.Box.BoxPuzzle)SceneFile.Get(AwaitPanel(panel), "_boxPuzzle");
+        var box = (Puzzles.Box.BoxPuzzle)SceneFile.Get(panel, "_boxPuzzle");
         DragBy((Component)SceneFile.Get(box, "_right"), new Vector2(375f, 0f));
         DragBy((Component)SceneFile.Get(box, "_left"), new Vector2(-375f, 0f));
         PlayUntil(() => box.IsSolved);

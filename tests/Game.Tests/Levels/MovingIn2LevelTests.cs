@@ -11,7 +11,7 @@ public class MovingIn2LevelTests : LevelTest
         EnterChapter(Scenes.scene_movingin2);
         var level = Find<MovingIn2Level>();
         Tap(AwaitPanel(Find<MovingIn2LevelPanelYear>()));
-        SwingBoxFlaps(Find<MovingIn2LevelPanelTitle>());
+        SwingBoxFlaps(AwaitPanel(Find<MovingIn2LevelPanelTitle>()));
         Unpack(Find<MovingIn2LevelPanelCloset>(), (ShelfMinigame)SceneFile.Get(Find<MovingIn2LevelPanelCloset>(), "_pole"));
         var rows = (ShelfMinigame[])SceneFile.Get(Find<MovingIn2LevelPanelShoes>(), "_rows");
         Unpack(Find<MovingIn2LevelPanelShoes>(), rows[0], rows[0], rows[0], rows[1], rows[1], rows[1]);

@@ -25,7 +25,7 @@ public class MovingIn3LevelTests : LevelTest
         var level = Find<MovingIn3Level>();
         Tap(AwaitPanel(Find<MovingIn3LevelPanelYear>()));
         TapWhenShown((NavButton)SceneFile.Get(AwaitPanel(Find<MovingIn3LevelPanelIntro>()), "_nextButton"));
-        SwingBoxFlaps(Find<MovingIn3LevelPanelBox>());
+        SwingBoxFlaps(AwaitPanel(Find<MovingIn3LevelPanelBox>()));
         foreach (var room in Object.FindObjectsOfType<AbstractMovingIn3LevelItemsPanel>().OrderBy(p => p.transform.position.x))
         {
             AwaitPanel(room);

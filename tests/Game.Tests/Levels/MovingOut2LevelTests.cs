@@ -19,7 +19,7 @@ public class MovingOut2LevelTests : LevelTest
         }
         AwaitPanel(Find<MovingOut2LevelPanelCouch>());
         TapWhenShown((NavButton)SceneFile.Get(Find<MovingOut2LevelPanelCouch>(), "_navButton"));
-        SwingBoxFlaps(Find<MovingOut2LevelPanelBox>());
+        SwingBoxFlaps(AwaitPanel(Find<MovingOut2LevelPanelBox>()));
 
         TapWhenShown((NavButton)SceneFile.Get(level, "_nextLevelButton"));
         AssertHandedOn(Scenes.scene_movingout2);

@@ -28,7 +28,7 @@ public class MovingOut3LevelTests : LevelTest
         }
         var map = AwaitPanel(Find<MovingOut3LevelPanelMap>());
         Carry((Component)SceneFile.Get(map, "_map"), ((Component)SceneFile.Get(map, "_gridBottom")).transform.position);
-        SwingBoxFlaps(Find<MovingOut3LevelPanelBox>());
+        SwingBoxFlaps(AwaitPanel(Find<MovingOut3LevelPanelBox>()));
         TapWhenShown((NavButton)SceneFile.Get(AwaitPanel(Find<MovingOut3LevelPanelCouch>()), "_nextButton"));
 
         TapWhenShown((NavButton)SceneFile.Get(level, "_levelEndButton"));

@@ -9,7 +9,7 @@ public abstract class OldLevelTest : MenuTest
     }
 
     /// <summary>The phone shaken from side to side for so many frames, then held still.</summary>
-    protected static void Shake(int frames)
+    internal static void Shake(int frames)
     {
         for (int i = 0; i < frames; i++)
         {
