@@ -35,20 +35,7 @@ public abstract class LevelTest : LevelPlaythroughTest
     /// <summary>Drags the object by so many screen pixels, holds it a moment, and lets go.</summary>
     protected static void DragBy(Component thing, Vector2 delta)
     {
-        var from = SceneObjects.ScreenPosition(thing.gameObject);
-        var to = from + delta;
-        EngineHost.PointerTarget = thing.gameObject;
-        Finger(TouchPhase.Began, from, Vector2.zero);
-        for (int i = 1; i <= 8; i++) Finger(TouchPhase.Moved, Vector2.Lerp(from, to, i / 8f), (to - from) / 8f);
-        for (int i = 0; i < 4; i++) Finger(TouchPhase.Stationary, to, Vector2.zero);
-        Finger(TouchPhase.Ended, to, Vector2.zero);
-        EngineHost.PointerTarget = null;
-    }
-
-    private static void Finger(TouchPhase phase, Vector2 position, Vector2 delta)
-    {
-        EngineHost.SetTouches(new Touch { fingerId = 0, phase = phase, position = position, rawPosition = position, deltaPosition = delta, deltaTime = Program.FrameTime });
-        EngineHost.Step(Program.FrameTime);
+        PlayerInput.Drag(thing.gameObject, delta, 4);
     }
 
     /// <summary>Drags a packing item onto the middle of a shelf (or a tray's storage).</summary>
