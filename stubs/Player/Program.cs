@@ -1,8 +1,8 @@
 // Stand-in for the Unity player (the host program): registers the scene table, loads scene_start (or the
 // scene its argument names, as the editor plays the scene open in it), plays frames at 60 a second of game
 // time and reads the player's commands from standard input: wait S, tap NAME (the rest of the line: a name
-// may hold spaces; PARENT/NAME: the one under PARENT), drag NAME DX DY, turn NAME TURNS, key K, scene, dump.
-// It quits at the end of input.
+// may hold spaces; PARENT/NAME: the one under PARENT), drag NAME DX DY, swipe DX DY (from the foot of
+// the screen, on whatever lies there), turn NAME TURNS, key K, scene, dump. It quits at the end of input.
 using System;
 using System.Globalization;
 using System.IO;
@@ -55,6 +55,9 @@ public static class Program
             case "drag":
                 PlayerInput.Drag(Find(string.Join(" ", words.Skip(1).SkipLast(2))), new Vector2(Number(words[^2]), Number(words[^1])));
                 break;
+            case "swipe":
+                PlayerInput.Touch(new Vector2(Screen.width / 2f, 60f), new Vector2(Number(words[1]), Number(words[2])));
+                break;
             case "turn":
                 PlayerInput.Turn(Find(words[1]), Number(words[2]));
                 break;
@@ -72,7 +75,7 @@ public static class Program
                 foreach (var root in SceneObjects.Roots()) Dump(root.transform, 0);
                 break;
             default:
-                Console.WriteLine("? commands: wait S, tap NAME, drag NAME DX DY, turn NAME TURNS, key K, scene, dump");
+                Console.WriteLine("? commands: wait S, tap NAME, drag NAME DX DY, swipe DX DY, turn NAME TURNS, key K, scene, dump");
                 break;
         }
     }

@@ -23,10 +23,12 @@ public static class SceneTable
     };
 
     // A level whose scene file holds more than its roots' fields (its panels...) has a class named
-    // after it in stubs/Player/Scenes, e.g. WakeUpScene for WakeUpLevel, with Finish(GameObject[] roots).
+    // after it in stubs/Player/Scenes, e.g. WakeUpScene for WakeUpLevel (EndLevelScene for EndLevel:
+    // EndScene is the game's own), with Finish(GameObject[] roots).
     private static Action<GameObject[]> Finisher(Type level)
     {
-        var file = typeof(SceneTable).Assembly.GetType(level.Name.Replace("Level", "") + "Scene");
+        var player = typeof(SceneTable).Assembly;
+        var file = player.GetType(level.Name.Replace("Level", "") + "Scene") ?? player.GetType(level.Name + "Scene");
         var finish = file?.GetMethod("Finish", new[] { typeof(GameObject[]) });
         return finish == null ? null : (Action<GameObject[]>)finish.CreateDelegate(typeof(Action<GameObject[]>));
     }

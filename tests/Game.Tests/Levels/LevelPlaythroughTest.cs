@@ -88,10 +88,10 @@ public abstract class LevelPlaythroughTest : GameTest
         PlayUntil(() => puzzle.IsSolved);
     }
 
-    /// <summary>Strokes across the dream's picture (half a unit square about its centre), one band after another, until it is revealed.</summary>
-    protected static void Paint(Puzzles.Dream.DreamPuzzle puzzle)
+    /// <summary>Once it is ready (started, unless told otherwise), strokes across the dream's picture (half a unit square about its centre), one band after another, until it is revealed.</summary>
+    protected static void Paint(Puzzles.Dream.DreamPuzzle puzzle, Func<bool> ready = null)
     {
-        PlayUntil(() => puzzle.Started);
+        PlayUntil(ready ?? (() => puzzle.Started));
         for (float y = 0.1875f; !puzzle.IsSolved; y -= 0.125f)
         {
             Assert.True(y > -0.25f, "painted all over, not revealed");
