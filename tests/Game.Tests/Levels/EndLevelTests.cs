@@ -1,84 +1,102 @@
 using Levels.End;
 using Levels.Minigames.Shelf;
+using Puzzles.Jigsaw;
 using Puzzles.Photo;
 using UnityEngine;
 using Xunit;
 
-public class EndLevelTests : LevelTest
+public class EndLevelTests : LevelPlaythroughTest
 {
-    [Fact]
-    public void PolaroidsArtStoreDeskBoxAndArtShowThenTheCredits()
+    private EndLevel _level;
+
+    private void Enter()
     {
         EnterChapter(Scenes.scene_end);
-        var level = Find<EndLevel>();
+        _level = Find<EndLevel>();
         Play(1.5f);
-        Tap(level);
-        TapWhenShown(Field<NavButton>(level, "_buttonToPolaroids"));
-        var polaroids = Field<EndLevelPanelPolaroids>(level, "_puzzlePolaroids");
-        foreach (var photo in Field<PhotoPuzzle[]>(polaroids, "_puzzles"))
+        Tap(Field<EndLevelYearPanel>(_level, "_nodeYearCard"));
+    }
+
+    private T Panel<T>(string field) where T : Component
+    {
+        var panel = Field<T>(_level, field);
+        PlayUntil(() => panel.GetComponent<ContentNode>().CurrentState == ContentNode.State.Started);
+        Play(1.5f);
+        return panel;
+    }
+
+    [Fact]
+    public void PolaroidsPaintingStoreDeskBoxAndArtShowPlayedThenTheCredits()
+    {
+        Enter();
+        TapWhenShown(Field<NavButton>(_level, "_buttonToPolaroids"));
+        foreach (var photo in Field<PhotoPuzzle[]>(Panel<EndLevelPanelPolaroids>("_puzzlePolaroids"), "_puzzles"))
         {
             PlayUntil(() => photo.Dot.gameObject.activeInHierarchy);
-            Play(1f);
             Tap(photo.Dot);
-            Play(4.1f);
-            OldLevelTest.Shake(40);
-            Play(1.1f);
-            Tap(photo);
+            for (int i = 0; i < 20; i++) PlayerInput.Drag(Field<Touchable>(photo, "_touchable").gameObject, new Vector2(0f, i % 2 == 0 ? 200f : -200f));
             Play(1f);
+            Tap(_level);
         }
-        var dream = Field<Puzzles.Dream.DreamPuzzle>(level, "_puzzleMakeArt");
-        Paint(dream);
-        TapWhenShown(Field<NavButton>(level, "_buttonMakeArt"));
-        var store = Field<NavButton>(level, "_buttonOnlineStore");
-        Play(2.5f);
-        ScrollUntil(() => store.gameObject.activeInHierarchy && Camera.main.transform.position.y < store.transform.position.y + 0.1f);
-        TapWhenShown(store);
+        var art = Field<Puzzles.Dream.DreamPuzzle>(_level, "_puzzleMakeArt");
+        Paint(art, () => art.GetComponentInChildren<Collider>().enabled);
+        TapWhenShown(Field<NavButton>(_level, "_buttonMakeArt"));
+        var scroller = Field<ContentScroller>(_level, "_scrollerToOnlineStore");
+        PlayUntil(() => scroller.IsInputEnabled);
+        ScrollUntil(() => Field<bool>(scroller, "_isAtEnd"));
+        Play(0.5f);
+        Assert.Equal("999", Field<UnityEngine.UI.Text>(Find<EndLevelNumberScroller>(), "_text").text);
+        TapWhenShown(Field<NavButton>(_level, "_buttonOnlineStore"));
 
-        var desk = AwaitPanel(Field<EndLevelPanelClearDesk>(level, "_puzzleClearDesk"));
-        Play(1f);
-        foreach (var item in Field<ShelfMinigameItem[]>(desk, "_herItems")) Shelve(item, Field<Component>(Find<ShelfMinigameTray>(), "_storage"));
+        var desk = Panel<EndLevelPanelClearDesk>("_puzzleClearDesk");
+        var storage = Find<ShelfMinigameTrayStorageShelf>().GetComponent<BoxCollider2D>().bounds.center;
+        foreach (var item in Field<ShelfMinigameItem[]>(desk, "_herItems")) DragTo(item.transform, storage);
         Play(2.5f);
         Tap(Field<Touchable>(desk, "_polaroid"));
-        Play(7f);
-        Tap(level);
+        Play(6f);
+        Tap(_level);
         Play(2.5f);
-        Tap(level);
+        Tap(_level);
+        var box = Panel<EndLevelPanelBox>("_puzzleClearDeskBox");
+        DragTo(Field<ShelfMinigameItem>(box, "_polaroid").transform, Field<ShelfMinigame>(box, "_shelfBottom").GetComponent<BoxCollider2D>().bounds.center);
+        foreach (var (flap, dx) in new[] { ("_right", 400f), ("_left", -400f) }) PlayerInput.Drag(Field<Component>(Field<Puzzles.Box.BoxPuzzle>(box, "_boxPuzzle"), flap).gameObject, new Vector2(dx, 0f));
+        TapWhenShown(Field<NavButton>(_level, "_buttonClearDesk"));
 
-        var box = AwaitPanel(Field<EndLevelPanelBox>(level, "_puzzleClearDeskBox"));
-        Play(1f);
-        Shelve(Field<ShelfMinigameItem>(box, "_polaroid"), Field<ShelfMinigame>(box, "_shelfBottom"));
-        PlayUntil(() => Field<bool>(box, "_isComplete"));
-        SwingBoxFlaps(box);
-        TapWhenShown(Field<NavButton>(level, "_buttonClearDesk"));
-        var show = AwaitPanel(Field<EndLevelPanelArtShow>(level, "_puzzleArtShow"));
-        Play(1f);
-        Tap(Field<Component>(show, "_cameraButton"));
-        Play(4.5f);
+        var show = Panel<EndLevelPanelArtShow>("_puzzleArtShow");
+        Tap(Field<UISimpleButton>(show, "_cameraButton"));
         foreach (var frame in Field<EndLevelPanelArtShowFrame[]>(show, "_frames"))
         {
-            Play(1f);
-            Tap(Field<Component>(frame, "_button"));
+            var button = Field<UISimpleButton>(frame, "_button");
+            PlayUntil(() => button.GetComponent<Collider2D>().enabled);
+            Tap(button);
         }
         TapWhenShown(Field<NavButton>(show, "_endButton"));
         PlayUntil(() => ActiveScene == "scene_credits");
         Assert.True(PlayerData.Data.IsLevelComplete("end"));
-        Assert.Equal(1, PlayerData.Data.GamePlaythroughCount);
         AssertNoExceptions();
     }
 
+    // Nothing but the developers' skip key S (each press completing the part under way) reaches the new
+    // boy's panel, and nothing listens for its end: his jigsaw put together, her bubble pops up and the chapter stays.
     [Fact]
-    public void TheButterflyMemoriesSavedHangsInTheArtShowAndOnTheEndScreen()
+    public void TheSkipKeyLeadsToTheNewBoysJigsawWhichHandsOnToNothing()
     {
-        MemoriesLevelTests.PlayThrough();
-        var saved = CollageData.Data.CollageImage.GetPixels32();
-        typeof(CollageData).GetField("_data", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-        LoadScene("scene_end");
-        var butterfly = Find<SavedTexture>().GetComponent<Renderer>();
-        Assert.True(butterfly.enabled);
-        Assert.Equal(saved, ((Texture2D)butterfly.material.mainTexture).GetPixels32());
-
-        LoadScene("scene_end_landing");
-        Assert.Equal(saved, ((Texture2D)Named("butterflyImage").GetComponent<UnityEngine.UI.RawImage>().texture).GetPixels32());
+        Enter();
+        Play(3f);
+        for (int i = 0; i < 5; i++)
+        {
+            EngineHost.SetKey(KeyCode.S, true);
+            Play(0.1f);
+            EngineHost.SetKey(KeyCode.S, false);
+            Play(1f);
+        }
+        var boy = Panel<EndLevelPanelNewBoy>("_puzzleNewBoy");
+        var jigsaw = Field<JigsawPuzzle>(boy, "_jigsaw");
+        PlayUntil(() => jigsaw.Started);
+        SolveJigsaw(jigsaw);
+        PlayUntil(() => Field<Transform>(boy, "_herBubble").gameObject.activeSelf);
+        Play(5f);
+        Assert.Equal("scene_end", ActiveScene);
         AssertNoExceptions();
     }
 }

@@ -2,25 +2,27 @@ using Levels.Separate;
 using Puzzles.Jigsaw;
 using Xunit;
 
-public class SeparateLevelTests : LevelTest
+public class SeparateLevelTests : LevelPlaythroughTest
 {
-    // The level's puzzle-complete handler is empty and nothing calls the coroutine that would bring in the
-    // next jigsaw and the end button: the chapter stops at its first jigsaw solved.
+    // SeparateLevel's puzzle-complete handler is empty and nothing starts its coroutine_NextPuzzle, the only
+    // thing that shows the end button: the compound jigsaws play down the strip to the end node, and the chapter stays.
     [Fact]
-    public void TheFirstJigsawSolvedLeadsNowhereAndTheEndButtonNeverShows()
+    public void IntroAndCompoundJigsawsPlayedToTheEndNodeWhoseButtonNeverShows()
     {
         EnterChapter(Scenes.scene_separate);
         var level = Find<SeparateLevel>();
         TapWhenShown(Field<NavButton>(level, "_introNextButton"));
-        var groups = Field<SeparateLevelCompoundPuzzle[]>(level, "_puzzleGroups");
-        AwaitPanel(groups[0]);
-        Play(2f);
-        foreach (var half in Field<JigsawPuzzle[]>(groups[0], "_puzzles")) SolveJigsaw(half);
-        TapWhenShown(Field<NavButton>(groups[0], "_nextButton"));
-        PlayUntil(() => groups[0].IsSolved);
-
-        Play(10f);
-        Assert.Equal(ContentNode.State.Waiting, groups[1].ContentNode.CurrentState);
+        foreach (var group in Field<SeparateLevelCompoundPuzzle[]>(level, "_puzzleGroups"))
+        {
+            PlayUntil(() => group.ContentNode.CurrentState == ContentNode.State.Started);
+            Play(2f);
+            foreach (var half in Field<AbstractPuzzle[]>(group, "_puzzles")) SolveJigsaw((JigsawPuzzle)half);
+            TapWhenShown(Field<NavButton>(group, "_nextButton"));
+            PlayUntil(() => group.IsSolved);
+        }
+        var end = Field<ContentNode>(level, "_endLevelNode");
+        PlayUntil(() => end.CurrentState == ContentNode.State.Started);
+        Play(5f);
         Assert.False(Field<NavButton>(level, "_endLevelButton").CanBePressed);
         Assert.Equal("scene_separate", ActiveScene);
         AssertNoExceptions();
