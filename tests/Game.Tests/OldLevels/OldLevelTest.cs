@@ -9,7 +9,7 @@ public abstract class OldLevelTest : MenuTest
     }
 
     /// <summary>The phone shaken from side to side for so many frames, then held still.</summary>
-    internal static void Shake(int frames)
+    protected static void Shake(int frames)
     {
         for (int i = 0; i < frames; i++)
         {
