@@ -149,6 +149,7 @@ namespace UnityEngine
             RenderLoop.Reset();
             Debug.Exceptions.Clear();
             Time.Reset();
+            Random.InitState(0);
             Input.Reset();
             Screen.Reset();
             RenderLoop.Reset();

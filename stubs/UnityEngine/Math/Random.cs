@@ -3,7 +3,13 @@ namespace UnityEngine
 {
     public static class Random
     {
-        private static readonly System.Random s_Random = new System.Random();
+        private static System.Random s_Random = new System.Random();
+
+        // The host's reset starts the numbers over from a fixed seed, so that a run can be repeated.
+        internal static void InitState(int seed)
+        {
+            s_Random = new System.Random(seed);
+        }
 
         // In [0, 1], both ends included.
         public static float value => s_Random.Next(0x1000001) / (float)0x1000000;
