@@ -4,10 +4,8 @@ using Xunit;
 
 public class SeparateLevelTests : LevelPlaythroughTest
 {
-    // SeparateLevel's puzzle-complete handler is empty and nothing starts its coroutine_NextPuzzle, the only
-    // thing that shows the end button: the compound jigsaws play down the strip to the end node, and the chapter stays.
     [Fact]
-    public void IntroAndCompoundJigsawsPlayedToTheEndNodeWhoseButtonNeverShows()
+    public void IntroAndCompoundJigsawsPlayedDownTheStripHandOnToTheNextChapter()
     {
         EnterChapter(Scenes.scene_separate);
         var level = Find<SeparateLevel>();
@@ -20,11 +18,7 @@ public class SeparateLevelTests : LevelPlaythroughTest
             TapWhenShown(Field<NavButton>(group, "_nextButton"));
             PlayUntil(() => group.IsSolved);
         }
-        var end = Field<ContentNode>(level, "_endLevelNode");
-        PlayUntil(() => end.CurrentState == ContentNode.State.Started);
-        Play(5f);
-        Assert.False(Field<NavButton>(level, "_endLevelButton").CanBePressed);
-        Assert.Equal("scene_separate", ActiveScene);
-        AssertNoExceptions();
+        TapWhenShown(Field<NavButton>(level, "_endLevelButton"));
+        AssertHandedOn(Scenes.scene_separate);
     }
 }

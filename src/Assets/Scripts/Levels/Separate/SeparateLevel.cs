@@ -90,7 +90,7 @@ namespace Levels.Separate {
 		
 		// #### EVENTS ####
 		private void OnPuzzleComplete(AbstractPuzzle puzzle) {
-			
+			StartCoroutine(coroutine_NextPuzzle(puzzle));
 		}
 
 		private void OnIntroNextButtonPressed() {
