@@ -47,7 +47,7 @@ public static class SceneTable
         EngineHost.RegisterCompanions(typeof(Levels.Minigames.Shelf.ShelfMinigameItem), typeof(Touchable), typeof(BoxCollider2D));
         EngineHost.RegisterCompanions(typeof(Levels.Minigames.Shelf.ShelfMinigame), typeof(BoxCollider2D));
         EngineHost.RegisterCompanions(typeof(Levels.Minigames.Grid.GridMinigameItem), typeof(BoxCollider2D));
-        EngineHost.RegisterScene("scene_start", typeof(StartScene), typeof(Camera));
+        EngineHost.RegisterScene("scene_start", ScreenFiles.Start, typeof(StartScene), typeof(Camera));
         EngineHost.RegisterScene("scene_menu", MenuSceneFile.Finish, typeof(MenuScene));
         EngineHost.RegisterScene("scene_debug", ScreenFiles.Debug, typeof(DebugScene), typeof(DebugSceneCommandsPanel), typeof(DebugSceneMiscPanel),
             typeof(DebugSceneVersionNumber), typeof(DebugSceneAudioSettings));

@@ -8,6 +8,13 @@ using UnityEngine.UI;
 
 public static class ScreenFiles
 {
+    // Each splash screen stays three seconds.
+    public static void Start(GameObject[] roots)
+    {
+        var start = SceneFile.Root<StartScene>(roots);
+        foreach (var splash in new[] { "_daldenix", "_mountains", "_headphones" }) SceneFile.Set(SceneFile.Get(start, splash), "_continueTime", 3f);
+    }
+
     public static void Debug(GameObject[] roots)
     {
         NavButton(SceneFile.Root<DebugSceneCommandsPanel>(roots), "_exitButton", "exitButton", NavButtonState.Visible);
