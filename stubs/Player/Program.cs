@@ -1,7 +1,8 @@
 // Stand-in for the Unity player (the host program): registers the scene table, loads scene_start (or the
 // scene its argument names, as the editor plays the scene open in it), plays frames at 60 a second of game
 // time and reads the player's commands from standard input: wait S, tap NAME (the rest of the line: a name
-// may hold spaces; PARENT/NAME: the one under PARENT), drag NAME DX DY, turn NAME TURNS, key K, scene, dump.
+// may hold spaces; PARENT/NAME: the one under PARENT), drag NAME DX DY [DX DY...] (one touch, leg after leg),
+// turn NAME TURNS, key K, scene, dump.
 // It quits at the end of input.
 using System;
 using System.Globalization;
@@ -53,7 +54,8 @@ public static class Program
                 PlayerInput.Tap(Find(string.Join(" ", words.Skip(1))));
                 break;
             case "drag":
-                PlayerInput.Drag(Find(words[1]), new Vector2(Number(words[2]), Number(words[3])));
+                PlayerInput.Drag(Find(words[1]), Enumerable.Range(0, Math.Max(1, (words.Length - 2) / 2))
+                    .Select(i => new Vector2(Number(words[2 + 2 * i]), Number(words[3 + 2 * i]))).ToArray());
                 break;
             case "turn":
                 PlayerInput.Turn(Find(words[1]), Number(words[2]));
@@ -72,7 +74,7 @@ public static class Program
                 foreach (var root in SceneObjects.Roots()) Dump(root.transform, 0);
                 break;
             default:
-                Console.WriteLine("? commands: wait S, tap NAME, drag NAME DX DY, turn NAME TURNS, key K, scene, dump");
+                Console.WriteLine("? commands: wait S, tap NAME, drag NAME DX DY [DX DY...], turn NAME TURNS, key K, scene, dump");
                 break;
         }
     }
