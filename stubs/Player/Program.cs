@@ -1,8 +1,9 @@
 // Stand-in for the Unity player (the host program): registers the scene table, loads scene_start (or the
 // scene its argument names, as the editor plays the scene open in it), plays frames at 60 a second of game
 // time and reads the player's commands from standard input: wait S, tap NAME (the rest of the line: a name
-// may hold spaces; PARENT/NAME: the one under PARENT), drag NAME DX DY, swipe DX DY (from the foot of
-// the screen, on whatever lies there), turn NAME TURNS, key K, scene, dump. It quits at the end of input.
+// may hold spaces; PARENT/NAME: the one under PARENT), drag NAME DX DY [DX DY...] (one touch, leg after leg),
+// swipe DX DY (from the foot of the screen, on whatever lies there), turn NAME TURNS, key K, scene, dump.
+// It quits at the end of input.
 using System;
 using System.Globalization;
 using System.IO;
@@ -53,7 +54,9 @@ public static class Program
                 PlayerInput.Tap(Find(string.Join(" ", words.Skip(1))));
                 break;
             case "drag":
-                PlayerInput.Drag(Find(string.Join(" ", words.Skip(1).SkipLast(2))), new Vector2(Number(words[^2]), Number(words[^1])));
+                int numbers = words.Skip(1).Reverse().TakeWhile(w => float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out _)).Count() / 2 * 2;
+                PlayerInput.Drag(Find(string.Join(" ", words.Skip(1).SkipLast(numbers))), Enumerable.Range(0, numbers / 2)
+                    .Select(i => new Vector2(Number(words[words.Length - numbers + 2 * i]), Number(words[words.Length - numbers + 2 * i + 1]))).ToArray());
                 break;
             case "swipe":
                 PlayerInput.Touch(new Vector2(Screen.width / 2f, 60f), new Vector2(Number(words[1]), Number(words[2])));
@@ -75,7 +78,7 @@ public static class Program
                 foreach (var root in SceneObjects.Roots()) Dump(root.transform, 0);
                 break;
             default:
-                Console.WriteLine("? commands: wait S, tap NAME, drag NAME DX DY, swipe DX DY, turn NAME TURNS, key K, scene, dump");
+                Console.WriteLine("? commands: wait S, tap NAME, drag NAME DX DY [DX DY...], swipe DX DY, turn NAME TURNS, key K, scene, dump");
                 break;
         }
     }
