@@ -151,9 +151,5 @@ namespace UnityEngine
             _parameters[name] = value;
         }
 
-        public int GetInteger(string name)
-        {
-            return Get<int>(name);
-        }
     }
 }

@@ -176,10 +176,15 @@ namespace UnityEngine
         /// <summary>Holds a key down from the next frame on (or releases it).</summary>
         public static void SetKey(KeyCode key, bool held)
         {
-            if (held) Input.KeysDown.Add(key);
-            else Input.KeysUp.Add(key);
-            if (held) Input.KeysHeld.Add(key);
-            else Input.KeysHeld.Remove(key);
+            if (held)
+            {
+                Input.KeysDown.Add(key);
+                Input.KeysHeld.Add(key);
+            }
+            else
+            {
+                Input.KeysHeld.Remove(key);
+            }
         }
 
         /// <summary>Sets the device's acceleration (in g, gravity included); the gyroscope's user acceleration is what is left without gravity.</summary>
@@ -225,7 +230,6 @@ namespace UnityEngine
             ProcessDestroys();
 
             Input.KeysDown.Clear();
-            Input.KeysUp.Clear();
         }
 
         /// <summary>Plays frames of the given length for the given time.</summary>

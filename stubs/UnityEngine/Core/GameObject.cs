@@ -247,11 +247,6 @@ namespace UnityEngine
             return EngineHost.LiveObjects().FirstOrDefault(go => go.tag == tag && go.activeInHierarchy);
         }
 
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindWithTag(tag);
-        }
-
         public static GameObject CreatePrimitive(PrimitiveType type)
         {
             var go = new GameObject(type.ToString());

@@ -41,7 +41,6 @@ namespace UnityEngine
         public bool enabled { get; set; }
         public Quaternion attitude { get; set; } = Quaternion.identity;
         public Vector3 rotationRate { get; set; }
-        public Vector3 rotationRateUnbiased { get; set; }
         public Vector3 gravity { get; set; } = Input.Gravity;
         public Vector3 userAcceleration { get; set; }
     }
@@ -51,9 +50,8 @@ namespace UnityEngine
         internal static Touch[] Touches = new Touch[0];
         internal static readonly HashSet<KeyCode> KeysHeld = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
-        internal static readonly HashSet<KeyCode> KeysUp = new HashSet<KeyCode>();
         private static Vector3 _mousePosition;
-        private static bool _mouseHeld, _mouseDown, _mouseUp;
+        private static bool _mouseHeld, _mouseDown;
 
         // The device lies face up: gravity pulls along its -z.
         internal static readonly Vector3 Gravity = new Vector3(0f, 0f, -1f);
@@ -81,19 +79,9 @@ namespace UnityEngine
             get { return _mousePosition; }
         }
 
-        public static bool GetMouseButton(int button)
-        {
-            return button == 0 && _mouseHeld;
-        }
-
         public static bool GetMouseButtonDown(int button)
         {
             return button == 0 && _mouseDown;
-        }
-
-        public static bool GetMouseButtonUp(int button)
-        {
-            return button == 0 && _mouseUp;
         }
 
         public static bool GetKey(KeyCode key)
@@ -104,11 +92,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key)
         {
             return KeysDown.Contains(key);
-        }
-
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return KeysUp.Contains(key);
         }
 
         public static bool anyKeyDown
@@ -132,7 +115,6 @@ namespace UnityEngine
                 _mouseHeld = false;
             }
             _mouseDown = _mouseHeld && !wasHeld;
-            _mouseUp = !_mouseHeld && wasHeld;
         }
 
         internal static void Reset()
@@ -140,9 +122,8 @@ namespace UnityEngine
             Touches = new Touch[0];
             KeysHeld.Clear();
             KeysDown.Clear();
-            KeysUp.Clear();
             _mousePosition = Vector3.zero;
-            _mouseHeld = _mouseDown = _mouseUp = false;
+            _mouseHeld = _mouseDown = false;
             gyro = new Gyroscope();
             acceleration = Gravity;
         }

@@ -66,11 +66,6 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public Camera enterEventCamera
-        {
-            get { return pointerCurrentRaycast.module == null ? null : pointerCurrentRaycast.module.eventCamera; }
-        }
-
         public Camera pressEventCamera
         {
             get { return pointerPressRaycast.module == null ? null : pointerPressRaycast.module.eventCamera; }
@@ -94,10 +89,5 @@ namespace UnityEngine.EventSystems
         public Vector3 worldNormal;
         public Vector2 screenPosition;
 
-        // A result that names a hit object (the stand-in also hits graphics under no raycaster, with no module).
-        public bool isValid
-        {
-            get { return gameObject != null; }
-        }
     }
 }

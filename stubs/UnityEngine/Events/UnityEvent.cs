@@ -60,11 +60,6 @@ namespace UnityEngine.Events
             _listeners.Remove(call);
         }
 
-        public void RemoveAllListeners()
-        {
-            _listeners.Clear();
-        }
-
         // Listeners added or removed while invoking take effect from the next call, as in Unity.
         public void Invoke()
         {

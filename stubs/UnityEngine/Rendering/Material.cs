@@ -25,10 +25,6 @@ namespace UnityEngine
             GlobalColors[name] = value;
         }
 
-        public static Color GetGlobalColor(string name)
-        {
-            return GlobalColors.TryGetValue(name, out var value) ? value : default(Color);
-        }
     }
 
     public class Material : Object
@@ -97,12 +93,6 @@ namespace UnityEngine
         {
             get { return GetTextureOffset("_MainTex"); }
             set { SetTextureOffset("_MainTex", value); }
-        }
-
-        public Vector2 mainTextureScale
-        {
-            get { return GetTextureScale("_MainTex"); }
-            set { SetTextureScale("_MainTex", value); }
         }
 
         public void SetFloat(string name, float value)

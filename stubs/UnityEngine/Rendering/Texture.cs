@@ -73,29 +73,10 @@ namespace UnityEngine
         {
         }
 
-        // Coordinates outside the texture repeat, as with Unity's default wrap mode.
-        public Color GetPixel(int x, int y)
-        {
-            int wx = ((x % width) + width) % width;
-            int wy = ((y % height) + height) % height;
-            return Pixels[wy * width + wx];
-        }
-
         public void SetPixel(int x, int y, Color color)
         {
             if (x < 0 || y < 0 || x >= width || y >= height) return;
             Pixels[y * width + x] = color;
-        }
-
-        public Color[] GetPixels()
-        {
-            return Array.ConvertAll(Pixels, c => (Color)c);
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            CheckLength(colors.Length);
-            for (int i = 0; i < colors.Length; i++) Pixels[i] = colors[i];
         }
 
         public Color32[] GetPixels32()

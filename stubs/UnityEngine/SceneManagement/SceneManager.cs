@@ -14,7 +14,6 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
 
     public struct Scene
     {
@@ -24,21 +23,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public string name { get; }
-
-        public int buildIndex
-        {
-            get { return EngineHost.SceneIndex(name); }
-        }
-
-        public bool isLoaded
-        {
-            get { return name != null; }
-        }
-
-        public bool IsValid()
-        {
-            return name != null;
-        }
 
         public GameObject[] GetRootGameObjects()
         {

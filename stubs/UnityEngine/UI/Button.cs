@@ -1,31 +1,19 @@
-// Stand-in for Unity UI's Selectable and Button (Unity engine): a selectable tracks whether a pointer
-// is down on it or inside it and whether it and its canvas groups are interactable; a button invokes
-// onClick when clicked while active and interactable.
+// Stand-in for Unity UI's Selectable and Button (Unity engine): a selectable knows whether it and its
+// canvas groups are interactable; a button invokes onClick when clicked while active and interactable.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
+    public class Selectable : UIBehaviour
     {
         [SerializeField] private bool m_Interactable = true;
-        [NonSerialized] private bool _pointerDown, _pointerInside;
 
         public bool interactable
         {
             get { return m_Interactable; }
             set { m_Interactable = value; }
-        }
-
-        protected bool isPointerDown
-        {
-            get { return _pointerDown; }
-        }
-
-        protected bool isPointerInside
-        {
-            get { return _pointerInside; }
         }
 
         /// <summary>Interactable itself and under no canvas group that forbids it (ignoreParentGroups ends the walk).</summary>
@@ -42,26 +30,6 @@ namespace UnityEngine.UI
                 }
             }
             return true;
-        }
-
-        public virtual void OnPointerDown(PointerEventData eventData)
-        {
-            if (eventData.button == PointerEventData.InputButton.Left) _pointerDown = true;
-        }
-
-        public virtual void OnPointerUp(PointerEventData eventData)
-        {
-            if (eventData.button == PointerEventData.InputButton.Left) _pointerDown = false;
-        }
-
-        public virtual void OnPointerEnter(PointerEventData eventData)
-        {
-            _pointerInside = true;
-        }
-
-        public virtual void OnPointerExit(PointerEventData eventData)
-        {
-            _pointerInside = false;
         }
     }
 
