@@ -49,13 +49,13 @@ public abstract class LevelPlaythroughTest : GameTest
         return (T)SceneFile.Get(target, field);
     }
 
-    /// <summary>Swipes up from the bottom of the screen (scrolling down the strip) until the condition holds.</summary>
-    protected static void ScrollUntil(Func<bool> condition)
+    /// <summary>Swipes up from the bottom of the screen (scrolling down the strip; or left: across it) until the condition holds.</summary>
+    protected static void ScrollUntil(Func<bool> condition, bool across = false)
     {
         for (int i = 0; !condition(); i++)
         {
             Assert.True(i < 10, "scrolled to no end");
-            PlayerInput.Touch(new Vector2(375, 60), new Vector2(0, 700));
+            PlayerInput.Touch(new Vector2(375, 60), across ? new Vector2(-700, 0) : new Vector2(0, 700));
         }
     }
 
@@ -81,11 +81,11 @@ public abstract class LevelPlaythroughTest : GameTest
         Play(1f);
     }
 
-    /// <summary>Drops each piece of the jigsaw in its place.</summary>
-    protected static void SolveJigsaw(Puzzles.Jigsaw.JigsawPuzzle puzzle)
+    /// <summary>Drops each piece of the jigsaw in its place (until the condition holds: by default, the jigsaw solved).</summary>
+    protected static void SolveJigsaw(Puzzles.Jigsaw.JigsawPuzzle puzzle, Func<bool> done = null)
     {
         foreach (var piece in puzzle.Pieces) DragTo(piece.transform, piece.transform.parent.TransformPoint(piece.SolutionOffset));
-        PlayUntil(() => puzzle.IsSolved);
+        PlayUntil(done ?? (() => puzzle.IsSolved));
     }
 
     /// <summary>Once it is ready (started, unless told otherwise), strokes across the dream's picture (half a unit square about its centre), one band after another, until it is revealed.</summary>
