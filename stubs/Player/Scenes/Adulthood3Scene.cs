@@ -1,15 +1,10 @@
-// Stand-in for the scene file of the third Adulthood chapter (Unity engine's scene data): her day in
-// order — the title (its time text), the alarms, brushing, the phone on the tram, work, mum's call and
-// talk (reached through the "phone" transition), dinner in bed and the night, whose nav button is the
-// chapter's end button; the level spaces its panels out and the flip clock counts to the times some
-// panels show. The panels' content and touched games sit on canvases; mum speaks the first
-// conversation. The alarm carries its debugger, the level its (empty) skips.
+// Stand-in for the scene file of the Adulthood chapter (Unity engine's scene data): a day of hers
+// alone, panel by panel (DayScenes; the level lays them side by side): the title, the alarm, the
+// bathroom, the tram, work, supper in bed, the phone, mum (reached through her panel's "phone" fade)
+// and the night, whose button is the level's end button. Each panel after the alarm has its time,
+// which the flip clock counts up to as the camera pans there.
+using System.Linq;
 using Levels.Adulthood3;
-using Levels.Minigames.MomTalking;
-using Levels.Minigames.PhoneAnswering;
-using Levels.Minigames.Social;
-using Levels.Minigames.Toothbrush;
-using Levels.Minigames.Work;
 using UnityEngine;
 
 public static class Adulthood3Scene
@@ -17,34 +12,20 @@ public static class Adulthood3Scene
     public static void Finish(GameObject[] roots)
     {
         var level = SceneFile.Root<Adulthood3Level>(roots);
-        var sequence = (ContentSequence)SceneFile.Get(level, "_contentSequence");
-        var nodes = SceneFile.Sequence(sequence,
-            typeof(Adulthood3LevelTitlePanel), typeof(Adulthood3LevelPanelSleepingMorning), typeof(Adulthood3LevelPanelBathroom),
-            typeof(Adulthood3LevelPanelTrain), typeof(Adulthood3LevelPanelWork), typeof(Adulthood3LevelPanelPhone),
-            typeof(Adulthood3LevelPanelMom), typeof(Adulthood3LevelPanelBed), typeof(Adulthood3LevelPanelSleepingNight));
-        var panels = System.Array.ConvertAll(nodes, n => n.GetComponent<AbstractAdulthood3LevelPanel>());
-        PuzzleScenes.Point(level, "_panels", panels);
-        foreach (var panel in panels)
-        {
-            if (panel is AbstractAdulthood3LevelInteractivePanel) ChapterScene.OnCanvas<RectTransform>(panel, "_contentContainer");
-        }
-        foreach (var (i, hour) in new[] { (2, 7), (4, 9), (8, 23) }) SceneFile.Set(panels[i], "_clockTime", new ToggleVector2 { enabled = true, value = new Vector2(hour, 30) });
-        ChapterScene.Custom(sequence, "phone", 5);
-        PuzzleScenes.Point(panels[8], "_navButton", SceneFile.Get(level, "_endButton"));
-        SceneFile.Add(ChapterScene.Canvas(panels[0]), "time", typeof(UnityEngine.UI.Text), typeof(Adulthood3LevelTimeText));
-
-        var alarm = ChapterScene.OnCanvas<Adulthood3LevelGameAlarm>(panels[1], "_alarm");
-        alarm.gameObject.AddComponent<Adulthood3LevelGameAlarmDebugger>();
-        ChapterScene.Frames(((GameObject)SceneFile.Get(panels[1], "_framesParent")).transform, 3);
-        ChapterScene.OnCanvas<ToothbrushMinigame>(panels[2], "_game");
-        ChapterScene.OnCanvas<SocialMinigame>(panels[3], "_game");
-        ChapterScene.OnCanvas<WorkMinigame>(panels[4], "_workGame");
-        ChapterScene.OnCanvas<PhoneAnsweringMinigame>(panels[5], "_phoneGame");
-        SceneFile.Set(ChapterScene.OnCanvas<MomTalkingMinigame>(panels[6], "_game"), "_levelLocKey", "first");
-        ChapterScene.Meal((Component)SceneFile.Get(panels[7], "_game"), "Noodles", "Tea");
-
-        var skips = SceneFile.Add(level, "skips", typeof(Adulthood3LevelSkips)).GetComponent<Adulthood3LevelSkips>();
-        PuzzleScenes.Point(skips, "_contentSequence", sequence);
-        PuzzleScenes.Point(skips, "_alarm", alarm);
+        var panels = DayScenes.Panels(level.ContentSequence, typeof(Adulthood3LevelTitlePanel), typeof(Adulthood3LevelPanelSleepingMorning),
+            typeof(Adulthood3LevelPanelBathroom), typeof(Adulthood3LevelPanelTrain), typeof(Adulthood3LevelPanelWork),
+            typeof(Adulthood3LevelPanelBed), typeof(Adulthood3LevelPanelPhone), typeof(Adulthood3LevelPanelMom),
+            typeof(Adulthood3LevelPanelSleepingNight));
+        PuzzleScenes.Point(level, "_panels", panels.Cast<AbstractAdulthood3LevelPanel>().ToArray());
+        ChapterScene.Custom(level.ContentSequence, "phone", 6);
+        DayScenes.Skies(panels, 5);
+        SceneFile.Set(level, "_applyBackgroundColor", true);
+        var times = new[] { new Vector2(7, 30), new Vector2(8, 15), new Vector2(9, 0), new Vector2(20, 0), new Vector2(21, 30), new Vector2(21, 45), new Vector2(23, 30) };
+        for (int i = 0; i < times.Length; i++) SceneFile.Set(panels[i + 2], "_clockTime", new ToggleVector2 { enabled = true, value = times[i] });
+        DayScenes.Morning(panels[1]);
+        DayScenes.Meal(panels[5], "Noodles", "Tea");
+        DayScenes.Phone(panels[6]);
+        DayScenes.Mum(panels[7], "first");
+        DayScenes.Button(panels[8], level, "_endButton");
     }
 }

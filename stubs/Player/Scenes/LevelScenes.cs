@@ -8,24 +8,13 @@ using UnityEngine;
 
 public static class LevelScenes
 {
-    /// <summary>Points a field at a scene object in place of the object the field was filled with, which goes.</summary>
-    public static void Wire(Component target, string field, Component value)
-    {
-        var filled = SceneFile.Get(target, field) as Component;
-        SceneFile.Set(target, field, value);
-        if (filled != null && filled != value && filled.transform.parent == target.transform && filled.name == field.TrimStart('_'))
-        {
-            UnityEngine.Object.DestroyImmediate(filled.gameObject);
-        }
-    }
-
     /// <summary>
     /// Lays out a content sequence of panels that stand at the top of the scene (where the level looks
     /// for them), one unit apart; returns the panels' objects.
     /// </summary>
     public static GameObject[] TopLevelSequence(Component level, params Type[] panels)
     {
-        var nodes = SceneFile.Sequence(SceneFile.Add(level, "ContentSequence", typeof(ContentSequence)).GetComponent<ContentSequence>(), panels);
+        var nodes = SceneFile.Sequence(ChapterScene.NewSequence(level), panels);
         for (int i = 0; i < nodes.Length; i++)
         {
             nodes[i].transform.SetParent(null);
@@ -54,5 +43,14 @@ public static class LevelScenes
             return thing;
         }).ToArray();
         return things.Skip(3).ToArray();
+    }
+
+    /// <summary>A shelf runs half a unit to the right of where it stands, at that height; its collider covers that line.</summary>
+    public static void PlaceShelf(Levels.Minigames.Shelf.ShelfMinigame shelf, float y)
+    {
+        shelf.transform.localPosition = new Vector3(-0.25f, y, 0f);
+        var collider = shelf.GetComponent<BoxCollider2D>();
+        collider.size = new Vector2(0.5f, 0.2f);
+        collider.offset = new Vector2(0.25f, 0f);
     }
 }

@@ -1,26 +1,23 @@
 using Levels.Faded;
-using UnityEngine;
+using Levels.Minigames.MomTalking;
 using Xunit;
 
-public class FadedLevelTests : LevelPlaythroughTest
+public class FadedLevelTests : DayLevelTest
 {
     [Fact]
-    public void AFadedDayPlayedFromTheYearCardToNightHandsOnToTheNextChapter()
+    public void ADayGrownApartHandsOnToTheNextChapter()
     {
         EnterChapter(Scenes.scene_faded);
-        Reach<FadedLevelYearPanel>();
-        PlayerInput.Touch(new Vector2(375, 60));
+        Tap(Reach<FadedLevelYearPanel>());
         TapWhenShown(Field<NavButton>(Reach<FadedLevelTitlePanel>(), "_navButton"));
-        var morning = Reach<FadedLevelPanelSleepingMorning>();
-        Snooze(morning, Field<Component>(morning, "_alarm"));
-        Brush(Reach<FadedLevelPanelBathroom>());
-        var work = Reach<FadedLevelPanelWork>();
-        MatchNumbers(work, Field<Levels.Minigames.Work.WorkMinigame>(work, "_workGame"));
-        CallMum(Field<Levels.Minigames.PhoneAnswering.PhoneAnsweringMinigame>(Reach<FadedLevelPanelPhone>(), "_phoneGame"), Find<FadedLevelPanelMom>());
-        var train = Reach<FadedLevelPanelTrainNight>();
-        LikeCards(train, Field<Levels.Minigames.Social.SocialMinigame>(train, "_game"));
-        Eat(Field<Levels.Minigames.Food.FoodMinigame>(Reach<FadedLevelPanelDinner>(), "_game"));
-        Reach<FadedLevelPanelSleepingNight>();
+        Snooze<FadedLevelPanelSleepingMorning>();
+        Brush<FadedLevelPanelBathroom>();
+        Match<FadedLevelPanelWork>();
+        Scroll<FadedLevelPanelTrainNight>();
+        Eat<FadedLevelPanelDinner>();
+        CallMum<FadedLevelPanelPhone, FadedLevelPanelMom>();
+        // Her visit is among mum's replies at least once before the talk ends.
+        Assert.NotEqual(0, Field<MomTalkingMinigame>(Find<FadedLevelPanelMom>(), "_game").GetKeyDisplayCount(FadedLevelPanelMom.KEY_FORMAT + "visit"));
         TapWhenShown(Field<NavButton>(Find<FadedLevel>(), "_endButton"));
         AssertHandedOn(Scenes.scene_faded);
     }

@@ -8,9 +8,10 @@ public class MovingIn2LevelTests : LevelTest
     [Fact]
     public void UnpacksIntoEachRoomThenHandsOn()
     {
-        var level = Open<MovingIn2Level>("movingin2");
+        EnterChapter(Scenes.scene_movingin2);
+        var level = Find<MovingIn2Level>();
         Tap(AwaitPanel(Find<MovingIn2LevelPanelYear>()));
-        SwingBoxFlaps(Find<MovingIn2LevelPanelTitle>());
+        SwingBoxFlaps(AwaitPanel(Find<MovingIn2LevelPanelTitle>()));
         Unpack(Find<MovingIn2LevelPanelCloset>(), (ShelfMinigame)SceneFile.Get(Find<MovingIn2LevelPanelCloset>(), "_pole"));
         var rows = (ShelfMinigame[])SceneFile.Get(Find<MovingIn2LevelPanelShoes>(), "_rows");
         Unpack(Find<MovingIn2LevelPanelShoes>(), rows[0], rows[0], rows[0], rows[1], rows[1], rows[1]);
@@ -19,11 +20,11 @@ public class MovingIn2LevelTests : LevelTest
         Unpack(Find<MovingIn2LevelPanelLivingRoom>());
         var map = AwaitPanel(Find<MovingIn2LevelPanelMap>());
         Shelve((ShelfMinigameItem)SceneFile.Get(map, "_map"), (ShelfMinigame)SceneFile.Get(map, "_shelfBottom"));
-        Press((NavButton)SceneFile.Get(AwaitPanel(Find<MovingIn2LevelPanelCouch>()), "_navButton"));
+        TapWhenShown((NavButton)SceneFile.Get(AwaitPanel(Find<MovingIn2LevelPanelCouch>()), "_navButton"));
         AwaitPanel((StripScroller)SceneFile.Get(level, "_stripScroller"));
 
-        Press((NavButton)SceneFile.Get(level, "_navButton"));
-        AssertHandedOn();
+        TapWhenShown((NavButton)SceneFile.Get(level, "_navButton"));
+        AssertHandedOn(Scenes.scene_movingin2);
     }
 
     // Puts each item waiting in the room's tray on the shelves given, in turn (the last shelf takes the rest; none: the storage).

@@ -9,7 +9,7 @@ public class MovingIn3LevelTests : LevelTest
     [Fact]
     public void SettlesInRoomByRoomThenSavesTheRoomsWithHisThingsAdded()
     {
-        PlayThrough(this);
+        PlayThrough();
 
         var kitchen = PlayerData.Data.GetMovingPanelsData().Single(p => p.persistenceID == 4).grids.Single();
         Assert.Equal(40, kitchen.persistenceID);
@@ -19,23 +19,25 @@ public class MovingIn3LevelTests : LevelTest
     }
 
     /// <summary>Plays the chapter through, putting her things in each room's top row, left to right.</summary>
-    public static void PlayThrough(LevelTest test)
+    public static void PlayThrough()
     {
-        var level = test.Open<MovingIn3Level>("movingin3");
+        EnterChapter(Scenes.scene_movingin3);
+        var level = Find<MovingIn3Level>();
         Tap(AwaitPanel(Find<MovingIn3LevelPanelYear>()));
-        Press((NavButton)SceneFile.Get(AwaitPanel(Find<MovingIn3LevelPanelIntro>()), "_nextButton"));
-        SwingBoxFlaps(Find<MovingIn3LevelPanelBox>());
+        TapWhenShown((NavButton)SceneFile.Get(AwaitPanel(Find<MovingIn3LevelPanelIntro>()), "_nextButton"));
+        SwingBoxFlaps(AwaitPanel(Find<MovingIn3LevelPanelBox>()));
         foreach (var room in Object.FindObjectsOfType<AbstractMovingIn3LevelItemsPanel>().OrderBy(p => p.transform.position.x))
         {
             AwaitPanel(room);
             Play(1f);
             var grid = room.GetComponentInChildren<GridMinigame>();
             var hers = (GridMinigameItem[])SceneFile.Get(room, "_trayedItems");
-            for (int i = 0; i < hers.Length; i++) DragTo(hers[i], grid.transform.position + (Vector3)grid.GetCellPosition(i, 0));
+            for (int i = 0; i < hers.Length; i++) Carry(hers[i], grid.transform.position + (Vector3)grid.GetCellPosition(i, 0));
         }
-        Press((NavButton)SceneFile.Get(AwaitPanel(Find<MovingIn3LevelPanelCouch>()), "_nextButton"));
+        TapWhenShown((NavButton)SceneFile.Get(AwaitPanel(Find<MovingIn3LevelPanelCouch>()), "_nextButton"));
         AwaitPanel((ContentScroller)SceneFile.Get(level, "_scroller"));
-        Press((NavButton)SceneFile.Get(level, "_levelEndButton"));
-        test.AssertHandedOn();
+        TapWhenShown((NavButton)SceneFile.Get(level, "_levelEndButton"));
+        AssertHandedOn(Scenes.scene_movingin3);
+        PlayUntil(() => Find<LoadingScreen>() == null);
     }
 }
