@@ -41,9 +41,6 @@ public static class SceneTable
     public static void Register()
     {
         EngineHost.RegisterExecutionOrder(typeof(Puzzles.Jigsaw.JigsawPuzzle), -100);
-        // These chapters wake before their panels, which reach them (as the current level) from their Awake.
-        EngineHost.RegisterExecutionOrder(typeof(Levels.Faded.FadedLevel), -100);
-        EngineHost.RegisterExecutionOrder(typeof(Levels.Adulthood3.Adulthood3Level), -100);
         Shaders.Register();
         // A packing item is touched and measured by its collider; a shelf takes what is dropped on its collider.
         // A grid item is touched on its collider.
