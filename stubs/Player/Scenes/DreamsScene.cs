@@ -1,7 +1,7 @@
 // Stand-in for the scene file of the Dreams chapter (Unity engine's scene data): title, Krish's
-// first dream, his last one scrolled down to (it lies where the scroller ends), the tram (the midtro), the strip, Florence's first
-// dream and the outro, whose shown button is the chapter's end button. The level watches these
-// nodes and puzzles.
+// first dream, his last one scrolled down to (it lies where the scroller ends), the tram (the
+// midtro), the strip, Florence's first dream and the outro, whose shown button is the chapter's end
+// button; each panel is named for its part. The level watches these nodes and puzzles.
 using Game.Levels.Dreams;
 using Levels.Dreams;
 using Puzzles.Dream;
@@ -17,7 +17,12 @@ public static class DreamsScene
         var nodes = SceneFile.Sequence(ChapterScene.NewSequence(level),
             typeof(DreamsLevelTitlePanel), typeof(DreamsLevelPuzzlePanel), typeof(DreamsLevelScrollPuzzlePanel), typeof(DreamsLevelTramPanel),
             typeof(DreamsLevelScrollPanel), typeof(DreamsLevelPuzzlePanel), typeof(DreamsLevelScrollPanel));
-        for (int i = 0; i < nodes.Length; i++) nodes[i].transform.position = Vector3.down * PanelSpacing * i;
+        var names = new[] { "title", "krish", "krishLast", "tram", "strip", "florence", "outro" };
+        for (int i = 0; i < nodes.Length; i++)
+        {
+            nodes[i].transform.position = Vector3.down * PanelSpacing * i;
+            nodes[i].name = names[i];
+        }
 
         SceneFile.Set(SceneFile.Get(nodes[0].GetComponent<DreamsLevelTitlePanel>(), "_button"), "_state", NavButtonState.Visible);
         PuzzleScenes.Point(level, "_firstKrishPuzzle", SceneFile.Get(nodes[1].GetComponent<DreamsLevelPuzzlePanel>(), "_puzzle"));
