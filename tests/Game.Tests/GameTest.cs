@@ -12,11 +12,10 @@ using Xunit;
 /// </summary>
 public abstract class GameTest : IDisposable
 {
-    // The game's static caches of its saves and menus, emptied between tests as a restart would.
+    // The game's static state of its menus, emptied between tests as a restart would.
     private static readonly (Type type, string field)[] StaticState =
     {
-        (typeof(PlayerData), "_data"), (typeof(SettingsData), "_data"), (typeof(CollageData), "_data"),
-        (typeof(SceneSessionData), "_data"), (typeof(MenuScene), "StartOnChapters"), (typeof(LevelUI), "IsVisible"),
+        (typeof(MenuScene), "StartOnChapters"), (typeof(LevelUI), "IsVisible"),
         (typeof(Systems.DialogueBox.DialogueBoxUI), "<IsActive>k__BackingField"),
     };
 
@@ -29,10 +28,20 @@ public abstract class GameTest : IDisposable
             var field = type.GetField(name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
             field.SetValue(null, field.FieldType == typeof(bool) && name == "IsVisible" ? (object)true : null);
         }
+        ForgetSaves();
         // The loading screen's settings for the next load, as at launch (a test may end mid-load).
         typeof(RenmelorLoadingScreen).GetMethod("ResetValues", BindingFlags.Instance | BindingFlags.NonPublic)
             .Invoke(System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(RenmelorLoadingScreen)), null);
         SceneTable.Register();
+    }
+
+    /// <summary>Forgets the saves the game holds in memory, so that the next use reads them from PlayerPrefs again.</summary>
+    protected static void ForgetSaves()
+    {
+        foreach (var save in new[] { typeof(PlayerData), typeof(SettingsData), typeof(CollageData), typeof(SceneSessionData) })
+        {
+            save.GetField("_data", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
     }
 
     public void Dispose()

@@ -14,7 +14,7 @@ public class CollageTests : LevelTest
     {
         MemoriesLevelTests.PlayThrough();
         var saved = CollageData.Data.CollageImage.GetPixels32();
-        typeof(CollageData).GetField("_data", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        ForgetSaves();
 
         EngineHost.RegisterScene("scene_test_saved_texture", SavedTextureScene, typeof(SavedTexture));
         LoadScene("scene_test_saved_texture");

@@ -14,7 +14,7 @@ public class MemoriesLevelTests : LevelPlaythroughTest
     {
         PlayThrough();
 
-        typeof(CollageData).GetField("_data", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        ForgetSaves();
         LoadScene("scene_growing3");
         Assert.Equal(PlayerCollageImageData.State.Available, CollageData.Data.CollageImageState);
         Assert.Equal(512, Field<Material>(Find<Growing3Level>(), "_butterflyMaterial").mainTexture.width);

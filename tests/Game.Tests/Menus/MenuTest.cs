@@ -76,9 +76,6 @@ public abstract class MenuTest : GameTest, IDisposable
     {
         EngineHost.Reset();
         EngineHost.UsePlayerPrefsFile(_saves);
-        foreach (var save in new[] { typeof(PlayerData), typeof(SettingsData), typeof(CollageData), typeof(SceneSessionData) })
-        {
-            save.GetField("_data", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-        }
+        ForgetSaves();
     }
 }
