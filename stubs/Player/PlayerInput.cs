@@ -1,11 +1,14 @@
-// Stand-in for the phone's touch screen (host program): a finger put down at a screen point (or on
-// an object, which the EventSystem then takes as the one hit), moved over a few frames, held still
-// for some frames (none by default) and lifted; or turned round an object's centre.
+// Stand-in for the phone's touch screen (host program): a finger put down at a screen point (or at an
+// object's screen point, where the EventSystem picks that object among what its raycast finds there,
+// and touches nothing when it finds it not), moved over a few frames, held still for some frames (a
+// drag rests a few at its end) and lifted; or turned round an object's centre.
+using System.Linq;
 using UnityEngine;
 
 public static class PlayerInput
 {
     private const int DragFrames = 6;
+    private const int RestFrames = 4;
 
     public static void Tap(GameObject target)
     {
@@ -15,7 +18,7 @@ public static class PlayerInput
     public static void Drag(GameObject target, params Vector2[] legs)
     {
         EngineHost.PointerTarget = target;
-        Touch(SceneObjects.ScreenPosition(target), legs);
+        Touch(SceneObjects.ScreenPosition(target), legs.Any(leg => leg != Vector2.zero) ? RestFrames : 0, legs);
         EngineHost.PointerTarget = null;
     }
 

@@ -11,13 +11,29 @@ public static class SceneObjects
         return Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Select(t => t.gameObject);
     }
 
-    /// <summary>The first active object of that name; else "Parent/Name" names one under an object named Parent.</summary>
+    /// <summary>
+    /// The first active object of that name in dump order ("Name#N": the Nth); else "Parent/Name" names
+    /// one under an object named Parent.
+    /// </summary>
     public static GameObject Find(string name)
     {
-        var objects = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).ToList();
+        var objects = Roots().SelectMany(root => InDumpOrder(root.transform)).ToList();
+        int nth = 1, mark = name.LastIndexOf('#');
+        if (mark > 0 && int.TryParse(name.Substring(mark + 1), out int n))
+        {
+            nth = n;
+            name = name.Substring(0, mark);
+        }
         var path = name.Split('/');
-        return objects.FirstOrDefault(go => go.name == name)
-            ?? objects.FirstOrDefault(go => go.name == path[path.Length - 1] && Under(go.transform.parent, path, path.Length - 2));
+        return objects.Where(go => go.name == name).Skip(nth - 1).FirstOrDefault()
+            ?? objects.Where(go => go.name == path[path.Length - 1] && Under(go.transform.parent, path, path.Length - 2)).Skip(nth - 1).FirstOrDefault();
+    }
+
+    // The active objects under the root, as dump lists them.
+    private static IEnumerable<GameObject> InDumpOrder(Transform t)
+    {
+        if (!t.gameObject.activeInHierarchy) return Enumerable.Empty<GameObject>();
+        return new[] { t.gameObject }.Concat(t.Cast<Transform>().SelectMany(InDumpOrder));
     }
 
     private static bool Under(Transform t, string[] path, int i)

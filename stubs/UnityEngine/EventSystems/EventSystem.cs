@@ -38,32 +38,38 @@ namespace UnityEngine.EventSystems
             set { m_DragThreshold = value; }
         }
 
-        /// <summary>Every object under the pointer, topmost first (only EngineHost.PointerTarget when that is set and can be hit).</summary>
+        /// <summary>
+        /// Every object under the pointer, topmost first; nothing off the screen. When EngineHost.PointerTarget
+        /// is set, only the first hit on it (or on what it holds), if the raycast finds it there.
+        /// </summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
+            var p = eventData.position;
+            if (p.x < 0f || p.y < 0f || p.x > Screen.width || p.y > Screen.height) return;
             GraphicRaycaster.RaycastGraphics(eventData, raycastResults, null);
             var raycasters = FindObjectsOfType<PhysicsRaycaster>();
             foreach (var raycaster in raycasters.Where(r => r is Physics2DRaycaster)) raycaster.Raycast(eventData, raycastResults);
             foreach (var raycaster in raycasters.Where(r => !(r is Physics2DRaycaster))) raycaster.Raycast(eventData, raycastResults);
 
             var target = EngineHost.PointerTarget;
-            if (target == null || !target.activeInHierarchy || !CanBeHit(target)) return;
-            int found = raycastResults.FindIndex(r => r.gameObject == target);
-            var hit = found >= 0 ? raycastResults[found] : new RaycastResult { gameObject = target, worldPosition = target.transform.position, screenPosition = eventData.position };
-            hit.index = 0;
+            if (target == null) return;
+            int found = raycastResults.FindIndex(r => Under(r.gameObject.transform, target.transform));
+            var hit = found >= 0 ? raycastResults[found] : new RaycastResult();
             raycastResults.Clear();
+            if (found < 0) return;
+            hit.index = 0;
             raycastResults.Add(hit);
         }
 
-        // A pointer can land on an object unless all it could be hit by is switched off: its colliders
-        // disabled, its graphics no raycast targets or under a canvas group that lets rays through.
-        private static bool CanBeHit(GameObject go)
+        // Whether the object is the target or lies under it.
+        private static bool Under(Transform t, Transform target)
         {
-            var hittable = go.GetComponents<Collider2D>().Select(c => c.enabled)
-                .Concat(go.GetComponents<Collider>().Select(c => c.enabled))
-                .Concat(go.GetComponents<Graphic>().Select(g => g.enabled && g.raycastTarget && g.GroupsBlockRaycasts)).ToArray();
-            return hittable.Length == 0 || hittable.Contains(true);
+            for (; t != null; t = t.parent)
+            {
+                if (t == target) return true;
+            }
+            return false;
         }
 
         // Called by EngineHost before the scripts' Update: the scene's input module processes the frame's
