@@ -47,12 +47,12 @@ public static class PuzzleScenes
         }
     }
 
-    /// <summary>A compound puzzle's two jigsaws, one above the other, each laid out as Jigsaw does.</summary>
+    /// <summary>A compound puzzle's two jigsaws (Half0, Half1), one above the other, each laid out as Jigsaw does.</summary>
     public static JigsawPuzzle[] Halves(AbstractPuzzle compound, float size)
     {
-        var halves = new[] { 0.25f, -0.25f }.Select(y =>
+        var halves = new[] { 0.25f, -0.25f }.Select((y, i) =>
         {
-            var half = SceneFile.Add(compound, "Half", typeof(JigsawPuzzle)).GetComponent<JigsawPuzzle>();
+            var half = SceneFile.Add(compound, "Half" + i, typeof(JigsawPuzzle)).GetComponent<JigsawPuzzle>();
             half.transform.localPosition = new Vector3(0f, y);
             Jigsaw(half, size);
             return half;
@@ -85,7 +85,7 @@ public static class PuzzleScenes
     /// <summary>
     /// The crash strip's puzzles: its render camera with the blurs the tuners drive, and in each puzzle
     /// its picture quad and one tuner dial a list of behaviours, the dials side by side under the
-    /// picture, each under its fader with a box to touch and its own renderer, starting 0.3 off the
+    /// picture, each (Dial0, Dial1...) under its fader (Tuner0...) with a box to touch and its own renderer, starting 0.3 off the
     /// solution.
     /// </summary>
     public static VisualTuner[] CrashStrip(CrashLevel level, params Type[][] dials)
@@ -98,9 +98,9 @@ public static class PuzzleScenes
             SceneFile.Add(puzzle, "Quad", typeof(MeshRenderer));
             for (int i = 0; i < dials.Length; i++)
             {
-                var fader = SceneFile.Add(puzzle, "Tuner", typeof(VisualTunerFader));
+                var fader = SceneFile.Add(puzzle, "Tuner" + i, typeof(VisualTunerFader));
                 fader.transform.localPosition = new Vector3((i - (dials.Length - 1) / 2f) * 0.25f, -0.3f);
-                var dial = SceneFile.Add(fader.transform, "Dial", new[] { typeof(VisualTuner), typeof(MeshRenderer), typeof(BoxCollider) }.Concat(dials[i]).ToArray());
+                var dial = SceneFile.Add(fader.transform, "Dial" + i, new[] { typeof(VisualTuner), typeof(MeshRenderer), typeof(BoxCollider) }.Concat(dials[i]).ToArray());
                 dial.GetComponent<BoxCollider>().size = Vector3.one * 0.2f;
                 var tuner = dial.GetComponent<VisualTuner>();
                 Point(tuner, "tunerRenderer", dial.GetComponent<MeshRenderer>());
