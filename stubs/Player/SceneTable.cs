@@ -1,7 +1,8 @@
 // Stand-in for the Unity player's scene files (Unity engine): each scene name and the root
 // component type(s) that scene holds; the engine stand-in builds a scene's objects from these.
-// Every level scene holds its level and the level camera rig; the rig wakes first (its script
-// execution order), as the camera regions of the level's panels measure themselves by its camera.
+// Every level scene holds its level and the level camera rig; the rig wakes first (it is the scene's
+// first root, and roots wake in the table's order), as the camera regions of the level's panels
+// measure themselves by its camera.
 using System;
 using UnityEngine;
 

@@ -41,7 +41,7 @@ namespace Levels.WakeUp {
         private void OnMinigameValueChanged (float value) {
             LevelCamera.Instance.SetBackgroundColor(Color.Lerp(_startColor, _endColor, value));
             _titleCard.alpha = 1f - value;
-            _florence.SetPosition(posY: _position.Evaluate(value));
+            _florence.SetPosition(y: _position.Evaluate(value));
         }
 
         private void OnMinigameComplete () {

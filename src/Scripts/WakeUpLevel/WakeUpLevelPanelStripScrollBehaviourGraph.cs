@@ -25,7 +25,7 @@ namespace Levels.WakeUp {
                 float progress = Mathf.InverseLerp(minT, maxT, t);
                 progress = Easing.Ease(Easing.Type.QuadOut, 0f, 1f, progress);
                 graph.size = new Vector2(graph.size.x, size * progress);
-                graph.transform.SetLocalPosition(posY: pos - (size * 0.5f) + (progress * size * 0.5f));
+                graph.transform.SetLocalPosition(y: pos - (size * 0.5f) + (progress * size * 0.5f));
             }
         }
     }

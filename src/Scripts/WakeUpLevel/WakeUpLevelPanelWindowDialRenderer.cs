@@ -81,8 +81,8 @@ namespace Levels.WakeUp {
             _blurBackground.Amount = Mathf.Lerp(1f, 0f, totalValue);
             _blurBackground.Downscaling = Mathf.Lerp(_downscaling, 1f, Mathf.Clamp01(totalValue));
 
-            _foreground.transform.SetLocalPosition(posZ: _foregroundZPosition.Evaluate(totalValue));
-            _background.SetLocalPosition(posZ: _backgroundZPosition.Evaluate(totalValue));
+            _foreground.transform.SetLocalPosition(z: _foregroundZPosition.Evaluate(totalValue));
+            _background.SetLocalPosition(z: _backgroundZPosition.Evaluate(totalValue));
             _material.SetFloat("_Lerp", Mathf.Lerp(0.8f, 0.2f, totalValue));
 
             Graphics.Blit(_renderTextureBackground, renderTexture, _material);

@@ -1,6 +1,6 @@
 // Stand-in for Unity's coroutines (Unity engine): Coroutine and the yield instructions. A coroutine
 // runs to its first yield when started and is resumed by EngineHost each frame: after Update for
-// null, WaitForSeconds, WaitUntil/WaitWhile, another Coroutine or a nested IEnumerator; at the end
+// null, WaitForSeconds, another Coroutine or a nested IEnumerator; at the end
 // of the frame for WaitForEndOfFrame.
 using System;
 using System.Collections;
@@ -24,55 +24,6 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction
     {
-    }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-
-        public object Current
-        {
-            get { return null; }
-        }
-
-        public bool MoveNext()
-        {
-            return keepWaiting;
-        }
-
-        public void Reset()
-        {
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> _predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            _predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !_predicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> _predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            _predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return _predicate(); }
-        }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -135,8 +86,6 @@ namespace UnityEngine
                     return Time.time >= _resumeTime;
                 case Coroutine inner:
                     return inner.Done;
-                case CustomYieldInstruction custom:
-                    return !custom.keepWaiting;
                 case AsyncOperation operation:
                     return operation.isDone;
                 default:
@@ -169,7 +118,7 @@ namespace UnityEngine
                 }
 
                 var yielded = current.Current;
-                if (yielded is IEnumerator nested && !(yielded is CustomYieldInstruction))
+                if (yielded is IEnumerator nested)
                 {
                     _stack.Push(nested);
                     continue;

@@ -18,7 +18,6 @@ namespace UnityEngine
         private static readonly List<KeyValuePair<Object, float>> PendingDestroy = new List<KeyValuePair<Object, float>>();
         private static readonly Dictionary<string, Type[]> SceneTable = new Dictionary<string, Type[]>();
         private static readonly Dictionary<string, Action<GameObject[]>> SceneFinishers = new Dictionary<string, Action<GameObject[]>>();
-        private static readonly List<string> SceneOrder = new List<string>();
         private static readonly Dictionary<string, MethodInfo> Methods = new Dictionary<string, MethodInfo>();
         private static readonly Dictionary<Type, Type[]> Companions = new Dictionary<Type, Type[]>();
         private static readonly Dictionary<Type, int> ExecutionOrder = new Dictionary<Type, int>();
@@ -53,7 +52,6 @@ namespace UnityEngine
         /// </summary>
         public static void RegisterScene(string name, Action<GameObject[]> finish, params Type[] rootTypes)
         {
-            if (!SceneTable.ContainsKey(name)) SceneOrder.Add(name);
             SceneTable[name] = rootTypes;
             SceneFinishers[name] = finish;
         }
@@ -192,13 +190,6 @@ namespace UnityEngine
         {
             Input.acceleration = acceleration;
             Input.gyro.userAcceleration = acceleration - Input.gyro.gravity;
-        }
-
-        /// <summary>Turns the device: its attitude, and gravity as the device now feels it.</summary>
-        public static void SetGyroAttitude(Quaternion attitude)
-        {
-            Input.gyro.attitude = attitude;
-            Input.gyro.gravity = Quaternion.Inverse(attitude) * Input.Gravity;
         }
 
         /// <summary>Plays one frame of the given length.</summary>
@@ -475,11 +466,6 @@ namespace UnityEngine
         #endregion
 
         #region Scenes
-
-        internal static int SceneIndex(string name)
-        {
-            return SceneOrder.IndexOf(name);
-        }
 
         internal static void RequestLoad(string name, AsyncOperation operation)
         {

@@ -179,14 +179,15 @@ namespace UnityEngine
             return GetComponentInChildren<T>(false);
         }
 
+        // The object itself is always searched, active or not; only inactive children are skipped.
         public T GetComponentInChildren<T>(bool includeInactive)
         {
-            return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+            return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         }
 
-        public Component GetComponentInChildren(Type type)
+        public Component GetComponentInChildren(Type type, bool includeInactive = false)
         {
-            return GetComponentsInChildren(type, false).FirstOrDefault();
+            return GetComponents(type).FirstOrDefault() ?? GetComponentsInChildren(type, includeInactive).FirstOrDefault();
         }
 
         public T[] GetComponentsInChildren<T>()
@@ -240,11 +241,6 @@ namespace UnityEngine
         public static GameObject Find(string name)
         {
             return EngineHost.LiveObjects().FirstOrDefault(go => go.name == name && go.activeInHierarchy);
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return EngineHost.LiveObjects().FirstOrDefault(go => go.tag == tag && go.activeInHierarchy);
         }
 
         public static GameObject CreatePrimitive(PrimitiveType type)

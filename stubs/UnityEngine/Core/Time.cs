@@ -12,7 +12,7 @@ namespace UnityEngine
         {
             get { return time - LevelLoadTime; }
         }
-        public static float timeScale { get; set; } = 1f;
+        public static float timeScale { get; } = 1f;
 
         internal static float LevelLoadTime;
 
@@ -29,7 +29,6 @@ namespace UnityEngine
         {
             deltaTime = unscaledDeltaTime = time = unscaledTime = LevelLoadTime = 0f;
             frameCount = 0;
-            timeScale = 1f;
         }
     }
 }

@@ -9,18 +9,6 @@ namespace UnityEngine.EventSystems
         public BaseEventData(EventSystem eventSystem)
         {
         }
-
-        public bool used { get; private set; }
-
-        public void Use()
-        {
-            used = true;
-        }
-
-        public virtual void Reset()
-        {
-            used = false;
-        }
     }
 
     public class PointerEventData : BaseEventData

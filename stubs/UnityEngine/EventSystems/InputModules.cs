@@ -104,7 +104,6 @@ namespace UnityEngine.EventSystems
         protected PointerEventData GetTouchPointerEventData(Touch input, out bool pressed, out bool released)
         {
             bool created = GetPointerData(input.fingerId, out var pointerData, true);
-            pointerData.Reset();
             pressed = created || input.phase == TouchPhase.Began;
             released = input.phase == TouchPhase.Canceled || input.phase == TouchPhase.Ended;
             if (created) pointerData.position = input.position;

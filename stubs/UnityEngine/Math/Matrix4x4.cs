@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Matrix4x4 (Unity engine): 4x4 transform matrix (TRS, point/vector transforms, inverse).
+// Stand-in for UnityEngine.Matrix4x4 (Unity engine): 4x4 transform matrix (TRS, point/vector transforms).
 using System;
 using System.Globalization;
 
@@ -108,69 +108,6 @@ namespace UnityEngine
                 m00 * p.x + m01 * p.y + m02 * p.z + m03,
                 m10 * p.x + m11 * p.y + m12 * p.z + m13,
                 m20 * p.x + m21 * p.y + m22 * p.z + m23);
-        }
-
-        // Gauss-Jordan elimination; a singular matrix gives the zero matrix, as in Unity.
-        public Matrix4x4 inverse
-        {
-            get
-            {
-                double[,] a = new double[4, 8];
-                for (int r = 0; r < 4; r++)
-                {
-                    for (int c = 0; c < 4; c++)
-                    {
-                        a[r, c] = this[r, c];
-                    }
-                    a[r, r + 4] = 1.0;
-                }
-                for (int c = 0; c < 4; c++)
-                {
-                    int pivot = c;
-                    for (int r = c + 1; r < 4; r++)
-                    {
-                        if (Math.Abs(a[r, c]) > Math.Abs(a[pivot, c]))
-                        {
-                            pivot = r;
-                        }
-                    }
-                    if (Math.Abs(a[pivot, c]) < 1e-12)
-                    {
-                        return new Matrix4x4();
-                    }
-                    for (int k = 0; k < 8; k++)
-                    {
-                        double t = a[c, k];
-                        a[c, k] = a[pivot, k];
-                        a[pivot, k] = t;
-                    }
-                    double p = a[c, c];
-                    for (int k = 0; k < 8; k++)
-                    {
-                        a[c, k] /= p;
-                    }
-                    for (int r = 0; r < 4; r++)
-                    {
-                        if (r != c && a[r, c] != 0.0)
-                        {
-                            double f = a[r, c];
-                            for (int k = 0; k < 8; k++)
-                            {
-                                a[r, k] -= f * a[c, k];
-                            }
-                        }
-                    }
-                }
-                Matrix4x4 m = new Matrix4x4();
-                for (int r = 0; r < 4; r++)
-                {
-                    for (int c = 0; c < 4; c++)
-                    {
-                        m[r, c] = (float)a[r, c + 4];
-                    }
-                }
-                return m;
-            }
         }
 
         public static Matrix4x4 operator *(Matrix4x4 lhs, Matrix4x4 rhs)

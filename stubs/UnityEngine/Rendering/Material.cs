@@ -139,10 +139,5 @@ namespace UnityEngine
         {
             Set(name + "_ST.scale", value);
         }
-
-        public Vector2 GetTextureScale(string name)
-        {
-            return Get(name + "_ST.scale", Vector2.one);
-        }
     }
 }

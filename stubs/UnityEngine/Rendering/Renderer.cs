@@ -112,8 +112,6 @@ namespace UnityEngine
         }
 
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
         public SpriteDrawMode drawMode { get; set; }
         public SpriteMaskInteraction maskInteraction { get; set; }
 
@@ -142,10 +140,6 @@ namespace UnityEngine
                 float py = rect.height > 0f ? _sprite.pivot.y / rect.height : 0.5f;
                 local = new Bounds(new Vector3((0.5f - px) * size.x, (0.5f - py) * size.y, 0f), new Vector3(size.x, size.y, local.size.z));
             }
-            var center = local.center;
-            if (flipX) center.x = -center.x;
-            if (flipY) center.y = -center.y;
-            local.center = center;
             return true;
         }
     }
@@ -211,7 +205,6 @@ namespace UnityEngine
     {
         private Vector3[] _positions = { Vector3.zero, Vector3.forward };
 
-        public bool useWorldSpace { get; set; } = true;
         public float widthMultiplier { get; set; } = 1f;
 
         /// <summary>The number of points: growing adds points at the origin, shrinking drops the last ones.</summary>
@@ -257,7 +250,6 @@ namespace UnityEngine
 
         internal override Bounds WorldBounds()
         {
-            if (!useWorldSpace) return base.WorldBounds();
             return PointBounds(out var box) ? box : new Bounds(transform.position, Vector3.zero);
         }
 

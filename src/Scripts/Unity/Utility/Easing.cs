@@ -25,37 +25,26 @@ public static class Easing
         CubicOut,
         CubicInOut,
 
-        QuartIn,
         QuartOut,
         QuartInOut,
 
         QuintIn,
         QuintOut,
-        QuintInOut,
 
         SineIn,
         SineOut,
         SineInOut,
 
-        ExpoIn,
         ExpoOut,
         ExpoInOut,
 
-        CircIn,
-        CircOut,
-        CircInOut,
-
         BackIn,
         BackOut,
-        BackInOut,
 
         ElasticIn,
         ElasticOut,
-        ElasticInOut,
 
-        BounceIn,
         BounceOut,
-        BounceInOut,
 
         HalfSineOut,
         HalfSineInOut,
@@ -78,9 +67,7 @@ public static class Easing
 #region Constants
 
     private const float BACK = 1.70158f;
-    private const float BACK_IN_OUT = BACK * 1.525f;
     private const float ELASTIC = 2f * Mathf.PI / 3f;
-    private const float ELASTIC_IN_OUT = 2f * Mathf.PI / 4.5f;
     private const float BOUNCE = 7.5625f;
     private const float BOUNCE_WIDTH = 2.75f;
 
@@ -123,8 +110,6 @@ public static class Easing
             case Type.CubicInOut:
                 return t < 0.5f ? 4f * t * t * t : 1f - Mathf.Pow(-2f * t + 2f, 3f) / 2f;
 
-            case Type.QuartIn:
-                return t * t * t * t;
             case Type.QuartOut:
                 return 1f - Mathf.Pow(1f - t, 4f);
             case Type.QuartInOut:
@@ -134,8 +119,6 @@ public static class Easing
                 return t * t * t * t * t;
             case Type.QuintOut:
                 return 1f - Mathf.Pow(1f - t, 5f);
-            case Type.QuintInOut:
-                return t < 0.5f ? 16f * t * t * t * t * t : 1f - Mathf.Pow(-2f * t + 2f, 5f) / 2f;
 
             case Type.SineIn:
                 return 1f - Mathf.Cos(t * Mathf.PI / 2f);
@@ -144,31 +127,16 @@ public static class Easing
             case Type.SineInOut:
                 return -(Mathf.Cos(Mathf.PI * t) - 1f) / 2f;
 
-            case Type.ExpoIn:
-                return t <= 0f ? 0f : Mathf.Pow(2f, 10f * t - 10f);
             case Type.ExpoOut:
                 return t >= 1f ? 1f : 1f - Mathf.Pow(2f, -10f * t);
             case Type.ExpoInOut:
                 if (t <= 0f || t >= 1f) return t <= 0f ? 0f : 1f;
                 return t < 0.5f ? Mathf.Pow(2f, 20f * t - 10f) / 2f : (2f - Mathf.Pow(2f, -20f * t + 10f)) / 2f;
 
-            case Type.CircIn:
-                return 1f - Mathf.Sqrt(1f - t * t);
-            case Type.CircOut:
-                return Mathf.Sqrt(1f - (t - 1f) * (t - 1f));
-            case Type.CircInOut:
-                return t < 0.5f
-                    ? (1f - Mathf.Sqrt(1f - 4f * t * t)) / 2f
-                    : (Mathf.Sqrt(1f - Mathf.Pow(-2f * t + 2f, 2f)) + 1f) / 2f;
-
             case Type.BackIn:
                 return (BACK + 1f) * t * t * t - BACK * t * t;
             case Type.BackOut:
                 return 1f + (BACK + 1f) * Mathf.Pow(t - 1f, 3f) + BACK * Mathf.Pow(t - 1f, 2f);
-            case Type.BackInOut:
-                return t < 0.5f
-                    ? (Mathf.Pow(2f * t, 2f) * ((BACK_IN_OUT + 1f) * 2f * t - BACK_IN_OUT)) / 2f
-                    : (Mathf.Pow(2f * t - 2f, 2f) * ((BACK_IN_OUT + 1f) * (t * 2f - 2f) + BACK_IN_OUT) + 2f) / 2f;
 
             case Type.ElasticIn:
                 if (t <= 0f || t >= 1f) return t <= 0f ? 0f : 1f;
@@ -176,18 +144,9 @@ public static class Easing
             case Type.ElasticOut:
                 if (t <= 0f || t >= 1f) return t <= 0f ? 0f : 1f;
                 return Mathf.Pow(2f, -10f * t) * Mathf.Sin((t * 10f - 0.75f) * ELASTIC) + 1f;
-            case Type.ElasticInOut:
-                if (t <= 0f || t >= 1f) return t <= 0f ? 0f : 1f;
-                return t < 0.5f
-                    ? -(Mathf.Pow(2f, 20f * t - 10f) * Mathf.Sin((20f * t - 11.125f) * ELASTIC_IN_OUT)) / 2f
-                    : Mathf.Pow(2f, -20f * t + 10f) * Mathf.Sin((20f * t - 11.125f) * ELASTIC_IN_OUT) / 2f + 1f;
 
-            case Type.BounceIn:
-                return 1f - BounceOut(1f - t);
             case Type.BounceOut:
                 return BounceOut(t);
-            case Type.BounceInOut:
-                return t < 0.5f ? (1f - BounceOut(1f - 2f * t)) / 2f : (1f + BounceOut(2f * t - 1f)) / 2f;
 
             // Half a period of the sine wave, trough to crest: (1 - cos(PI t)) / 2 for InOut; the Out
             // form keeps its decelerating half, sin(PI t / 2). Read plainly they trace the same

@@ -208,7 +208,7 @@ public class ArgumentLevelBubblePool : AbstractMonoBehaviour {
 			bubble.transform.name = "[BUBBLE]";
 			bubble.targetPosition = position;
 
-			bubble.spriteRenderer = bubble.transform.GetComponentInChildren<SpriteRenderer>(true);
+			bubble.spriteRenderer = bubble.transform.GetComponentInChildren<SpriteRenderer>();
 
 			bubble.transform.gameObject.SetActive(true);
 

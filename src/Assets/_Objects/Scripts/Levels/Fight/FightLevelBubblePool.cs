@@ -208,7 +208,7 @@ namespace Levels.Fight
 				bubble.transform.name = "[BUBBLE]";
 				bubble.direction = direction;
 				bubble.targetPosition = position;
-				bubble.spriteRenderer = bubble.transform.GetComponentInChildren<SpriteRenderer>(true);
+				bubble.spriteRenderer = bubble.transform.GetComponentInChildren<SpriteRenderer>();
 
 				bubble.transform.gameObject.SetActive(true);
 				return bubble;

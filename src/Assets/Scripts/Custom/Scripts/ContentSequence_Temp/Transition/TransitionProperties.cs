@@ -21,11 +21,6 @@ namespace Renmelor.CSM
                 _listeners.Add(listener);
             }
 
-            public void RemoveListener(Action<TransitionEventInfo> listener)
-            {
-                _listeners.Remove(listener);
-            }
-
             public void Invoke(TransitionEventInfo info)
             {
                 foreach (var listener in _listeners.ToArray())
