@@ -3,10 +3,17 @@ using Levels.Adulthood3;
 using Levels.Faded;
 using Levels.Together;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class AlarmMinigameTests : GameTest
 {
+    // The alarm's face, its image, is what a finger taps.
+    private static void Face(Component alarm)
+    {
+        alarm.gameObject.AddComponent<Image>();
+    }
+
     // Shown, the alarm shakes (each shake a beep) until tapped: the tap snoozes it and it slides away.
     private static void RingAndSnooze(Component alarm, Action show, Action<Action> onShake, Action<Action> onSnooze)
     {
@@ -31,14 +38,14 @@ public class AlarmMinigameTests : GameTest
     [Fact]
     public void FadedAlarmRingsUntilSnoozed()
     {
-        var alarm = MinigameStage.Build<FadedLevelGameAlarm>();
+        var alarm = MinigameStage.Build<FadedLevelGameAlarm>(Face);
         RingAndSnooze(alarm, alarm.Show, a => alarm.OnShakeEvent += a, a => alarm.OnInteractionEvent += a);
     }
 
     [Fact]
     public void TogetherAlarmRingsUntilSnoozedThenShowsTheNextAlarm()
     {
-        var alarm = MinigameStage.Build<TogetherLevelGameAlarm>();
+        var alarm = MinigameStage.Build<TogetherLevelGameAlarm>(Face);
         var panels = MinigameStage.Part<GameObject[]>(alarm, "_alarmPanels");
         RingAndSnooze(alarm, alarm.Show, a => alarm.OnShakeEvent += a, a => alarm.OnInteractionEvent += a);
 
@@ -50,7 +57,7 @@ public class AlarmMinigameTests : GameTest
     [Fact]
     public void Adulthood3AlarmRingsUntilSnoozedThenShowsTheNextAlarm()
     {
-        var alarm = MinigameStage.Build<Adulthood3LevelGameAlarm>();
+        var alarm = MinigameStage.Build<Adulthood3LevelGameAlarm>(Face);
         var panels = MinigameStage.Part<GameObject[]>(alarm, "_alarmPanels");
         RingAndSnooze(alarm, alarm.Show, a => alarm.OnShakeEvent += a, a => alarm.OnInteractionEvent += a);
 

@@ -10,6 +10,7 @@ public class ConversationMinigameTests : GameTest
     {
         var panel = MinigameScene.Begin("Movie", typeof(ContentNode), typeof(TogetherLevelPanelMovie)).GetComponent<TogetherLevelPanelMovie>();
         var button = ((Component)SceneFile.Get(SceneFile.Get(panel, "_game"), "_button")).gameObject;
+        MinigameScene.Box(button.transform, 0.3f, 0.15f);
         MinigameScene.Start(panel);
         Play(1f);
 

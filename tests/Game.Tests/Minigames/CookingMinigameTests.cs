@@ -1,6 +1,7 @@
 using Levels.Minigames.Cooking;
 using Levels.Together;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class CookingMinigameTests : GameTest
@@ -12,6 +13,11 @@ public class CookingMinigameTests : GameTest
     {
         var panel = MinigameScene.Begin("Cooking", typeof(ContentNode), typeof(TogetherLevelPanelCooking)).GetComponent<TogetherLevelPanelCooking>();
         var game = (CookingMinigame)SceneFile.Get(panel, "_game");
+        // The pan's touch pad, its image 600 pixels square, on the panel's screen canvas.
+        var canvas = MinigameScene.Add(panel.gameObject, "Canvas", typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster));
+        game.transform.SetParent(canvas.transform, false);
+        ((RectTransform)game.transform).sizeDelta = new Vector2(600f, 600f);
+        game.gameObject.AddComponent<Image>();
         MinigameScene.Start(panel);
         Play(1f);
         Assert.Equal(0f, game.Progress);

@@ -1,12 +1,24 @@
 using Levels.Crush;
 using Puzzles.Timeline;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class CrushLevelTimelineControllerTests : GameTest
 {
     private static TimelinePuzzle Timeline(CrushLevelTimelineController.ButtonMode mode, out CrushLevelTimelineController controller)
     {
-        controller = MinigameStage.Build<CrushLevelTimelineController>(c => SceneFile.Set(c, "_buttonMode", mode));
+        controller = MinigameStage.Build<CrushLevelTimelineController>(c =>
+        {
+            SceneFile.Set(c, "_buttonMode", mode);
+            // Each button its image, the left and right ones either side of the centre one.
+            foreach (var (field, x) in new[] { ("_buttonCenter", 0f), ("_buttonLeft", -200f), ("_buttonRight", 200f) })
+            {
+                var button = MinigameStage.Part<UISimpleButton>(c, field);
+                button.gameObject.AddComponent<Image>();
+                button.transform.localPosition = new Vector3(x, -400f);
+            }
+        });
         return controller.GetComponent<TimelinePuzzle>();
     }
 

@@ -9,13 +9,16 @@ public class MusicSpawnerTests : GameTest
     private RediscoveryMusicTimelineController _timeline;
     private MusicNote _prefab;
 
-    // The spawner as Rediscovery's music timeline holds it (in its content node, the camera on a path).
+    // The spawner as Rediscovery's music timeline holds it (in its content node, the camera on a path),
+    // each note touched on its art, a sixth of a unit square.
     private MusicSpawner StartedSpawner()
     {
         _timeline = MinigameStage.Build<RediscoveryMusicTimelineController>(t =>
         {
             t.gameObject.AddComponent<ContentNode>();
             SceneFile.Set(t, "_cameraPath", SceneFile.Add(t, "CameraPath", typeof(NodePath)).GetComponent<NodePath>());
+            var note = MinigameStage.Part<MusicNote>(MinigameStage.Part<MusicSpawner>(t, "_musicSpawner"), "_notePrefab");
+            MinigameScene.Box(MinigameStage.Part<Touchable>(note, "_touchable"), 0.16f, 0.16f);
         }, ui: false);
         var spawner = MinigameStage.Part<MusicSpawner>(_timeline, "_musicSpawner");
         _prefab = MinigameStage.Part<MusicNote>(spawner, "_notePrefab");

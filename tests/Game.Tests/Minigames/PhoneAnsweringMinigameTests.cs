@@ -1,12 +1,25 @@
 using Levels.Minigames.PhoneAnswering;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class PhoneAnsweringMinigameTests : GameTest
 {
+    // The phone's two buttons (their images) side by side at its foot: end on the left, answer on the right.
+    private static void Buttons(PhoneAnsweringMinigame phone)
+    {
+        foreach (var (field, x) in new[] { ("_endButton", -150f), ("_answerButton", 150f) })
+        {
+            var button = MinigameStage.Part<UISimpleButton>(phone, field);
+            button.gameObject.AddComponent<Image>();
+            button.transform.localPosition = new Vector3(x, -400f);
+        }
+    }
+
     [Fact]
     public void AnsweringTheRingingPhoneAnswersTheCall()
     {
-        var phone = MinigameStage.Build<PhoneAnsweringMinigame>(levelScene: "scene_adulthood3");
+        var phone = MinigameStage.Build<PhoneAnsweringMinigame>(Buttons, levelScene: "scene_adulthood3");
         bool answered = false;
         phone.OnCallAnsweredEvent += () => answered = true;
         phone.StartPhone();
@@ -22,7 +35,11 @@ public class PhoneAnsweringMinigameTests : GameTest
     [Theory, InlineData(false), InlineData(true)]
     public void DecliningTheCallRingsAgainUnlessItEndsTheGame(bool completeOnCallEnded)
     {
-        var phone = MinigameStage.Build<PhoneAnsweringMinigame>(p => p.completeOnCallEnded = completeOnCallEnded);
+        var phone = MinigameStage.Build<PhoneAnsweringMinigame>(p =>
+        {
+            p.completeOnCallEnded = completeOnCallEnded;
+            Buttons(p);
+        });
         int declined = 0;
         phone.OnCallEndedEvent += () => declined++;
         phone.StartPhone();

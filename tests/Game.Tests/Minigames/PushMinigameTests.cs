@@ -3,10 +3,16 @@ using Xunit;
 
 public class PushMinigameTests : GameTest
 {
+    // The button's art, a third of a unit square, is what a finger presses.
+    private static void Button(PushMinigame push)
+    {
+        MinigameScene.Box(MinigameStage.Part<UISimpleButton>(push, "_button"), 0.3f, 0.3f);
+    }
+
     [Fact]
     public void PressingTheButtonOftenEnoughPushesItToTheEnd()
     {
-        var push = MinigameStage.Build<PushMinigame>(ui: false);
+        var push = MinigameStage.Build<PushMinigame>(Button, ui: false);
         bool complete = false;
         float value = 0f;
         push.OnCompleteEvent += () => complete = true;
@@ -24,7 +30,7 @@ public class PushMinigameTests : GameTest
     [Fact]
     public void LeftAloneThePushSinksBack()
     {
-        var push = MinigameStage.Build<PushMinigame>(ui: false);
+        var push = MinigameStage.Build<PushMinigame>(Button, ui: false);
         push.StartMinigame();
         for (int i = 0; i < 5; i++) Tap(MinigameStage.Part<UISimpleButton>(push, "_button"));
         Play(0.3f);

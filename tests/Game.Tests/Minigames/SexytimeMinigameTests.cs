@@ -1,5 +1,6 @@
 using Levels.Minigames.Sexytime;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class SexytimeMinigameTests : GameTest
@@ -12,6 +13,7 @@ public class SexytimeMinigameTests : GameTest
         var game = MinigameStage.Build<SexytimeMinigame>(g =>
         {
             g.GetComponent<RectTransform>().sizeDelta = new Vector2(500f, 500f);
+            g.gameObject.AddComponent<Image>();
             g.transform.position = new Vector3(375f, 667f);
         });
         var moved = Vector2.zero;

@@ -6,8 +6,12 @@ public class SliderMinigameTests : GameTest
     [Fact]
     public void DraggingTheHandleSlidesItAndLetGoItSpringsBack()
     {
-        // The slider's track a quarter of the screen high long, as its scene sets it.
-        var slider = MinigameStage.Build<SliderMinigame>(s => SceneFile.Set(s, "_length", 0.25f), ui: false);
+        // The slider's track a quarter of the screen high long, as its scene sets it, its handle a tenth of a unit square.
+        var slider = MinigameStage.Build<SliderMinigame>(s =>
+        {
+            SceneFile.Set(s, "_length", 0.25f);
+            MinigameScene.Box(MinigameStage.Part<Touchable>(s, "_handleInput"), 0.1f, 0.1f);
+        }, ui: false);
         var handle = MinigameStage.Part<Touchable>(slider, "_handleInput");
         float pushed = 0f;
         slider.OnChangedEvent += value => pushed = Mathf.Max(pushed, value);

@@ -1,11 +1,21 @@
 using Levels.Minigames.Texting;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class TextingMinigameTests : GameTest
 {
     private static TextingMinigame StartedGame(out UISimpleButton emoji, out UISimpleButton send)
     {
-        var game = MinigameStage.Build<TextingMinigame>();
+        // The chat above, the emoji keys below it and the send button (its image) beside them.
+        var game = MinigameStage.Build<TextingMinigame>(g =>
+        {
+            MinigameStage.Part<RectTransform>(g, "_bubblesPanel").localPosition = new Vector3(0f, 200f);
+            MinigameStage.Part<RectTransform>(g, "_emojisPanel").localPosition = new Vector3(-75f, -400f);
+            var sendButton = MinigameStage.Part<UISimpleButton>(g, "_sendButton");
+            sendButton.gameObject.AddComponent<Image>();
+            sendButton.transform.localPosition = new Vector3(250f, -400f);
+        });
         emoji = MinigameStage.Part<TextingMinigameEmojiButton[]>(game, "_emojiButtons")[0];
         send = MinigameStage.Part<UISimpleButton>(game, "_sendButton");
         game.StartGame();

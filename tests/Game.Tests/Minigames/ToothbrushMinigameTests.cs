@@ -1,5 +1,6 @@
 using Levels.Minigames.Toothbrush;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class ToothbrushMinigameTests : GameTest
@@ -10,6 +11,7 @@ public class ToothbrushMinigameTests : GameTest
         var game = MinigameStage.Build<ToothbrushMinigame>(g =>
         {
             g.GetComponent<RectTransform>().sizeDelta = new Vector2(600f, 400f);
+            g.gameObject.AddComponent<Image>();
             g.transform.position = new Vector3(375f, 667f);
         });
         int strokes = 0;

@@ -4,11 +4,11 @@ using Xunit;
 
 public class WakeUpLevelPanelPullPaintObjectTests : GameTest
 {
-    // The paint pulls to the right, a quarter of the screen high at most: released past half way, it comes away.
+    // The paint (a fifth of a unit square) pulls to the right, a quarter of the screen high at most: released past half way, it comes away.
     [Theory, InlineData(100f, false), InlineData(250f, true)]
     public void PaintPulledPastHalfWayComesAway(float pull, bool pulledAway)
     {
-        var paint = MinigameStage.Build<WakeUpLevelPanelPullPaintObject>(ui: false);
+        var paint = MinigameStage.Build<WakeUpLevelPanelPullPaintObject>(p => MinigameScene.Box(MinigameStage.Part<Touchable>(p, "_touchable"), 0.2f, 0.2f), ui: false);
         bool complete = false;
         paint.OnCompleteAction += () => complete = true;
         var start = paint.transform.position;
