@@ -16,9 +16,16 @@ public class ContentSequenceTests : GameTest
         {
             var nodes = SceneFile.Sequence(SceneFile.Root<ContentSequence>(roots), panels);
             for (int i = 0; i < nodes.Length; i++) nodes[i].transform.position = new Vector3(i, 0f, 0f);
+            foreach (var puzzle in nodes.Select(n => n.GetComponent<TapToContinuePuzzle>()).Where(p => p != null)) Accept(puzzle);
         }, typeof(ContentSequence));
         Play(0.1f);
         return Find<ContentSequence>();
+    }
+
+    // A tap-to-continue puzzle's accept, touched on its art (a fifth of a unit wide) at the puzzle's centre.
+    private static void Accept(TapToContinuePuzzle puzzle)
+    {
+        ((Component)SceneFile.Get(puzzle, "_accept")).gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.2f, 0.1f);
     }
 
     private static float CameraX
@@ -109,6 +116,7 @@ public class ContentSequenceTests : GameTest
             {
                 var puzzle = SceneFile.Add(puzzles, "puzzle" + i, typeof(TapToContinuePuzzle));
                 puzzle.transform.position = new Vector3(i, 0f, 0f);
+                Accept(puzzle.GetComponent<TapToContinuePuzzle>());
                 return LevelPuzzleSequence.PuzzleProperties.ToPuzzleProperty(puzzle.GetComponent<AbstractPuzzle>());
             }).ToArray();
         }, typeof(LevelPuzzleSequence));

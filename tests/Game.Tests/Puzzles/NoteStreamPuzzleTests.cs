@@ -4,17 +4,23 @@ using Xunit;
 
 public class NoteStreamPuzzleTests : PuzzleSceneTest
 {
-    // The code never advances the stream's current position: tapped notes only raise its target.
+    // The code never advances the stream's current position: tapped notes only raise its target. The
+    // notes (each touched on its art, a sixth of a unit square) float in from a unit to the right of their places.
     [Fact]
     public void EachNoteTapsOnceAndRaisesTheStreamsTarget()
     {
         var puzzle = Build<NoteStreamPuzzle>(p =>
         {
-            foreach (var note in Get<System.Collections.Generic.List<NoteStreamPuzzleNote>>(p, "_notes")) note.gameObject.AddComponent<BoxCollider2D>();
+            var placed = Get<System.Collections.Generic.List<NoteStreamPuzzleNote>>(p, "_notes");
+            for (int i = 0; i < placed.Count; i++)
+            {
+                placed[i].transform.localPosition = new Vector3(0.2f * i, 0f);
+                placed[i].gameObject.AddComponent<BoxCollider2D>().size = Vector2.one * 0.16f;
+            }
         });
         var notes = Get<System.Collections.Generic.List<NoteStreamPuzzleNote>>(puzzle, "_notes");
         puzzle.StartPuzzle();
-        Play(1f);
+        Play(3f);
         Tap(notes[0]);
         Tap(notes[0]);
         Tap(notes[1]);

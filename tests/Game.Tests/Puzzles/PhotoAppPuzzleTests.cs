@@ -1,15 +1,32 @@
 using Puzzles.PhotoApp;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class PhotoAppPuzzleTests : PuzzleSceneTest
 {
+    // The photo (touched on its image) with its dot below it; the photo app five units to the right,
+    // framed by a region of its own, its shutter button (its image) below the view.
+    private static void Layout(PhotoAppPuzzle puzzle)
+    {
+        var photo = Get<Touchable>(puzzle, "_touchable");
+        ((RectTransform)photo.transform).sizeDelta = new Vector2(500f, 600f);
+        photo.gameObject.AddComponent<Image>();
+        puzzle.Dot.transform.localPosition = new Vector3(0f, -500f);
+        puzzle.Dot.gameObject.AddComponent<Image>();
+        var renderer = Get<AbstractPhotoAppPuzzleRenderer>(puzzle, "_renderer");
+        renderer.transform.localPosition = new Vector3(5000f, 0f);
+        PuzzleScenes.Point(renderer, "_cameraRegion", SceneFile.Add(renderer, "cameraRegion", typeof(CameraRegionComponent)).GetComponent<CameraRegionComponent>());
+        var shutter = Get<UISimpleButton>(Get<PhotoAppPuzzleUI>(renderer, "_ui"), "_button");
+        shutter.transform.localPosition = new Vector3(0f, -500f);
+        shutter.gameObject.AddComponent<Image>();
+    }
+
     // The code never solves it: the dot opens the photo app (a drag pans it), its shutter takes the photo, a touch pins it.
     [Fact]
     public void TheDotFramesThePhotoAppItsShutterTakesThePhotoAndATouchPinsIt()
     {
-        var puzzle = BuildOnCanvas<PhotoAppPuzzle>(p =>
-            Get<CameraRegionComponent>(Get<AbstractPhotoAppPuzzleRenderer>(p, "_renderer"), "_cameraRegion").transform.position = new Vector3(5f, 0f));
+        var puzzle = BuildOnCanvas<PhotoAppPuzzle>(Layout);
         var renderer = Get<AbstractPhotoAppPuzzleRenderer>(puzzle, "_renderer");
         var polaroid = Get<PhotoAppPuzzlePolaroid>(puzzle, "_polaroid");
         int expanded = 0, dismissed = 0;
@@ -18,7 +35,7 @@ public class PhotoAppPuzzleTests : PuzzleSceneTest
         Tap(puzzle.Dot);
         Play(1f);
         Assert.Equal(new Vector3(5f, 0f), LevelCamera.Instance.transform.position);
-        PlayerInput.Drag(puzzle.gameObject, new Vector2(120f, 0f));
+        PlayerInput.Touch(new Vector2(375f, 667f), new Vector2(120f, 0f));
         Assert.True(Get<Vector2>(renderer, "_position").x > 0f);
 
         Tap(Get<UISimpleButton>(Get<PhotoAppPuzzleUI>(renderer, "_ui"), "_button"));

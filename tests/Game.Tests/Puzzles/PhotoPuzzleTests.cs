@@ -1,9 +1,23 @@
 using Puzzles.Photo;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class PhotoPuzzleTests : PuzzleSceneTest
 {
+    // The photo on its canvas, its dot below it, each touched on its image.
+    private PhotoPuzzle Build()
+    {
+        return BuildOnCanvas<PhotoPuzzle>(p =>
+        {
+            var photo = Get<Touchable>(p, "_touchable");
+            ((RectTransform)photo.transform).sizeDelta = new Vector2(500f, 600f);
+            photo.gameObject.AddComponent<Image>();
+            p.Dot.transform.localPosition = new Vector3(0f, -500f);
+            p.Dot.gameObject.AddComponent<Image>();
+        });
+    }
+
     private static void SwipeThePhoto(PhotoPuzzle puzzle, int times)
     {
         var photo = Get<Touchable>(puzzle, "_touchable").gameObject;
@@ -14,7 +28,7 @@ public class PhotoPuzzleTests : PuzzleSceneTest
     [Fact]
     public void ShakingThePhoneDevelopsThePhotoAndATouchPinsIt()
     {
-        var puzzle = BuildOnCanvas<PhotoPuzzle>();
+        var puzzle = Build();
         int dismissed = 0;
         puzzle.OnPhotoDismissedEvent += p => dismissed++;
         Tap(puzzle.Dot);
@@ -38,7 +52,7 @@ public class PhotoPuzzleTests : PuzzleSceneTest
     [Fact]
     public void SwipingThePhotoUpAndDownDevelopsItOnceItsDotIsTapped()
     {
-        var puzzle = BuildOnCanvas<PhotoPuzzle>();
+        var puzzle = Build();
         SwipeThePhoto(puzzle, 30);
         Assert.Equal(0, Completions);
 

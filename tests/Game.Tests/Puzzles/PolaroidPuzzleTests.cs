@@ -4,13 +4,19 @@ using Xunit;
 
 public class PolaroidPuzzleTests : PuzzleSceneTest
 {
-    // The puzzle waits, switched off, for its dot; the photo shows in the puzzle's expanded dimensions.
+    // The puzzle waits, switched off, for its dot below the photo; the photo shows in the puzzle's expanded
+    // dimensions. Each is touched on its art: the dot a tenth of a unit square, the photo half a unit wide.
     private PolaroidPuzzle Build()
     {
         var puzzle = Build<PolaroidPuzzle>(p =>
         {
             p.enabled = false;
-            SceneFile.Set(Get<PolaroidPuzzleImage>(p, "_image"), "_dimensions", Get<object>(p, "_dimensions"));
+            var image = Get<PolaroidPuzzleImage>(p, "_image");
+            SceneFile.Set(image, "_dimensions", Get<object>(p, "_dimensions"));
+            image.GetComponentInChildren<Touchable>(true).gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.6f);
+            var dot = Get<PolaroidPuzzleDot>(p, "_dot");
+            dot.transform.localPosition = new Vector3(0f, -0.5f);
+            dot.gameObject.AddComponent<BoxCollider2D>().size = Vector2.one * 0.1f;
         });
         Play(2f);
         Assert.Equal(0f, Developed(puzzle));

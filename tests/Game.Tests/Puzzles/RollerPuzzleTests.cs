@@ -6,8 +6,9 @@ using Xunit;
 public class RollerPuzzleTests : PuzzleSceneTest
 {
     // The code gives the roller no goal: it builds its canvas and a scrolling roller, and stays unsolved.
+    // It draws nothing on the roller (no graphic), so a finger put on it finds nothing there to scroll.
     [Fact]
-    public void ItBuildsAScreenCanvasWithAVerticalRollerThatScrollsButNeverSolves()
+    public void ItBuildsAScreenCanvasWithAVerticalRollerThatNoTouchReachesAndNeverSolves()
     {
         var puzzle = Build<RollerPuzzle>();
         var canvas = puzzle.GetComponentInChildren<Canvas>();
@@ -21,7 +22,7 @@ public class RollerPuzzleTests : PuzzleSceneTest
 
         PlayerInput.Drag(roller.gameObject, new Vector2(0f, 300f));
         Play(2f);
-        Assert.True(scroll.content.anchoredPosition.y > 0f);
+        Assert.Equal(0f, scroll.content.anchoredPosition.y);
         Assert.Equal(0, Completions);
         AssertNoExceptions();
     }

@@ -4,12 +4,18 @@ using Xunit;
 
 public class TapToContinuePuzzleTests : PuzzleSceneTest
 {
+    // Its accept, touched on its art (a fifth of a unit wide), stands below the picture: a touch on the picture does nothing.
     [Fact]
     public void TappingItsAcceptSolvesItOnce()
     {
-        var puzzle = Build<TapToContinuePuzzle>(p => Get<Component>(p, "_accept").gameObject.AddComponent<BoxCollider2D>());
+        var puzzle = Build<TapToContinuePuzzle>(p =>
+        {
+            var button = Get<Component>(p, "_accept");
+            button.transform.localPosition = new Vector3(0f, -0.4f);
+            button.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.2f, 0.1f);
+        });
         var accept = Get<Touchable>(puzzle, "_accept");
-        Tap(puzzle);
+        Touch(puzzle);
         Play(0.1f);
         Assert.Equal(0, Completions);
 

@@ -7,7 +7,9 @@ public class TimelinePuzzleTests : PuzzleSceneTest
     [Fact]
     public void ItsControllerButtonCarriesTheProgressToTheEnd()
     {
-        var puzzle = Build<TimelinePuzzle>(root: typeof(CrushLevelTimelineController));
+        // The controller's centre button touched on its art, a fifth of a unit square.
+        var puzzle = Build<TimelinePuzzle>(p => MinigameScene.Box(Get<UISimpleButton>(p.GetComponent<CrushLevelTimelineController>(), "_buttonCenter"), 0.2f, 0.2f),
+            typeof(CrushLevelTimelineController));
         var button = Get<UISimpleButton>(Find<CrushLevelTimelineController>(), "_buttonCenter");
         for (int i = 0; i < 20; i++) Tap(button);
         Play(3f);
