@@ -46,13 +46,15 @@ public static class SceneObjects
         return false;
     }
 
-    // UI under a screen-space canvas (or none) lies in screen pixels; anything else is seen by the main camera.
+    // UI under a screen canvas in pixels (an overlay, or a camera canvas with no camera), or under none, lies in
+    // screen pixels; anything else is seen by its canvas's camera, or the main camera.
     public static Vector2 ScreenPosition(GameObject go)
     {
         var canvas = go.GetComponentInParent<Canvas>();
-        bool screenSpace = go.transform is RectTransform && (canvas == null || canvas.renderMode != RenderMode.WorldSpace);
-        if (screenSpace || Camera.main == null) return go.transform.position;
-        return Camera.main.WorldToScreenPoint(go.transform.position);
+        bool inPixels = canvas == null || canvas.renderMode == RenderMode.ScreenSpaceOverlay || canvas.renderMode == RenderMode.ScreenSpaceCamera && canvas.worldCamera == null;
+        var camera = inPixels || canvas.worldCamera == null ? Camera.main : canvas.worldCamera;
+        if (go.transform is RectTransform && inPixels || camera == null) return go.transform.position;
+        return camera.WorldToScreenPoint(go.transform.position);
     }
 
     public static string TextOf(GameObject go)

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Camera and Canvas (Unity engine): perspective and orthographic
-// projections between world and screen both ways, Camera.main; a canvas's render mode.
+// projections between world and screen both ways, Camera.main; a canvas's render mode, a screen-space
+// camera canvas laid out before its camera each frame.
 namespace UnityEngine
 {
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
@@ -87,5 +88,32 @@ namespace UnityEngine
         public RenderMode renderMode;
         public Camera worldCamera;
         public int sortingOrder;
+        public float planeDistance = 100f;
+
+        // Whether the canvas lies in screen pixels: an overlay, or a screen-space camera canvas with no camera (drawn as an overlay).
+        internal bool InScreenPixels
+        {
+            get { return renderMode == RenderMode.ScreenSpaceOverlay || renderMode == RenderMode.ScreenSpaceCamera && worldCamera == null; }
+        }
+
+        // Before the cameras render, each root screen-space camera canvas stands before its camera at its plane
+        // distance, facing it, the screen's pixels spanning the camera's view.
+        internal static void PlaceBeforeCameras()
+        {
+            foreach (var canvas in FindObjectsOfType<Canvas>())
+            {
+                var parent = canvas.transform.parent;
+                if (canvas.renderMode != RenderMode.ScreenSpaceCamera || canvas.worldCamera == null || parent != null && parent.GetComponentInParent<Canvas>() != null) continue;
+                var cam = canvas.worldCamera;
+                float halfHeight = cam.orthographic ? cam.orthographicSize : canvas.planeDistance * Mathf.Tan(cam.fieldOfView * 0.5f * Mathf.Deg2Rad);
+                var rect = (RectTransform)canvas.transform;
+                rect.position = cam.transform.position + cam.transform.forward * canvas.planeDistance;
+                rect.rotation = cam.transform.rotation;
+                float scale = 2f * halfHeight / cam.pixelHeight;
+                var parentScale = parent == null ? Vector3.one : parent.lossyScale;
+                rect.localScale = new Vector3(scale / parentScale.x, scale / parentScale.y, scale / parentScale.z);
+                rect.sizeDelta = new Vector2(cam.pixelWidth, cam.pixelHeight);
+            }
+        }
     }
 }

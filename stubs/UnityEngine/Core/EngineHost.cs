@@ -224,6 +224,7 @@ namespace UnityEngine
             {
                 if (b.Started && b.isActiveAndEnabled) Call(b, "LateUpdate");
             }
+            Canvas.PlaceBeforeCameras();
             RenderLoop.RenderFrame();
             RenderLoop.RenderFrame();
             Coroutine.ResumeAll(true);

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.RectTransform and RectTransformUtility (Unity engine): anchors, pivot,
 // anchored position and size resolved against the parent's rect, as Unity's layout does; a root
-// screen-space canvas covers the screen.
+// screen-space canvas in pixels (an overlay, or a camera canvas with no camera) covers the screen.
 namespace UnityEngine
 {
     public class RectTransform : Transform
@@ -29,7 +29,7 @@ namespace UnityEngine
             {
                 if (parent is RectTransform) return false;
                 var canvas = gameObject.GetComponent<Canvas>();
-                return canvas != null && canvas.renderMode != RenderMode.WorldSpace;
+                return canvas != null && canvas.InScreenPixels;
             }
         }
 
@@ -127,11 +127,11 @@ namespace UnityEngine
 
     public static class RectTransformUtility
     {
-        // The camera through which a rect is seen: none for a screen-space canvas, which lies in screen pixels here.
+        // The camera through which a rect is seen: none for a canvas in screen pixels.
         private static Camera EventCamera(RectTransform rect, Camera cam)
         {
             var canvas = rect.GetComponentInParent<Canvas>();
-            return canvas == null || canvas.renderMode != RenderMode.WorldSpace ? null : cam;
+            return canvas == null || canvas.InScreenPixels ? null : cam;
         }
 
         public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)

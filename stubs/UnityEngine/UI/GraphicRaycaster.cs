@@ -20,10 +20,10 @@ namespace UnityEngine.UI
             RaycastGraphics(eventData, resultAppendList, GetComponent<Canvas>());
         }
 
-        // The camera a canvas is seen through: none for screen space (it lies in screen pixels here).
+        // The camera a canvas is seen through: none for one in screen pixels.
         private static Camera CameraFor(Canvas canvas)
         {
-            if (canvas == null || canvas.renderMode != RenderMode.WorldSpace) return null;
+            if (canvas == null || canvas.InScreenPixels) return null;
             return canvas.worldCamera != null ? canvas.worldCamera : Camera.main;
         }
 

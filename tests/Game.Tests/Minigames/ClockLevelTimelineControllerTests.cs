@@ -10,7 +10,8 @@ public class ClockLevelTimelineControllerTests : GameTest
     [Fact]
     public void TurningTheClockRoundPlaysItsTimeline()
     {
-        var clock = MinigameStage.Build<ClockLevelTimelineController>();
+        // The clock's face (its image) 500 canvas pixels across, on the canvas it turns to the level camera.
+        var clock = MinigameStage.Build<ClockLevelTimelineController>(c => ((RectTransform)c.transform).sizeDelta = new Vector2(500f, 500f));
         var timeline = MinigameStage.Part<TimelinePuzzle>(clock, "_timelinePuzzle");
         Vector2 centre = LevelCamera.Instance.Camera.WorldToScreenPoint(clock.transform.position);
         const float r = 200f;
