@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.Resources and ScriptableObject (Unity engine): a ScriptableObject is
 // read from Resources/<path>.json beside the program; a prefab is an asset GameObject carrying the
 // component asked for (or the one named by the path's last part), filled like a scene object;
-// art is a blank placeholder.
+// art is a blank placeholder (a sprite of the size its import settings in Resources/<path>.json give,
+// where they are there).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -65,6 +66,11 @@ namespace UnityEngine
                 var go = EngineHost.BuildPrefab(last, componentType);
                 asset = type == typeof(GameObject) ? go : go.GetComponent(type);
             }
+            else if (type == typeof(Sprite) && File.Exists(Path.Combine(Root, path + ".json")))
+            {
+                var import = JsonUtility.FromJson<SpriteImport>(File.ReadAllText(Path.Combine(Root, path + ".json")));
+                asset = Sprite.Create(new Texture2D(import.width, import.height), new Rect(0f, 0f, import.width, import.height), new Vector2(0.5f, 0.5f), import.pixelsPerUnit);
+            }
             else
             {
                 asset = EngineHost.CreatePlaceholder(type);
@@ -72,6 +78,15 @@ namespace UnityEngine
             asset.name = path.Split('/').Last();
             Loaded[key] = asset;
             return asset;
+        }
+
+        // A sprite's import settings, as its .meta file holds them: its size in pixels and its pixels per unit.
+        [Serializable]
+        private class SpriteImport
+        {
+            public int width = 100;
+            public int height = 100;
+            public float pixelsPerUnit = 100f;
         }
 
         internal static void Clear()

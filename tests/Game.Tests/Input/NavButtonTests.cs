@@ -6,10 +6,11 @@ public class NavButtonTests : GameTest
 {
     private static readonly Vector2 Middle = new Vector2(375f, 667f);
 
+    // Its circle collider is the size of its art: a touch just inside the art's edge presses it, one just outside does not.
     [Fact]
-    public void NavButtonClicksOnceWhenVisibleAndIgnoresTapsWhileHiddenOrDisabled()
+    public void NavButtonClicksOnceWhenTouchedOnItsArtAndIgnoresTapsWhileHiddenOrDisabled()
     {
-        InputScene.Load();
+        var camera = InputScene.Load();
         var button = InputScene.Add<NavButton>(0f, 0f);
         Play(0.1f);
         int clicks = 0;
@@ -23,7 +24,12 @@ public class NavButtonTests : GameTest
         Assert.Equal(0.25f, ((SpriteRenderer)SceneFile.Get(button, "_spriteRenderer")).color.a, 2);
 
         button.SetState(NavButtonState.Visible);
-        PlayerInput.Touch(Middle, Vector2.zero);
+        var art = ((SpriteRenderer)SceneFile.Get(button, "_spriteRenderer")).bounds;
+        float edge = camera.Camera.WorldToScreenPoint(art.center + Vector3.right * art.extents.x).x - Middle.x;
+        PlayerInput.Touch(Middle + new Vector2(edge + 5f, 0f), Vector2.zero);
+        Assert.Equal(0, clicks);
+        PlayerInput.Touch(Middle + new Vector2(edge - 5f, 0f), Vector2.zero);
+        Assert.Equal(1, clicks);
         PlayerInput.Touch(Middle, Vector2.zero);
         Assert.Equal(1, clicks);
         AssertNoExceptions();
