@@ -1,10 +1,14 @@
 // Stand-in for the scene file of the End chapter (Unity engine's scene data): its panels side by side,
 // a unit apart, each panel's own node the one the level moves on (the level runs them itself, without
-// a sequence): the year card, the title card with its button, the polaroids, the painting (zoomed in on)
-// with its button and, scrolled down to below it, the online store (its items, sales counter and graph
-// growing as the camera comes down) with its button; the desk cleared into the tray, the big polaroid,
-// Florence and the box, whose button is the level's clear-desk button; the art show, its frames side by
-// side, the camera zooming out to a designer distance at the end; the new boy's jigsaw.
+// a sequence): the year card, the title card with its button, the polaroids (photos rising over the view
+// from their dots), the painting (zoomed in on) with its button and, scrolled down to below it, the
+// online store (its items, sales counter and graph growing as the camera comes down) with its button;
+// the desk (her things a tenth of a unit wide, touched on a box that size, under the polaroid) cleared
+// into the tray, the big polaroid, Florence and the box with its two flaps, whose button is the level's
+// clear-desk button; the art show, its camera button at the foot of the view, its frames side by side,
+// the camera zooming out to a designer distance at the end, its end button below the last frame; the new
+// boy's jigsaw.
+using System.Linq;
 using Levels.End;
 using Levels.Minigames.Shelf;
 using Puzzles.Box;
@@ -19,11 +23,12 @@ public static class EndLevelScene
         Place(level, "_nodeYearCard", 0f);
         Place(level, "_nodeTitleCard", 1f);
         Button(level, "_buttonToPolaroids", 1f);
+        // The photos on the polaroids' canvas: each pinned by its dot, on the photo that rises over the
+        // view when the dot is tapped (shaken by the finger there).
         var polaroids = Node(level, "_nodePolaroids", Place(level, "_puzzlePolaroids", 2f));
-        var canvas = SceneFile.Add(polaroids, "canvas", typeof(Canvas)).GetComponent<Canvas>();
-        canvas.renderMode = RenderMode.WorldSpace;
-        canvas.transform.localScale = Vector3.one * 0.001f;
-        foreach (var photo in (Component[])SceneFile.Get(polaroids, "_puzzles")) photo.transform.SetParent(canvas.transform, false);
+        var canvas = Canvas(polaroids);
+        PuzzleScenes.Point(polaroids, "_puzzles", new[] { new Vector2(-120f, 150f), new Vector2(120f, -150f) }
+            .Select((dot, i) => PuzzleScenes.Photo(canvas, "photo" + i, dot)).ToArray());
 
         Place(level, "_nodeMakeArt", 2f, -1.2f);
         PuzzleScenes.Dream((Puzzles.Dream.DreamPuzzle)Place(level, "_puzzleMakeArt", 2f, -1.2f));
@@ -42,7 +47,9 @@ public static class EndLevelScene
         var desk = Node(level, "_nodeClearDesk", Place(level, "_puzzleClearDesk", 3f));
         var herItems = (ShelfMinigameItem[])SceneFile.Get(desk, "_herItems");
         for (int i = 0; i < herItems.Length; i++) herItems[i].transform.localPosition = new Vector3(0.15f * i - 0.1f, 0.1f, 0f);
-        ((Component)SceneFile.Get(desk, "_polaroid")).transform.localPosition = new Vector3(0f, 0.3f, 0f);
+        var deskPolaroid = (Component)SceneFile.Get(desk, "_polaroid");
+        deskPolaroid.transform.localPosition = new Vector3(0f, 0.3f, 0f);
+        deskPolaroid.gameObject.AddComponent<BoxCollider2D>().size = Vector2.one * 0.15f;
         Place(level, "_cameraRegionClearDeskPolaroid", 4f);
         Place(level, "_cameraRegionClearDeskFlorence", 5f);
         var box = (EndLevelPanelBox)Place(level, "_puzzleClearDeskBox", 6f);
@@ -50,6 +57,7 @@ public static class EndLevelScene
         var puzzle = (BoxPuzzle)SceneFile.Get(box, "_boxPuzzle");
         PuzzleScenes.Point(box, "_flapLeft", (Component)SceneFile.Get(puzzle, "_left"));
         PuzzleScenes.Point(box, "_flapRight", (Component)SceneFile.Get(puzzle, "_right"));
+        LevelScenes.PlaceBoxFlaps(puzzle);
         PuzzleScenes.Point(box, "_navButton", Button(level, "_buttonClearDesk", 6f));
         foreach (var (field, y) in new[] { ("_shelfTop", 0.1f), ("_shelfBottom", -0.2f) })
         {
@@ -59,6 +67,7 @@ public static class EndLevelScene
             shelf.GetComponent<BoxCollider2D>().offset = new Vector2(0.25f, 0f);
         }
         ((Component)SceneFile.Get(box, "_polaroid")).transform.localPosition = new Vector3(0f, 0.35f, 0f);
+        foreach (var item in level.GetComponentsInChildren<ShelfMinigameItem>(true)) item.GetComponent<BoxCollider2D>().size = Vector2.one * 0.1f;
 
         var show = Node(level, "_nodeArtShow", Place(level, "_puzzleArtShow", 7f));
         var frames = (EndLevelPanelArtShowFrame[])SceneFile.Get(show, "_frames");
@@ -68,11 +77,24 @@ public static class EndLevelScene
             ((Component)SceneFile.Get(frames[i], "_button")).gameObject.AddComponent<BoxCollider2D>().size = Vector2.one * 0.3f;
         }
         SceneFile.Set(show, "_zoomDistance", 1.5f);
+        var cameraButton = (Component)SceneFile.Get(show, "_cameraButton");
+        cameraButton.transform.SetParent(Canvas(show).transform, false);
+        cameraButton.transform.localPosition = new Vector3(0f, -350f, 0f);
+        ((Component)SceneFile.Get(show, "_endButton")).transform.localPosition = new Vector3(0.6f * (frames.Length - 1), -0.4f, 0f);
 
         var boy = Node(level, "_nodeNewBoy", Place(level, "_puzzleNewBoy", 8f));
         var jigsaw = (JigsawPuzzle)SceneFile.Get(boy, "_jigsaw");
         PuzzleScenes.Jigsaw(jigsaw, 0.1f);
         jigsaw.PushPieces(0.1f);
+    }
+
+    // A world-space canvas on the panel (a thousand canvas pixels a unit).
+    private static Canvas Canvas(Component panel)
+    {
+        var canvas = SceneFile.Add(panel, "canvas", typeof(Canvas)).GetComponent<Canvas>();
+        canvas.renderMode = RenderMode.WorldSpace;
+        canvas.transform.localScale = Vector3.one * 0.001f;
+        return canvas;
     }
 
     private static Component Place(Component level, string field, float x, float y = 0f)

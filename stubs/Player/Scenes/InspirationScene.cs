@@ -1,7 +1,9 @@
 // Stand-in for the scene file of the Inspiration chapter (Unity engine's scene data): its panels in order,
-// side by side, in a content sequence; the strips each scroller runs down, the push button's collider, the
-// untidy things of the room (touched on their colliders), and the little paper drawn up on its collider,
-// its outline boiling through its frames; the notepad's pictures and brush.
+// side by side, in a content sequence; the strips each scroller runs down, with what waits at each strip's
+// end (the title's and the helping panel's buttons, the push puzzle with its button, the little paper
+// drawn up on its collider, its outline boiling through its frames, and the big paper touched on its
+// art); the untidy things of the room, apart, each touched on its collider; the notepad's pictures and
+// brush, its button below it.
 using Levels.Inspiration;
 using UnityEngine;
 
@@ -20,22 +22,40 @@ public static class InspirationScene
         {
             ((Component)SceneFile.Get(scroller, "_endRegion")).transform.localPosition = new Vector3(0f, -1f, 0f);
         }
-        var push = (Component)SceneFile.Get(nodes[1].GetComponent<InspirationLevelHelpingPanel>(), "_pushPuzzle");
-        ((Component)SceneFile.Get(push, "_button")).gameObject.AddComponent<BoxCollider2D>();
+        var end = new Vector3(0f, -1f, 0f);
+        var title = nodes[0].GetComponent<InspirationLevelTitlePanel>();
+        ((Component)SceneFile.Get(title, "_navButton")).transform.localPosition = end + Vector3.down * 0.35f;
+        var helping = nodes[1].GetComponent<InspirationLevelHelpingPanel>();
+        ((Component)SceneFile.Get(helping, "_navButton")).transform.localPosition = end + Vector3.down * 0.35f;
+        var push = (Component)SceneFile.Get(helping, "_pushPuzzle");
+        push.transform.localPosition = end;
+        ((Component)SceneFile.Get(push, "_characterStart")).transform.localPosition = new Vector3(-0.2f, 0.1f, 0f);
+        ((Component)SceneFile.Get(push, "_characterEnd")).transform.localPosition = new Vector3(0.2f, 0.1f, 0f);
+        var button = (Component)SceneFile.Get(push, "_button");
+        button.transform.localPosition = new Vector3(0f, -0.15f, 0f);
+        button.gameObject.AddComponent<BoxCollider2D>().size = Vector2.one * 0.15f;
 
         for (int i = 0; i < 2; i++)
         {
             var thing = SceneFile.Add(nodes[2].GetComponent<InspirationLevelRoomPanel>(), "thing" + i, typeof(InspirationLevelRoomObject));
+            thing.transform.localPosition = new Vector3(0.2f * i - 0.1f, 0.15f - 0.3f * i, 0f);
             foreach (var messy in (GameObject[])SceneFile.Get(thing.GetComponent<InspirationLevelRoomObject>(), "_messy"))
             {
                 messy.AddComponent<Touchable>();
-                messy.AddComponent<BoxCollider2D>();
+                messy.AddComponent<BoxCollider2D>().size = Vector2.one * 0.15f;
             }
         }
-        var paper = SceneFile.Get(nodes[4].GetComponent<InspirationLevelFlorencePanel>(), "_paper");
-        ((Component)SceneFile.Get(paper, "_touchableSmall")).gameObject.AddComponent<BoxCollider2D>();
+        var paper = (Component)SceneFile.Get(nodes[4].GetComponent<InspirationLevelFlorencePanel>(), "_paper");
+        paper.transform.localPosition = end;
+        ((Component)SceneFile.Get(paper, "_touchableSmall")).gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.1f, 0.15f);
+        var big = (Component)SceneFile.Get(paper, "_touchableBig");
+        big.transform.SetParent(((Component)SceneFile.Get(paper, "_bigPaperContainer")).transform, false);
+        big.transform.localPosition = new Vector3(0f, -0.3f, 0f);
+        big.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.6f);
         var boiler = (Component)SceneFile.Get(paper, "_smallBoiler");
-        PuzzleScenes.Dream((Puzzles.Dream.DreamPuzzle)SceneFile.Get(nodes[5].GetComponent<InspirationLevelDrawingPanel>(), "_notepadPuzzle"));
+        var drawing = nodes[5].GetComponent<InspirationLevelDrawingPanel>();
+        PuzzleScenes.Dream((Puzzles.Dream.DreamPuzzle)SceneFile.Get(drawing, "_notepadPuzzle"));
+        ((Component)SceneFile.Get(drawing, "_navButton")).transform.localPosition = Vector3.down * 0.35f;
         for (int i = 0; i < 2; i++) SceneFile.Add(boiler, "frame" + i, typeof(SpriteRenderer));
     }
 }

@@ -26,7 +26,8 @@ public static class LevelScenes
     /// <summary>
     /// Furnishes a room: its grid of three by two cells above the floor, her two things and his three,
     /// each with its persistence ID (the room's ID times 10 for the grid, times 100 plus a number for
-    /// the things); his wait out of sight. Her things are the ones given, or new ones. Returns hers.
+    /// the things), each a cell wide and touched on a box that size; his wait out of sight. Her things are
+    /// the ones given, or new ones. Returns hers.
     /// </summary>
     public static GridMinigameItem[] FurnishRoom(Component panel, int id, GridMinigameItem[] hers = null)
     {
@@ -40,6 +41,7 @@ public static class LevelScenes
             var thing = i >= 3 && hers != null ? hers[i - 3] : SceneFile.Add(panel, i < 3 ? "his" + i : "hers" + i, typeof(GridMinigameItem)).GetComponent<GridMinigameItem>();
             SceneFile.Set(thing, "_persistenceID", id * 100 + i);
             thing.transform.localPosition = new Vector3(0f, i < 3 ? -3f : -0.2f, 0f);
+            thing.GetComponent<BoxCollider2D>().size = Vector2.one * 0.1f;
             return thing;
         }).ToArray();
         return things.Skip(3).ToArray();
@@ -52,5 +54,16 @@ public static class LevelScenes
         var collider = shelf.GetComponent<BoxCollider2D>();
         collider.size = new Vector2(0.5f, 0.2f);
         collider.offset = new Vector2(0.25f, 0f);
+    }
+
+    /// <summary>A box's two flaps side by side over it, each hinged at its middle (so it turns in place), touched on a box the size of its half.</summary>
+    public static void PlaceBoxFlaps(Puzzles.Box.BoxPuzzle box)
+    {
+        foreach (var (field, x) in new[] { ("_left", -0.075f), ("_right", 0.075f) })
+        {
+            var flap = (Component)SceneFile.Get(box, field);
+            flap.transform.localPosition = new Vector3(x, 0f, 0f);
+            flap.GetComponent<BoxCollider>().size = new Vector3(0.15f, 0.2f, 0.01f);
+        }
     }
 }

@@ -10,6 +10,7 @@ using Puzzles.Dream;
 using Levels.Crash;
 using Puzzles.Jigsaw;
 using Puzzles.Math;
+using Puzzles.Photo;
 using Puzzles.Tuning;
 using UnityEngine;
 using UnityEngine.UI;
@@ -141,5 +142,20 @@ public static class PuzzleScenes
         template.transform.localPosition = new Vector3(0f, -300f);
         SceneFile.Set(template, "_targets", new Graphic[] { template.gameObject.AddComponent<Image>() });
         ((Image)SceneFile.Get(puzzle, "_answerField")).transform.localPosition = new Vector3(0f, 300f);
+    }
+
+    /// <summary>
+    /// A photo made on its canvas (a unit a canvas pixel): its dot, an image, pinned there; the finger
+    /// shakes the photo on its own image, which rises with it over the view.
+    /// </summary>
+    public static PhotoPuzzle Photo(Component canvas, string name, Vector2 dot)
+    {
+        var photo = SceneFile.Add(canvas, name, typeof(PhotoPuzzle)).GetComponent<PhotoPuzzle>();
+        photo.Dot.transform.localPosition = dot;
+        photo.Dot.gameObject.AddComponent<Image>();
+        var touchable = (Component)SceneFile.Get(photo, "_touchable");
+        touchable.transform.SetParent(((Component)SceneFile.Get(photo, "_polaroid")).transform, false);
+        touchable.gameObject.AddComponent<Image>().rectTransform.sizeDelta = new Vector2(400f, 500f);
+        return photo;
     }
 }

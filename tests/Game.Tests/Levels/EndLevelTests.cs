@@ -25,6 +25,12 @@ public class EndLevelTests : LevelPlaythroughTest
         return panel;
     }
 
+    // A tap in the middle of the screen, on whatever lies there.
+    private static void TapScreen()
+    {
+        PlayerInput.Touch(new Vector2(Screen.width, Screen.height) * 0.5f);
+    }
+
     [Fact]
     public void PolaroidsPaintingStoreDeskBoxAndArtShowPlayedThenTheCredits()
     {
@@ -34,9 +40,10 @@ public class EndLevelTests : LevelPlaythroughTest
         {
             PlayUntil(() => photo.Dot.gameObject.activeInHierarchy);
             Tap(photo.Dot);
+            Play(1f);
             for (int i = 0; i < 20; i++) PlayerInput.Drag(Field<Touchable>(photo, "_touchable").gameObject, new Vector2(0f, i % 2 == 0 ? 200f : -200f));
             Play(1f);
-            Tap(_level);
+            TapScreen();
         }
         var art = Field<Puzzles.Dream.DreamPuzzle>(_level, "_puzzleMakeArt");
         Paint(art, () => art.GetComponentInChildren<Collider>().enabled);
@@ -54,9 +61,9 @@ public class EndLevelTests : LevelPlaythroughTest
         Play(2.5f);
         Tap(Field<Touchable>(desk, "_polaroid"));
         Play(6f);
-        Tap(_level);
+        TapScreen();
         Play(2.5f);
-        Tap(_level);
+        TapScreen();
         var box = Panel<EndLevelPanelBox>("_puzzleClearDeskBox");
         DragTo(Field<ShelfMinigameItem>(box, "_polaroid").transform, Field<ShelfMinigame>(box, "_shelfBottom").GetComponent<BoxCollider2D>().bounds.center);
         foreach (var (flap, dx) in new[] { ("_right", 400f), ("_left", -400f) }) PlayerInput.Drag(Field<Component>(Field<Puzzles.Box.BoxPuzzle>(box, "_boxPuzzle"), flap).gameObject, new Vector2(dx, 0f));
@@ -68,6 +75,7 @@ public class EndLevelTests : LevelPlaythroughTest
         {
             var button = Field<UISimpleButton>(frame, "_button");
             PlayUntil(() => button.GetComponent<Collider2D>().enabled);
+            Play(2f);
             Tap(button);
         }
         TapWhenShown(Field<NavButton>(show, "_endButton"));

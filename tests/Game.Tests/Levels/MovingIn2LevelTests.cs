@@ -1,3 +1,4 @@
+using System.Linq;
 using Levels.Minigames.Shelf;
 using Levels.Moving.In;
 using UnityEngine;
@@ -16,13 +17,15 @@ public class MovingIn2LevelTests : LevelTest
         var rows = (ShelfMinigame[])SceneFile.Get(Find<MovingIn2LevelPanelShoes>(), "_rows");
         Unpack(Find<MovingIn2LevelPanelShoes>(), rows[0], rows[0], rows[0], rows[1], rows[1], rows[1]);
         Unpack(Find<MovingIn2LevelPanelKitchen>(), ((ShelfMinigame[])SceneFile.Get(Find<MovingIn2LevelPanelKitchen>(), "_kitchenShelves"))[0]);
-        Unpack(Find<MovingIn2LevelPanelBathroom>(), (ShelfMinigame)SceneFile.Get(Find<MovingIn2LevelPanelBathroom>(), "_cup"));
+        var bathroom = Find<MovingIn2LevelPanelBathroom>();
+        var cup = (ShelfMinigame)SceneFile.Get(bathroom, "_cup");
+        Unpack(bathroom, cup, bathroom.GetComponentsInChildren<ShelfMinigame>().First(s => s != cup));
         Unpack(Find<MovingIn2LevelPanelLivingRoom>());
         var map = AwaitPanel(Find<MovingIn2LevelPanelMap>());
         Shelve((ShelfMinigameItem)SceneFile.Get(map, "_map"), (ShelfMinigame)SceneFile.Get(map, "_shelfBottom"));
         TapWhenShown((NavButton)SceneFile.Get(AwaitPanel(Find<MovingIn2LevelPanelCouch>()), "_navButton"));
-        AwaitPanel((StripScroller)SceneFile.Get(level, "_stripScroller"));
-
+        var strip = AwaitPanel((StripScroller)SceneFile.Get(level, "_stripScroller"));
+        ScrollUntil(() => strip.NormalizedScrollValue >= 0.99f);
         TapWhenShown((NavButton)SceneFile.Get(level, "_navButton"));
         AssertHandedOn(Scenes.scene_movingin2);
     }

@@ -35,7 +35,8 @@ public class MovingIn3LevelTests : LevelTest
             for (int i = 0; i < hers.Length; i++) Carry(hers[i], grid.transform.position + (Vector3)grid.GetCellPosition(i, 0));
         }
         TapWhenShown((NavButton)SceneFile.Get(AwaitPanel(Find<MovingIn3LevelPanelCouch>()), "_nextButton"));
-        AwaitPanel((ContentScroller)SceneFile.Get(level, "_scroller"));
+        var scroller = AwaitPanel((ContentScroller)SceneFile.Get(level, "_scroller"));
+        ScrollUntil(() => scroller.ScrollValue >= 0.99f);
         TapWhenShown((NavButton)SceneFile.Get(level, "_levelEndButton"));
         AssertHandedOn(Scenes.scene_movingin3);
         PlayUntil(() => Find<LoadingScreen>() == null);

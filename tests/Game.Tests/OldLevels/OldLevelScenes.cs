@@ -32,12 +32,16 @@ public static class OldLevelScenes
         EngineHost.Play(0.1f, Program.FrameTime);
     }
 
-    // The walk's background, a tiled strip; the end region frames the whole beach below.
+    // The walk's background, a tiled strip; the end region frames the whole beach below; the camera rig
+    // framing the walk, the start button below her and the end button at the foot of the end region.
     public static void LettingGo(GameObject[] roots)
     {
         var level = SceneFile.Root<LettingGoLevel>(roots);
+        Framed(roots);
         ((SpriteRenderer)SceneFile.Get(level, "_background")).size = new Vector2(8f, 4f);
         ((Component)SceneFile.Get(level, "_endCameraRegion")).transform.position = new Vector3(0f, -2f);
+        ((Component)SceneFile.Get(level, "_startButton")).transform.position = new Vector3(0f, -0.35f);
+        ((Component)SceneFile.Get(level, "_endButton")).transform.position = new Vector3(0f, -2.35f);
     }
 
     // An intro node the start button leaves, then the photos' node.
@@ -48,7 +52,11 @@ public static class OldLevelScenes
         SceneFile.Set(sequence.Nodes[0], "_autoContinue", false);
     }
 
-    // Two polaroids on the map, each shown in its puzzle's dimensions.
+    // The photos' dots on the map, apart.
+    private static readonly Vector2[] Dots = { new Vector2(-120f, 150f), new Vector2(120f, -150f) };
+
+    // Two polaroids on the map, each at its dot (touched on a box that size), each shown in its
+    // puzzle's dimensions in the middle of the view, its image touched on a box the photo's size.
     public static void Map(GameObject[] roots)
     {
         var level = SceneFile.Root<MapLevel>(roots);
@@ -56,36 +64,62 @@ public static class OldLevelScenes
         for (int i = 0; i < 2; i++)
         {
             var puzzle = SceneFile.Add(level, "Polaroid" + i, typeof(PolaroidPuzzle)).GetComponent<PolaroidPuzzle>();
-            SceneFile.Set(SceneFile.Get(puzzle, "_image"), "_dimensions", SceneFile.Get(puzzle, "_dimensions"));
+            puzzle.transform.position = Dots[i] / 1000f;
+            var dimensions = (Component)SceneFile.Get(puzzle, "_dimensions");
+            dimensions.transform.position = Vector3.zero;
+            var image = (Component)SceneFile.Get(puzzle, "_image");
+            SceneFile.Set(image, "_dimensions", dimensions);
+            ((Component)SceneFile.Get(puzzle, "_dot")).gameObject.AddComponent<BoxCollider2D>().size = Vector2.one * 0.08f;
+            image.GetComponentInChildren<Touchable>().gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.4f, 0.5f);
         }
     }
 
-    // The photos on a world-space canvas (a thousand pixels a unit) over the map.
-    private static Transform PhotoCanvas(Component level)
+    // A world-space canvas (a thousand pixels a unit) over the map, with the level's photos made on it.
+    private static Transform PhotoCanvas<T>(Component level, System.Func<Canvas, string, Vector2, T> photo) where T : Component
     {
-        var canvas = SceneFile.Add(level, "Canvas", typeof(Canvas));
-        canvas.GetComponent<Canvas>().renderMode = RenderMode.WorldSpace;
+        var canvas = SceneFile.Add(level, "Canvas", typeof(Canvas)).GetComponent<Canvas>();
+        canvas.renderMode = RenderMode.WorldSpace;
         canvas.transform.localScale = Vector3.one * 0.001f;
-        foreach (Component photo in (System.Collections.IEnumerable)SceneFile.Get(level, "_puzzles")) photo.transform.SetParent(canvas.transform, false);
+        PuzzleScenes.Point(level, "_puzzles", Dots.Select((dot, i) => photo(canvas, "Photo" + i, dot)).ToArray());
         return canvas.transform;
     }
 
-    // Its fake dates in a row of their own on the canvas.
+    // The photos, each pinned by its dot; its fake dates in a row of their own on the canvas.
     public static void Map2(GameObject[] roots)
     {
         var level = SceneFile.Root<Map2Level>(roots);
         Intro(level);
-        var dates = SceneFile.Add(PhotoCanvas(level), "Dates");
+        var dates = SceneFile.Add(PhotoCanvas(level, PuzzleScenes.Photo), "Dates");
         foreach (var date in (RectTransform[])SceneFile.Get(level, "_fakeDates")) date.SetParent(dates.transform, false);
     }
 
-    // The first photo is framed by the first collage frame's renderer.
+    // The camera rig framing the map; the photo apps, each at its dot, its photo touched on its own
+    // image once taken; the first framed by the first collage frame's renderer, whose slider and
+    // shutter button lie at the foot of the view.
     public static void Map3(GameObject[] roots)
     {
         var level = SceneFile.Root<Map3Level>(roots);
-        PhotoCanvas(level);
+        Framed(roots);
+        PhotoCanvas(level, (canvas, name, dot) =>
+        {
+            var photo = SceneFile.Add(canvas, name, typeof(PhotoAppPuzzle)).GetComponent<PhotoAppPuzzle>();
+            photo.Dot.transform.localPosition = dot;
+            photo.Dot.gameObject.AddComponent<UnityEngine.UI.Image>();
+            var touchable = (Component)SceneFile.Get(photo, "_touchable");
+            touchable.transform.SetParent(((Component)SceneFile.Get(photo, "_polaroid")).transform, false);
+            touchable.gameObject.AddComponent<UnityEngine.UI.Image>().rectTransform.sizeDelta = new Vector2(400f, 500f);
+            return photo;
+        });
         var first = ((PhotoAppPuzzle[])SceneFile.Get(level, "_puzzles"))[0];
-        PuzzleScenes.Point(first, "_renderer", SceneFile.Add(first, "FrameOne", typeof(Map3LevelRendererFrameOne)).GetComponent<Map3LevelRendererFrameOne>());
+        var frame = SceneFile.Add(first, "FrameOne", typeof(Map3LevelRendererFrameOne)).GetComponent<Map3LevelRendererFrameOne>();
+        PuzzleScenes.Point(first, "_renderer", frame);
+        var ui = SceneFile.Get(frame, "_ui");
+        var button = (Component)SceneFile.Get(ui, "_button");
+        button.transform.localPosition = new Vector3(0f, -380f);
+        button.gameObject.AddComponent<UnityEngine.UI.Image>();
+        var slider = (Component)SceneFile.Get(SceneFile.Get(ui, "_slider"), "_touchable");
+        slider.transform.localPosition = new Vector3(0f, -260f);
+        slider.gameObject.AddComponent<UnityEngine.UI.Image>().rectTransform.sizeDelta = new Vector2(400f, 80f);
     }
 
     // Three timed nodes a unit apart, left to right, joined by the two custom transitions the level overrides.
