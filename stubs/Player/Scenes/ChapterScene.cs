@@ -1,8 +1,8 @@
 // Stand-in for what the chapters' scene files set on their sequences (Unity engine's scene data):
 // a sequence object of its own, nodes that wait for a button rather than move on by themselves,
 // nodes whose way to the next is a custom transition the level supplies, scrollers from a panel
-// down, and arrays of scene objects longer than the two filled in. (Puzzles are laid out as
-// PuzzleScenes does.)
+// down, arrays of scene objects longer than the two filled in, and panels whose UI lies on a canvas
+// of their own in the world. (Puzzles are laid out as PuzzleScenes does.)
 using System.Linq;
 using Renmelor.CSM;
 using UnityEngine;
@@ -49,6 +49,16 @@ public static class ChapterScene
             : SceneFile.Add(owner, field.TrimStart('_') + "[" + i + "]", typeof(T)).GetComponent<T>()).ToArray();
         SceneFile.Set(owner, field, all);
         return all;
+    }
+
+    /// <summary>The panel's UI lies on a canvas of its own in the world: the screen's size in canvas pixels, filling its camera region (a unit high).</summary>
+    public static void WorldCanvas(Component panel)
+    {
+        panel.gameObject.AddComponent<Canvas>().renderMode = RenderMode.WorldSpace;
+        panel.gameObject.AddComponent<UnityEngine.UI.GraphicRaycaster>();
+        var rect = (RectTransform)panel.transform;
+        rect.sizeDelta = new Vector2(Screen.width, Screen.height);
+        rect.localScale = Vector3.one / Screen.height;
     }
 
     /// <summary>A jigsaw laid out as PuzzleScenes.Jigsaw does (pieces 0.2 wide), its pieces pushed out of place.</summary>

@@ -1,6 +1,7 @@
-// Stand-in for the scene file of the Clock chapter (Unity engine's scene data): the clock face sits on
-// its own canvas, which the clock turns to its camera. (The timeline scene is never loaded: the level's
-// loading coroutine is empty.)
+// Stand-in for the scene file of the Clock chapter (Unity engine's scene data): the clock face (400
+// canvas pixels wide) sits on its own canvas, which the clock turns to its camera; and what the
+// timeline scene holds (the level loads it, then starts its puzzle): the scene's animation, which
+// its animator plays along the timeline.
 using Levels.Clock;
 using UnityEngine;
 
@@ -10,6 +11,9 @@ public static class ClockScene
     {
         var level = SceneFile.Root<ClockLevel>(roots);
         var canvas = SceneFile.Add(level, "canvas", typeof(Canvas));
-        ((Component)SceneFile.Get(level, "_clock")).transform.SetParent(canvas.transform, false);
+        var clock = (RectTransform)((Component)SceneFile.Get(level, "_clock")).transform;
+        clock.SetParent(canvas.transform, false);
+        clock.sizeDelta = new Vector2(400f, 400f);
+        EngineHost.AddSceneObject(null, "sceneAnimation", new[] { typeof(ClockLevelSceneAnimation) });
     }
 }

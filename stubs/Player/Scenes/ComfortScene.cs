@@ -1,7 +1,8 @@
 // Stand-in for the scene file of the Comfort chapter (Unity engine's scene data): the title and three
 // intro panels (each done as soon as shown, then waiting for its button; the title's button is the first
-// intro button), the jigsaw (pieces pushed out of place), the end node and the outro, side by side in
-// the content sequence.
+// intro button), the jigsaw (pieces pushed out of place), the end node (its next button) and the outro
+// (its button and the next level's), side by side in the content sequence, each button at the foot of
+// its panel.
 using Levels.Comfort;
 using Puzzles.Jigsaw;
 using Renmelor.CSM;
@@ -30,6 +31,11 @@ public static class ComfortScene
         nodes[intro.Length + 1] = ((Component)SceneFile.Get(level, "_endNode")).gameObject;
         nodes[intro.Length + 2] = ((Component)SceneFile.Get(level, "_outro")).gameObject;
         for (int i = 0; i < nodes.Length; i++) nodes[i].transform.position = new Vector3(i, 0f, 0f);
+        for (int i = 0; i < buttons.Length; i++) buttons[i].transform.position = nodes[i].transform.position + Vector3.down * 0.35f;
+        foreach (var (button, node) in new[] { ("_puzzleNextButton", 5), ("_outroButton", 6), ("_nextLevelButton", 6) })
+        {
+            ((Component)SceneFile.Get(level, button)).transform.position = nodes[node].transform.position + Vector3.down * 0.35f;
+        }
         SceneFile.Sequence(sequence, nodes);
         ChapterScene.Manual(sequence, 0, 1, 2, 3);
     }

@@ -1,8 +1,9 @@
 // Stand-in for the scene file of the Memories chapter (Unity engine's scene data): its parts side by side,
 // a unit apart, in the order the chapter visits them: the intro strip (scrolling from the start, its
-// button at its foot), kid Florence, the two collages and the two additions each on its canvas (the
-// butterfly camera on the last collage), mum's midtro, the list of sums, the clock's timeline of three
-// ages and the outro strip with its end button.
+// button at its foot), kid Florence (her button at her foot), the two collages and the two additions
+// each on its canvas (the butterfly camera on the last collage), mum's midtro, the list of sums (the
+// window button where it ends), the clock's timeline of three ages (the clock touched on a circle the
+// size of its face) and the outro strip with its end button.
 using System.Linq;
 using Levels.Memories;
 using Puzzles.Art;
@@ -17,6 +18,7 @@ public static class MemoriesScene
         Strip(level, "_introCameraRegion", "_introScroller", "_firstIntroButton", 0f);
         SceneFile.Set(SceneFile.Get(level, "_introScroller"), "_enabledOnStart", true);
         Place(level, "_kidCameraRegion", 1f);
+        AtFoot(level, "_secondIntroButton", 1f);
         var art = new[] { 2f, 3f }.Select((x, i) => OnCanvas<ArtPuzzle>(level, "collage" + (i + 1), x)).ToArray();
         foreach (var puzzle in art) PuzzleScenes.Collage(puzzle);
         PuzzleScenes.Point(level, "_artPuzzles", art);
@@ -28,9 +30,12 @@ public static class MemoriesScene
         SceneFile.Set(math[0], "_isFirstPuzzle", true);
         SceneFile.Set(math[1], "_isFinalPuzzle", true);
         PuzzleScenes.Point(level, "_mathPuzzles", math);
-        ((Component)SceneFile.Get(Place(level, "_mathList", 7f), "_cameraRegionEnd")).transform.localPosition = Vector3.down;
+        var listEnd = ((Component)SceneFile.Get(Place(level, "_mathList", 7f), "_cameraRegionEnd")).transform;
+        listEnd.localPosition = Vector3.down;
+        ((Component)SceneFile.Get(level, "_windowButton")).transform.position = listEnd.position + Vector3.down * 0.35f;
         Place(level, "_windowCameraRegion", 8f);
         var timeline = Place(level, "_clockTimeline", 9f);
+        ((Component)SceneFile.Get(timeline, "_clock")).gameObject.AddComponent<CircleCollider2D>().radius = 0.15f;
         PuzzleScenes.Point(timeline, "_frames", new[] { 5, 7, 9 }.Select(age =>
         {
             var frame = SceneFile.Add(timeline, "Frame" + age, typeof(MemoriesLevelTimelineBehaviourFrame1)).GetComponent<MemoriesLevelTimelineBehaviourFrame1>();
@@ -45,6 +50,12 @@ public static class MemoriesScene
         var part = (Component)SceneFile.Get(level, field);
         part.transform.localPosition = new Vector3(x, 0f, 0f);
         return part;
+    }
+
+    // A button at the foot of the part there.
+    private static void AtFoot(Component level, string button, float x)
+    {
+        Place(level, button, x).transform.localPosition += Vector3.down * 0.35f;
     }
 
     // A strip scrolling from its region down to a region two units below, where its button is shown.

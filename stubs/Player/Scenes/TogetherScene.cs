@@ -2,7 +2,8 @@
 // panel by panel side by side (DayScenes): the timed title, whose button is the level's start button;
 // the alarm, breakfast, the morning tram (texting him her emojis, a heart and a smile), work,
 // cooking, the movie, the drawing (reached through the level's "painting" camera move), sexytime
-// and the night, whose button is the level's end button.
+// and the night, whose button is the level's end button. The send button, the pan, the movie's
+// button and the bed are touched on their pictures.
 using Levels.Together;
 using Renmelor.CSM;
 using UnityEngine;
@@ -27,7 +28,11 @@ public static class TogetherScene
         DayScenes.Meal(panels[2], "Toast", "Coffee");
         var emojis = (Sprite[])SceneFile.Get(SceneFile.Get(panels[3], "_game"), "_emojiSprites");
         for (int i = 0; i < emojis.Length; i++) emojis[i].name = new[] { "heart", "smile" }[i];
+        DayScenes.Picture((Component)SceneFile.Get(SceneFile.Get(panels[3], "_game"), "_sendButton"), 150f, 100f);
+        DayScenes.Picture((Component)SceneFile.Get(panels[5], "_game"), 600f, 600f);
+        DayScenes.Picture((Component)SceneFile.Get(SceneFile.Get(panels[6], "_game"), "_button"), 300f, 120f);
         PuzzleScenes.Dream((Puzzles.Dream.DreamPuzzle)SceneFile.Get(panels[7], "_puzzle"));
+        DayScenes.Picture((Component)SceneFile.Get(panels[8], "_sexytimeGame"), 600f, 600f);
         DayScenes.Button(panels[9], level, "_endButton");
     }
 }

@@ -581,6 +581,8 @@ namespace UnityEngine
                 {
                     if (pair.Key is Component c && !(c is Transform)) SceneFiller.CopyFields(c, (Component)pair.Value, map);
                 }
+                // Kept in world space, the clone keeps the original's world scale too (a root clone holds it as its own).
+                if (parent != null && worldPositionStays) clone.transform.localScale = sourceGo.transform.lossyScale;
                 if (parent != null) clone.transform.SetParent(parent, worldPositionStays);
                 if (position.HasValue) clone.transform.position = position.Value;
                 if (rotation.HasValue) clone.transform.rotation = rotation.Value;

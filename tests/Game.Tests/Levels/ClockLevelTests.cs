@@ -3,10 +3,10 @@ using Xunit;
 
 public class ClockLevelTests : LevelPlaythroughTest
 {
-    // ClockLevel's timeline scene loading coroutine is empty, so its puzzle never starts: the clock is
-    // turned, its hint goes, and nothing shows the end button or completes the chapter.
+    // The clock turned after its hint shows hides the hint; turned on, it drives the timeline scene's
+    // puzzle (the level's sceneRotations turns) to its end, which completes the chapter.
     [Fact]
-    public void ClockTurnedAfterItsHintHidesTheHintAndTheChapterStays()
+    public void ClockTurnedAfterItsHintHidesTheHintAndTurnedOnDrivesTheSceneToItsEndAndHandsOn()
     {
         EnterChapter(Scenes.scene_clock);
         var level = Find<ClockLevel>();
@@ -17,9 +17,12 @@ public class ClockLevelTests : LevelPlaythroughTest
         PlayerInput.Turn(clock.gameObject, 1.5f);
         Play(2f);
         Assert.True(clock.TotalProgress >= 360f && hint == null);
-        Assert.False(Field<NavButton>(level, "_endButton").CanBePressed);
-        Assert.Equal("scene_clock", ActiveScene);
-        Assert.False(PlayerData.Data.IsLevelComplete("clock"));
-        AssertNoExceptions();
+        var puzzle = Field<Puzzles.Timeline.TimelinePuzzle>(level, "_scenePuzzle");
+        for (int i = 0; !puzzle.IsSolved; i++)
+        {
+            Assert.True(i < 150, "the scene never ends");
+            PlayerInput.Turn(clock.gameObject, 1f);
+        }
+        AssertHandedOn(Scenes.scene_clock);
     }
 }

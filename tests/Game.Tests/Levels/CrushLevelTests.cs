@@ -13,7 +13,11 @@ public class CrushLevelTests : LevelPlaythroughTest
         {
             PlayUntil(() => sequence.CurrentNode == node.node && sequence.CurrentState == ContentSequence.State.Running);
             var button = Field<UISimpleButton>(node.node.GetComponent<CrushLevelTimelineController>(), "_buttonCenter");
-            while (node.node.CurrentState != ContentNode.State.Complete) Tap(button);
+            for (int i = 0; node.node.CurrentState != ContentNode.State.Complete; i++)
+            {
+                Assert.True(i < 300, node.node.name + " never completes");
+                Tap(button);
+            }
         }
         Play(5f);
         Assert.Equal("scene_crush", ActiveScene);

@@ -10,11 +10,11 @@ public class SadnessLevelTests : LevelPlaythroughTest
         EnterChapter(Scenes.scene_sadness);
         var level = Find<SadnessLevel>();
         TapWhenShown(Field<NavButton>(level, "_startButton"));
-        var clock = Find<SadnessLevelClockPanel>();
+        var clock = Reach<SadnessLevelClockPanel>();
         PlayerInput.Turn(Field<AnalogClockMinigame>(clock, "_clock").gameObject, 2.2f);
         TapWhenShown(Field<NavButton>(clock, "_nextButton"));
         TapWhenShown(Field<NavButton>(level, "_nextButton"));
-        Tap(Field<UISimpleButton>(Find<SadnessLevelCallPanel>(), "_callButton"));
+        Tap(Field<UISimpleButton>(Reach<SadnessLevelCallPanel>(), "_callButton"));
         TapWhenShown(Field<NavButton>(level, "_endButton"));
         AssertHandedOn(Scenes.scene_sadness);
     }

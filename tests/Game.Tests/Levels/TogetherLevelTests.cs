@@ -32,7 +32,8 @@ public class TogetherLevelTests : DayLevelTest
         Paint(Field<Puzzles.Dream.DreamPuzzle>(drawing, "_puzzle"));
         TapWhenShown(Field<NavButton>(drawing, "_navButton"));
         var bed = Reach<TogetherLevelPanelSexytime>();
-        Repeat(bed, 0f, () => PlayerInput.Drag(Field<Component>(bed, "_sexytimeGame").gameObject, new Vector2(100f, -200f), new Vector2(-100f, 200f)));
+        var strokes = Enumerable.Range(0, 8).Select(i => i % 2 == 0 ? new Vector2(100f, -250f) : new Vector2(-100f, 250f)).ToArray();
+        Repeat(bed, 0f, () => PlayerInput.Drag(Field<Component>(bed, "_sexytimeGame").gameObject, strokes));
         // The sky darkens to the night's.
         Assert.Equal(Reach<TogetherLevelPanelSleepingNight>().BackgroundColor.value, Camera.main.backgroundColor);
         TapWhenShown(Field<NavButton>(level, "_endButton"));

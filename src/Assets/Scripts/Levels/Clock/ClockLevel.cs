@@ -67,6 +67,7 @@ namespace Levels.Clock {
 
 		private IEnumerator loadTimelineScene_cr() {
 			yield return null;
+			StartPuzzle();
 		}
 
 		private IEnumerator hint_cr() {
