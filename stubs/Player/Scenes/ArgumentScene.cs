@@ -2,8 +2,8 @@
 // scroller on from the start) scrolled down to the first phase, where her jigsaws (on the left) and
 // his self-solving answers (on the right) alternate in their chat of bubbles (sprites); the second
 // phase (her jigsaws racing his, on to the same chat) in the same place; then the tram, scrolled
-// down to the flip puzzle and on to the outro, whose end button shows as the outro starts. The
-// tram's window scrolls past and the flip's box flap sorts its sides.
+// down to the flip puzzle and on to the outro, whose end button (at its foot) shows as the outro
+// starts. The tram's window scrolls past and the flip's box flap sorts its sides.
 using Levels.Argument;
 using Puzzles.AIJigsaw;
 using Puzzles.Jigsaw;
@@ -52,6 +52,7 @@ public static class ArgumentScene
         var outro = (ContentNode)SceneFile.Get(level, "_outro");
         outro.transform.position = Vector3.down * PanelSpacing * 3.5f;
         var end = ((Component)SceneFile.Get(level, "_endLevelButton")).gameObject.AddComponent<ArgumentLevelButton>();
+        end.transform.position = outro.transform.position + Vector3.down * 0.35f;
         PuzzleScenes.Point(end, "_contentNode", outro);
         SceneFile.Set(end, "_showOnContentNodeStart", true);
     }

@@ -1,7 +1,8 @@
 // Stand-in for the scene file of the Bubbles chapter (Unity engine's scene data): the year card on
 // top, then three frames down the scroller, each with its chat of bubbles whose two jigsaws (pieces
-// pushed out of place, hidden once solved) come in turn, and the outro over the last frame with the
-// final (kiss) jigsaw below the chat.
+// pushed out of place and turned, to be tapped round and merged; hidden once solved) come in turn, and
+// the outro over the last frame with the final (kiss) jigsaw, the same, below the chat; the camera
+// ends zoomed in on the kiss, the next button below it.
 // The sequence pans from the year card to the first frame; the level walks its nodes from there.
 // Each frame carries some of the chapter's decor behaviours.
 using System;
@@ -38,6 +39,10 @@ public static class BubblesScene
         final.transform.SetParent(outro.transform, false);
         final.transform.localPosition = Vector3.down * 0.3f;
         Jigsaw(final);
+        var zoom = (CameraRegionComponent)SceneFile.Get(level, "_endCameraZoom");
+        zoom.transform.position = final.transform.position;
+        zoom.region.Size /= 2f;
+        ((Component)SceneFile.Get(level, "_nextLevelButton")).transform.position = final.transform.position + Vector3.down * 0.18f;
         PuzzleScenes.Point(level, "_nodes", frames.Select(f => f.GetComponent<ContentNode>()).Concat(new[] { outro }).ToArray());
 
         var yearCard = (ContentNode)SceneFile.Get(level, "_yearCard");
@@ -47,10 +52,13 @@ public static class BubblesScene
         PuzzleScenes.Point(scroller, "_endRegion", SceneFile.Get(frames[0].GetComponent<ContentNode>(), "_cameraRegion"));
     }
 
-    // A jigsaw in a bubble: pieces pushed out of place, hidden once solved.
+    // A jigsaw in a bubble: pieces pushed out of place and turned a quarter more each (tapped round and
+    // merged together by the player), hidden once solved.
     private static void Jigsaw(JigsawPuzzle puzzle)
     {
         ChapterScene.PushedJigsaw(puzzle).gameObject.AddComponent<BubblesLevelHideJigsawBehaviour>();
+        puzzle.rotationEnabled = puzzle.mergingEnabled = true;
+        for (int i = 0; i < puzzle.Pieces.Length; i++) puzzle.Pieces[i].transform.localEulerAngles = new Vector3(0f, 0f, 90f * (i + 1));
     }
 
     // Decor behaviours on an object of their own in the frame; returns the last.

@@ -1,7 +1,7 @@
 // Stand-in for the scene file of the Crash chapter (Unity engine's scene data): a strip of tuning
 // puzzles (laid out as PuzzleScenes.CrashStrip does, two tuners each), one under the other (the
 // sequence pans between them), then the outro, which the player scrolls down to (the "none" transition),
-// whose objects (the end button among them) show once the last puzzle is solved.
+// whose objects (the end button at its foot among them) show once the last puzzle is solved.
 using Levels.Crash;
 using Puzzles.Tuning;
 using UnityEngine;
@@ -40,6 +40,7 @@ public static class CrashScene
 
         var end = (NavButton)SceneFile.Get(level, "_endButton");
         SceneFile.Set(end, "_state", NavButtonState.Visible);
+        end.transform.position = outro.transform.position + Vector3.down * 0.35f;
         PuzzleScenes.Point(level, "_outroObjectsToHide", new[] { end.gameObject });
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for the scene file of the Dreams chapter (Unity engine's scene data): title, Krish's
 // first dream, his last one scrolled down to (it lies where the scroller ends), the tram (the
 // midtro), the strip, Florence's first dream and the outro, whose shown button is the chapter's end
-// button; each panel is named for its part. The level watches these nodes and puzzles.
+// button; each panel is named for its part. The level watches these nodes and puzzles. Each button
+// stands at the foot of its panel's view (of the strip's end, for the strip and the outro); the two
+// dream panels scroll a quarter panel down.
 using Game.Levels.Dreams;
 using Levels.Dreams;
 using Puzzles.Dream;
@@ -39,9 +41,26 @@ public static class DreamsScene
         {
             var panel = nodes[i].GetComponent<DreamsLevelScrollPanel>();
             SceneFile.Set(SceneFile.Get(panel, "_button"), "_state", NavButtonState.Visible);
-            ChapterScene.Scroller((ContentScroller)SceneFile.Get(panel, "_scroller"), nodes[i], PanelSpacing / 2f);
+            var end = ChapterScene.Scroller((ContentScroller)SceneFile.Get(panel, "_scroller"), nodes[i], PanelSpacing / 2f);
+            Foot(panel, end);
+        }
+        foreach (var i in new[] { 1, 5 })
+        {
+            var panel = nodes[i].GetComponent<DreamsLevelPuzzlePanel>();
+            ChapterScene.Scroller((ContentScroller)SceneFile.Get(panel, "_scroller"), nodes[i], PanelSpacing / 4f);
+            Foot(panel, nodes[i].transform.position);
         }
         var scrolled = nodes[2].GetComponent<DreamsLevelScrollPuzzlePanel>();
-        ((Component)SceneFile.Get(scrolled, "_puzzle")).transform.position = ChapterScene.Scroller((ContentScroller)SceneFile.Get(scrolled, "_scroller"), nodes[2], PanelSpacing / 2f);
+        var puzzleEnd = ChapterScene.Scroller((ContentScroller)SceneFile.Get(scrolled, "_scroller"), nodes[2], PanelSpacing / 2f);
+        ((Component)SceneFile.Get(scrolled, "_puzzle")).transform.position = puzzleEnd;
+        Foot(scrolled, puzzleEnd);
+        Foot(nodes[0].GetComponent<DreamsLevelTitlePanel>(), nodes[0].transform.position);
+        Foot(nodes[3].GetComponent<DreamsLevelTramPanel>(), nodes[3].transform.position);
+    }
+
+    // The panel's button at the foot of the view that centres on that point.
+    private static void Foot(Component panel, Vector3 view)
+    {
+        ((Component)SceneFile.Get(panel, "_button")).transform.position = view + Vector3.down * 0.35f;
     }
 }

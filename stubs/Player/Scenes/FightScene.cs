@@ -1,8 +1,9 @@
 // Stand-in for the scene file of the Fight chapter (Unity engine's scene data): the intro on the left,
-// scrolled across to the first phase, where her jigsaws and his self-solving answers take turns from
-// left to right in their chat of bubbles (sprites); the second phase (her jigsaws racing his, in a chat
-// of its own) where the first began; her and his midtros, each with its next button, below; then the two halves of the final
-// jigsaw, to be put together.
+// scrolled across to the first phase, where her jigsaws and his self-solving answers (his pieces laid
+// out as a jigsaw's, pushed out of place) take turns from left to right in their chat of bubbles
+// (sprites); the second phase (her jigsaws racing his, in a chat of its own) where the first began; her
+// and his midtros, each with its next button, below; then the two halves of the final jigsaw, to be put
+// together, with the end button at their foot.
 using Levels.Fight;
 using Puzzles.AIJigsaw;
 using Puzzles.Jigsaw;
@@ -25,8 +26,10 @@ public static class FightScene
         {
             ChapterScene.PushedJigsaw(hers[i]).transform.localPosition = Vector3.right * PuzzleSpacing * 2 * i;
             his[i].transform.localPosition = Vector3.right * PuzzleSpacing * (2 * i + 1);
+            Spread(his[i].Pieces, 0.2f);
         }
         foreach (var puzzle in (JigsawPuzzle[])SceneFile.Get(two, "_herPuzzleTemplates")) ChapterScene.PushedJigsaw(puzzle);
+        foreach (var puzzle in (AIJigsawPuzzle[])SceneFile.Get(two, "_hisPuzzleTemplates")) Spread(puzzle.Pieces, 0.2f);
         SceneFile.Set(two, "_winThreshold", 0.5f);
         foreach (var pool in new[] { SceneFile.Get(one, "_bubblePool"), SceneFile.Get(two, "_bubblePool") })
         {
@@ -50,9 +53,22 @@ public static class FightScene
         compound.transform.position = Vector3.down * PanelSpacing * 3;
         var halves = PuzzleScenes.Halves(compound, 0.1f);
         foreach (var half in halves) half.PushPieces(0.1f);
+        ((Component)SceneFile.Get(level, "_endLevelButton")).transform.position = compound.transform.position + Vector3.down * 0.42f;
         var audio = (Component)SceneFile.Get(two, "_audioSubscriber");
         PuzzleScenes.Point(audio, "_puzzles", hers);
         PuzzleScenes.Point(audio, "_aiPuzzles", his);
         PuzzleScenes.Point(audio, "_finalPuzzles", halves);
+    }
+
+    // His pieces as a jigsaw's: side by side, each size wide, in the solved picture where their solution
+    // positions put them (the negated local position), and pushed out of place as hers are.
+    private static void Spread(AIJigsawPuzzlePiece[] pieces, float size)
+    {
+        for (int i = 0; i < pieces.Length; i++)
+        {
+            var place = new Vector3((i - (pieces.Length - 1) / 2f) * size, 0f);
+            ((Transform)SceneFile.Get(pieces[i], "_solutionPosition")).localPosition = -place;
+            pieces[i].transform.localPosition = place + place.normalized * 0.15f;
+        }
     }
 }

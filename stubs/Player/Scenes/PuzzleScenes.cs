@@ -85,8 +85,8 @@ public static class PuzzleScenes
     /// <summary>
     /// The crash strip's puzzles: its render camera with the blurs the tuners drive, and in each puzzle
     /// its picture quad and one tuner dial a list of behaviours, the dials side by side under the
-    /// picture, each (Dial0, Dial1...) under its fader (Tuner0...) with a box to touch and its own renderer, starting 0.3 off the
-    /// solution.
+    /// picture, each under its fader (Tuner0, Tuner1...) as the "Dial" the fader looks for, with a box
+    /// to touch and its own renderer, starting 0.3 off the solution.
     /// </summary>
     public static VisualTuner[] CrashStrip(CrashLevel level, params Type[][] dials)
     {
@@ -100,7 +100,7 @@ public static class PuzzleScenes
             {
                 var fader = SceneFile.Add(puzzle, "Tuner" + i, typeof(VisualTunerFader));
                 fader.transform.localPosition = new Vector3((i - (dials.Length - 1) / 2f) * 0.25f, -0.3f);
-                var dial = SceneFile.Add(fader.transform, "Dial" + i, new[] { typeof(VisualTuner), typeof(MeshRenderer), typeof(BoxCollider) }.Concat(dials[i]).ToArray());
+                var dial = SceneFile.Add(fader.transform, "Dial", new[] { typeof(VisualTuner), typeof(MeshRenderer), typeof(BoxCollider) }.Concat(dials[i]).ToArray());
                 dial.GetComponent<BoxCollider>().size = Vector3.one * 0.2f;
                 var tuner = dial.GetComponent<VisualTuner>();
                 Point(tuner, "tunerRenderer", dial.GetComponent<MeshRenderer>());

@@ -1,3 +1,4 @@
+using System.Linq;
 using Levels.Bubbles;
 using Puzzles.Jigsaw;
 using UnityEngine;
@@ -6,7 +7,7 @@ using Xunit;
 public class BubblesLevelTests : LevelPlaythroughTest
 {
     [Fact]
-    public void ChatsScrolledToAndTheirJigsawsAndTheKissSolvedHandOnToTheNextChapter()
+    public void ChatsScrolledToTheirTurnedJigsawsAndTheKissTappedRoundMergedAndSolvedHandOnToTheNextChapter()
     {
         EnterChapter(Scenes.scene_bubbles);
         var level = Find<BubblesLevel>();
@@ -19,13 +20,37 @@ public class BubblesLevelTests : LevelPlaythroughTest
             foreach (var puzzle in Field<JigsawPuzzle[]>(Field<BubblesLevelBubbleGroup>(Field<BubblesLevelFrameGroup>(level, frame), "_bubbleGroup"), "_puzzles"))
             {
                 PlayUntil(() => puzzle.Started);
-                SolveJigsaw(puzzle);
+                SolveTurnedJigsaw(puzzle);
             }
         }
         var kiss = Field<JigsawPuzzle>(level, "_finalPuzzle");
         PlayUntil(() => Field<ContentNode>(level, "_outroNode").CurrentState == ContentNode.State.Started);
-        SolveJigsaw(kiss);
+        SolveTurnedJigsaw(kiss);
         TapWhenShown(Field<NavButton>(level, "_nextLevelButton"));
         AssertHandedOn(Scenes.scene_bubbles);
+    }
+
+    // Taps each piece round until it stands upright, carries the others beside the first as the picture
+    // joins them (they merge), then drops the merged picture in its place.
+    private static void SolveTurnedJigsaw(JigsawPuzzle puzzle)
+    {
+        Play(1f);
+        foreach (var piece in puzzle.Pieces)
+        {
+            for (int taps = 0; Mathf.Round(piece.transform.localEulerAngles.z) % 360f != 0f; taps++)
+            {
+                Assert.True(taps < 4, "tapped round, still turned");
+                Tap(piece);
+                Play(1f);
+            }
+        }
+        var first = puzzle.Pieces[0];
+        foreach (var piece in puzzle.Pieces.Skip(1))
+        {
+            DragTo(piece.transform, puzzle.transform.TransformPoint(first.transform.localPosition + piece.SolutionOffset - first.SolutionOffset));
+            Assert.True(piece.Parent == first || first.Parent == piece, "not merged");
+        }
+        DragTo(first.transform, puzzle.transform.TransformPoint(first.SolutionOffset));
+        PlayUntil(() => puzzle.IsSolved);
     }
 }

@@ -14,6 +14,9 @@ public class Crash2LevelTests : LevelPlaythroughTest
             ScrollUntil(() => Field<bool>(level, "_currentPuzzleShowing"));
             SolveDials(puzzle);
         }
+        var scroller = Field<ContentScroller>(level, "_contentScroller");
+        ScrollUntil(() => Field<bool>(scroller, "_isAtEnd"));
+        Play(4f);
         TapWhenShown(Field<NavButton>(level, "_endButton"));
         AssertHandedOn(Scenes.scene_crash2);
     }

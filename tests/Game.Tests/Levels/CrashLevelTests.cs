@@ -15,12 +15,17 @@ public class CrashLevelTests : LevelPlaythroughTest
         {
             PlayUntil(() => puzzle.Started);
             Play(2f);
-            foreach (var tuner in puzzle.GetComponentsInChildren<VisualTuner>()) DragTo(tuner.transform, tuner.transform.position + Vector3.right * -tuner.Value / tuner.sensitivity);
+            // Each tuner (both faders' dials) turned back by the offset its picture shows, in two strokes that keep the finger on the screen.
+            foreach (var tuner in puzzle.GetComponentsInChildren<VisualTuner>())
+            {
+                for (int stroke = 0; stroke < 2; stroke++) DragTo(tuner.transform, tuner.transform.position + Vector3.right * -tuner.Value / 2f / tuner.sensitivity);
+            }
             PlayUntil(() => puzzle.IsSolved);
         }
         var outro = Field<ContentNode>(level, "_outroNode");
         PlayUntil(() => outro.CurrentState == ContentNode.State.Started);
         ScrollUntil(() => outro.CurrentState == ContentNode.State.Complete);
+        Play(2f);
         TapWhenShown(Field<NavButton>(level, "_endButton"));
         Play(5f);
         Assert.Equal("scene_crash", ActiveScene);

@@ -9,6 +9,7 @@ public class RediscoveryLevelTests : LevelTest
     public void MusicTappedOutTheMuralWalkedThePhoneAnsweredThenHandsOn()
     {
         EnterChapter(Scenes.scene_rediscovery);
+        Assert.True(Screen.width > Screen.height, "the music is played in landscape");
         var level = Find<RediscoveryLevel>();
         TapWhenShown(Field<NavButton>(level, "_introButton"));
         var music = Field<RediscoveryMusicTimelineController>(level, "_musicController");
@@ -23,13 +24,17 @@ public class RediscoveryLevelTests : LevelTest
         TapWhenShown(next);
 
         var mural = Field<RediscoveryMuralTimelineController>(level, "_muralController");
-        Play(1.5f);
-        var stops = Field<NavButton[]>(Field<RediscoveryMuralInput>(mural, "_input"), "_nodes");
-        Tap(stops[stops.Length - 1]);
+        Play(2.5f);
+        foreach (var stop in Field<NavButton[]>(Field<RediscoveryMuralInput>(mural, "_input"), "_nodes"))
+        {
+            Tap(stop);
+            Play(2f);
+        }
         TapWhenShown(next);
         Play(6f);
         TapWhenShown(next);
         Play(4f);
+        Assert.True(Screen.width < Screen.height, "the phone is answered in portrait");
         Tap(Field<UISimpleButton>(Field<PhoneAnsweringMinigame>(level, "_phone"), "_answerButton"));
         AssertHandedOn(Scenes.scene_rediscovery);
     }

@@ -18,7 +18,10 @@ public class SeparateLevelTests : LevelPlaythroughTest
             TapWhenShown(Field<NavButton>(group, "_nextButton"));
             PlayUntil(() => group.IsSolved);
         }
-        TapWhenShown(Field<NavButton>(level, "_endLevelButton"));
+        var end = Field<NavButton>(level, "_endLevelButton");
+        PlayUntil(() => end.CanBePressed);
+        ScrollUntil(() => Field<StripScroller>(level, "_stripScroller").NormalizedScrollValue >= 0.99f);
+        TapWhenShown(end);
         AssertHandedOn(Scenes.scene_separate);
     }
 }
