@@ -9,12 +9,24 @@ using Xunit;
 /// </summary>
 public abstract class LevelPlaythroughTest : GameTest
 {
-    /// <summary>Taps the chapter's row in the chapter select (the chapters before it complete in the save) and waits for the chapter.</summary>
+    /// <summary>
+    /// Opens the chapter select, swipes its list up until the chapter's row shows and taps it (the chapters
+    /// before it complete in the save), and waits for the chapter.
+    /// </summary>
     protected static void EnterChapter(Scenes scene)
     {
         foreach (var level in LevelManager.Instance.Levels.TakeWhile(l => l.SceneID != scene)) PlayerData.Data.SetLevelComplete(level.LevelID);
         LoadScene("scene_menu");
-        Tap(UnityEngine.Object.FindObjectsOfType<MenuPanelChaptersRow>().First(r => r.Level != null && r.Level.SceneID == scene));
+        Play(1f);
+        Tap("chaptersButton");
+        Play(1f);
+        var row = UnityEngine.Object.FindObjectsOfType<MenuPanelChaptersRow>().First(r => r.Level != null && r.Level.SceneID == scene);
+        for (int i = 0; i < 20 && SceneObjects.ScreenPosition(row.gameObject).y < 150f; i++)
+        {
+            PlayerInput.Touch(new Vector2(Screen.width / 2f, 400f), new Vector2(0f, 500f), 4);
+            Play(0.5f);
+        }
+        Tap(row);
         PlayUntil(() => ActiveScene == scene.ToString() && Find<LoadingScreen>() == null);
     }
 
