@@ -86,8 +86,8 @@ public static class PuzzleScenes
     /// <summary>
     /// The crash strip's puzzles: its render camera with the blurs the tuners drive, and in each puzzle
     /// its picture quad and one tuner dial a list of behaviours, the dials side by side under the
-    /// picture, each under its fader (Tuner0, Tuner1...; the dial named Dial, as its fader finds it) with a box to
-    /// touch and its own renderer, starting 0.3 off the solution.
+    /// picture, each under its fader (Tuner0, Tuner1...) as the "Dial" the fader looks for, with a box
+    /// to touch and its own renderer, starting 0.3 off the solution.
     /// </summary>
     public static VisualTuner[] CrashStrip(CrashLevel level, params Type[][] dials)
     {
