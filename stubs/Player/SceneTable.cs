@@ -52,10 +52,11 @@ public static class SceneTable
         EngineHost.RegisterScene("scene_debug", ScreenFiles.Debug, typeof(DebugScene), typeof(DebugSceneCommandsPanel), typeof(DebugSceneMiscPanel),
             typeof(DebugSceneVersionNumber), typeof(DebugSceneAudioSettings));
         EngineHost.RegisterScene("scene_credits", ScreenFiles.Credits, typeof(CreditsScene), typeof(Camera));
-        EngineHost.RegisterScene("scene_end_landing", typeof(EndScene));
+        EngineHost.RegisterScene("scene_end_landing", ScreenFiles.End, typeof(EndScene));
         EngineHost.RegisterScene("scene_session_log", ScreenFiles.SessionLog, typeof(SceneSessionUIScene), typeof(Camera));
         EngineHost.RegisterPrefab(typeof(LevelUI), ScreenFiles.LevelUI);
         EngineHost.RegisterPrefab(typeof(Systems.DialogueBox.DialogueBoxUI), ScreenFiles.DialogueBoxUI);
+        EngineHost.RegisterPrefab(typeof(RenmelorLoadingScreen), ScreenFiles.LoadingScreen);
         EngineHost.RegisterCompanions(typeof(Levels.Crash2.Crash2Level), typeof(Levels.Crash2.Crash2LevelAudioManager), typeof(Levels.Crash2.Crash2LevelAudioManagerPerPuzzle));
         foreach (var level in Levels)
         {

@@ -9,7 +9,7 @@ public class CreditsTests : MenuTest
     {
         LoadScene("scene_credits");
         var scroll = Find<ScrollRect>();
-        Play(3f);
+        Play(4f);
         float position = scroll.verticalNormalizedPosition;
         Assert.InRange(position, 0.01f, 0.99f);
         Play(1f);

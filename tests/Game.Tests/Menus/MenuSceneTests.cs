@@ -35,6 +35,7 @@ public class MenuSceneTests : MenuTest
         Assert.Equal(MenuScene.State.Settings_Language, menu.CurrentState);
         Key(KeyCode.Escape);
         Key(KeyCode.Escape);
+        Play(1f);
         Tap("chaptersButton");
         Play(2f);
         Assert.Equal(MenuScene.State.Chapters, menu.CurrentState);
