@@ -11,13 +11,20 @@ public abstract class LevelPlaythroughTest : GameTest
 {
     /// <summary>
     /// Opens the chapter select, swipes its list up until the chapter's row shows and taps it (the chapters
-    /// before it complete in the save), and waits for the chapter.
+    /// before it complete in the save; the first, whose row the menu shows only once one is done, from the
+    /// start button), and waits for the chapter.
     /// </summary>
     protected static void EnterChapter(Scenes scene)
     {
         foreach (var level in LevelManager.Instance.Levels.TakeWhile(l => l.SceneID != scene)) PlayerData.Data.SetLevelComplete(level.LevelID);
         LoadScene("scene_menu");
         Play(1f);
+        if (LevelManager.Instance.Levels[0].SceneID == scene)
+        {
+            Tap("startButton");
+            PlayUntil(() => ActiveScene == scene.ToString() && Find<LoadingScreen>() == null);
+            return;
+        }
         Tap("chaptersButton");
         Play(1f);
         var row = UnityEngine.Object.FindObjectsOfType<MenuPanelChaptersRow>().First(r => r.Level != null && r.Level.SceneID == scene);
