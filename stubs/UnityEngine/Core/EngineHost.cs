@@ -35,7 +35,7 @@ namespace UnityEngine
             get { return Debug.Exceptions; }
         }
 
-        /// <summary>When set, the EventSystem hands pointer events to this object as the one hit.</summary>
+        /// <summary>When set, the EventSystem picks this object among what its raycast finds under the pointer (nothing when it is not there).</summary>
         public static GameObject PointerTarget { get; set; }
 
         #region Host entry
