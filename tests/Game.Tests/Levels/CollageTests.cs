@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class CollageTests : LevelTest
+public class CollageTests : LevelPlaythroughTest
 {
     // A scene with a saved-texture renderer, as a scene showing her butterfly holds one.
     private static void SavedTextureScene(GameObject[] roots)

@@ -3,7 +3,7 @@ using Puzzles.Jigsaw;
 using UnityEngine;
 using Xunit;
 
-public class ComfortLevelTests : LevelTest
+public class ComfortLevelTests : LevelPlaythroughTest
 {
     [Fact]
     public void ShowsTheButterflyMemoriesSavedThroughTheIntroAndJigsawThenHandsOn()
@@ -15,7 +15,7 @@ public class ComfortLevelTests : LevelTest
 
         foreach (var button in Field<NavButton[]>(level, "_introButtons")) TapWhenShown(button);
         var puzzle = Field<JigsawPuzzle>(level, "_puzzle");
-        AwaitPanel(puzzle);
+        Reach(puzzle);
         Play(1f);
         SolveJigsaw(puzzle);
         AssertHandedOn(Scenes.scene_comfort);

@@ -2,7 +2,7 @@ using Levels.HisWorld;
 using Puzzles.Jigsaw;
 using Xunit;
 
-public class HisWorldLevelTests : LevelTest
+public class HisWorldLevelTests : LevelPlaythroughTest
 {
     [Fact]
     public void ThreeJigsawsInTurnCarryingHisHeadAndBodyThenHandsOn()

@@ -2,38 +2,40 @@ using Levels.Inspiration;
 using UnityEngine;
 using Xunit;
 
-public class InspirationLevelTests : LevelTest
+public class InspirationLevelTests : LevelPlaythroughTest
 {
     [Fact]
     public void ScrollsHelpsTidiesDrawsUpThePaperAndDrawsThenHandsOn()
     {
         EnterChapter(Scenes.scene_inspiration);
-        var title = AwaitPanel(Find<InspirationLevelTitlePanel>());
-        Swipe(new Vector2(0f, 600f));
-        TapWhenShown((NavButton)SceneFile.Get(title, "_navButton"));
+        var title = Reach<InspirationLevelTitlePanel>();
+        ScrollUntil(() => Field<bool>(Field<ContentScroller>(title, "_scroller"), "_isAtEnd"));
+        TapWhenShown(Field<NavButton>(title, "_navButton"));
 
-        var helping = AwaitPanel(Find<InspirationLevelHelpingPanel>());
-        Swipe(new Vector2(0f, 600f));
-        var button = (Component)SceneFile.Get(SceneFile.Get(helping, "_pushPuzzle"), "_button");
+        var helping = Reach<InspirationLevelHelpingPanel>();
+        ScrollUntil(() => Field<bool>(Field<ContentScroller>(helping, "_scroller"), "_isAtEnd"));
+        Play(2f);
+        var button = Field<Component>(Field<object>(helping, "_pushPuzzle"), "_button");
         for (int i = 0; i < 12; i++) Tap(button);
-        TapWhenShown((NavButton)SceneFile.Get(helping, "_navButton"));
+        TapWhenShown(Field<NavButton>(helping, "_navButton"));
 
-        var room = AwaitPanel(Find<InspirationLevelRoomPanel>());
+        var room = Reach<InspirationLevelRoomPanel>();
         Play(2.5f);
-        foreach (var thing in room.GetComponentsInChildren<InspirationLevelRoomObject>()) Tap(((GameObject[])SceneFile.Get(thing, "_messy"))[0].transform);
-        TapWhenShown((NavButton)SceneFile.Get(room, "_navButton"));
-        TapWhenShown((NavButton)SceneFile.Get(AwaitPanel(Find<InspirationLevelInspiredPanel>()), "_navButton"));
+        foreach (var thing in room.GetComponentsInChildren<InspirationLevelRoomObject>()) Tap(Field<GameObject[]>(thing, "_messy")[0].transform);
+        TapWhenShown(Field<NavButton>(room, "_navButton"));
+        TapWhenShown(Field<NavButton>(Reach<InspirationLevelInspiredPanel>(), "_navButton"));
 
-        var florence = AwaitPanel(Find<InspirationLevelFlorencePanel>());
-        Swipe(new Vector2(0f, 600f));
-        var paper = SceneFile.Get(florence, "_paper");
-        DragBy((Component)SceneFile.Get(paper, "_touchableSmall"), new Vector2(0f, 400f));
+        var florence = Reach<InspirationLevelFlorencePanel>();
+        ScrollUntil(() => Field<bool>(Field<ContentScroller>(florence, "_scroller"), "_isAtEnd"));
+        Play(2f);
+        var paper = Field<object>(florence, "_paper");
+        PlayerInput.Drag(Field<Component>(paper, "_touchableSmall").gameObject, new Vector2(0f, 400f), 4);
         Play(2.5f);
-        Tap((Component)SceneFile.Get(paper, "_touchableBig"));
+        Tap(Field<Component>(paper, "_touchableBig"));
 
-        var drawing = AwaitPanel(Find<InspirationLevelDrawingPanel>());
-        Paint((Puzzles.Dream.DreamPuzzle)SceneFile.Get(drawing, "_notepadPuzzle"));
-        TapWhenShown((NavButton)SceneFile.Get(drawing, "_navButton"));
+        var drawing = Reach<InspirationLevelDrawingPanel>();
+        Paint(Field<Puzzles.Dream.DreamPuzzle>(drawing, "_notepadPuzzle"));
+        TapWhenShown(Field<NavButton>(drawing, "_navButton"));
         AssertHandedOn(Scenes.scene_inspiration);
     }
 }

@@ -47,10 +47,10 @@ public abstract class LevelPlaythroughTest : GameTest
         }
     }
 
-    /// <summary>Finds the panel and waits for the sequence to bring it up (its node started, the camera at rest on it).</summary>
-    protected static T Reach<T>() where T : Component
+    /// <summary>Finds the panel (or takes the one given) and waits for the sequence to bring it up (its node started, the camera at rest on it).</summary>
+    protected static T Reach<T>(T panel = null) where T : Component
     {
-        var panel = Find<T>();
+        panel = panel ?? Find<T>();
         PlayUntil(() => panel.GetComponent<ContentNode>().CurrentState == ContentNode.State.Started);
         return panel;
     }
@@ -93,11 +93,27 @@ public abstract class LevelPlaythroughTest : GameTest
     }
 
     /// <summary>A finger put on the thing, moved to the world point, held still a few frames and lifted.</summary>
-    protected static void DragTo(Transform thing, Vector3 to)
+    protected static void DragTo(Component thing, Vector3 to)
     {
-        var from = Camera.main.WorldToScreenPoint(thing.position);
+        var from = Camera.main.WorldToScreenPoint(thing.transform.position);
         PlayerInput.Touch(from, (Vector2)(Camera.main.WorldToScreenPoint(to) - from), 3);
         Play(1f);
+    }
+
+    /// <summary>Drags a packing item onto the middle of a shelf (or a tray's storage).</summary>
+    protected static void Shelve(Component item, Component shelf)
+    {
+        Play(0.5f);
+        DragTo(item, shelf.GetComponent<BoxCollider2D>().bounds.center);
+    }
+
+    /// <summary>Swings both flaps of the panel's box over.</summary>
+    protected static void SwingBoxFlaps(Component panel)
+    {
+        var box = Field<Puzzles.Box.BoxPuzzle>(panel, "_boxPuzzle");
+        PlayerInput.Drag(Field<Component>(box, "_right").gameObject, new Vector2(375f, 0f), 4);
+        PlayerInput.Drag(Field<Component>(box, "_left").gameObject, new Vector2(-375f, 0f), 4);
+        PlayUntil(() => box.IsSolved);
     }
 
     /// <summary>Drops each piece of the jigsaw in its place (until the condition holds: by default, the jigsaw solved).</summary>

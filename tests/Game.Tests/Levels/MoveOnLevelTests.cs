@@ -3,36 +3,36 @@ using Levels.MoveOn;
 using UnityEngine;
 using Xunit;
 
-public class MoveOnLevelTests : LevelTest
+public class MoveOnLevelTests : LevelPlaythroughTest
 {
     [Fact]
     public void ClearsHerDeskPacksThePolaroidServesTheShopThenHandsOn()
     {
         EnterChapter(Scenes.scene_moveon);
-        TapWhenShown((NavButton)SceneFile.Get(AwaitPanel(Find<MoveOnLevelPanelTitle>()), "_nextButton"));
-        var desk = AwaitPanel(Find<MoveOnLevelPanelDesk>());
+        TapWhenShown(Field<NavButton>(Reach<MoveOnLevelPanelTitle>(), "_nextButton"));
+        var desk = Reach<MoveOnLevelPanelDesk>();
         Play(1f);
-        var box = (Component)SceneFile.Get(SceneFile.Get(desk, "_tray"), "_boxPanel");
-        foreach (var item in (GridMinigameItem[])SceneFile.Get(desk, "_herItems")) Carry(item, box.transform.position);
+        var box = Field<Component>(Field<object>(desk, "_tray"), "_boxPanel");
+        foreach (var item in Field<GridMinigameItem[]>(desk, "_herItems")) DragTo(item, box.transform.position);
         Play(2.5f);
-        Tap((Component)SceneFile.Get(desk, "_polaroid"));
+        Tap(Field<Component>(desk, "_polaroid"));
         Play(4f);
         Tap(desk);
-        Tap(AwaitPanel(Find<MoveOnLevelPanelPolaroid>()));
-        var boxPanel = AwaitPanel(Find<MoveOnLevelPanelBox>());
-        Carry((Component)SceneFile.Get(boxPanel, "_polaroid"), ((Component)SceneFile.Get(boxPanel, "_shelfBottom")).transform.position);
+        Tap(Reach<MoveOnLevelPanelPolaroid>());
+        var boxPanel = Reach<MoveOnLevelPanelBox>();
+        DragTo(Field<Component>(boxPanel, "_polaroid"), Field<Component>(boxPanel, "_shelfBottom").transform.position);
         SwingBoxFlaps(boxPanel);
-        TapWhenShown((NavButton)SceneFile.Get(boxPanel, "_navButton"));
-        var store = AwaitPanel(Find<MoveOnLevelPanelStore>());
+        TapWhenShown(Field<NavButton>(boxPanel, "_navButton"));
+        var store = Reach<MoveOnLevelPanelStore>();
         Play(6f);
-        Tap((Component)SceneFile.Get(store, "_cameraButton"));
+        Tap(Field<Component>(store, "_cameraButton"));
         Play(3f);
-        foreach (var customer in (MoveOnLevelPanelStoreCustomer[])SceneFile.Get(store, "_customers"))
+        foreach (var customer in Field<MoveOnLevelPanelStoreCustomer[]>(store, "_customers"))
         {
-            Tap((Component)SceneFile.Get(customer, "_button"));
+            Tap(Field<Component>(customer, "_button"));
             Play(1f);
         }
-        TapWhenShown((NavButton)SceneFile.Get(AwaitPanel(Find<MoveOnLevelPanelWindow>()), "_endLevelButton"));
+        TapWhenShown(Field<NavButton>(Reach<MoveOnLevelPanelWindow>(), "_endLevelButton"));
         AssertHandedOn(Scenes.scene_moveon);
     }
 }

@@ -4,7 +4,7 @@ using Levels.MovingIn3;
 using UnityEngine;
 using Xunit;
 
-public class MovingIn3LevelTests : LevelTest
+public class MovingIn3LevelTests : LevelPlaythroughTest
 {
     [Fact]
     public void SettlesInRoomByRoomThenSavesTheRoomsWithHisThingsAdded()
@@ -23,21 +23,21 @@ public class MovingIn3LevelTests : LevelTest
     {
         EnterChapter(Scenes.scene_movingin3);
         var level = Find<MovingIn3Level>();
-        Tap(AwaitPanel(Find<MovingIn3LevelPanelYear>()));
-        TapWhenShown((NavButton)SceneFile.Get(AwaitPanel(Find<MovingIn3LevelPanelIntro>()), "_nextButton"));
-        SwingBoxFlaps(AwaitPanel(Find<MovingIn3LevelPanelBox>()));
+        Tap(Reach<MovingIn3LevelPanelYear>());
+        TapWhenShown(Field<NavButton>(Reach<MovingIn3LevelPanelIntro>(), "_nextButton"));
+        SwingBoxFlaps(Reach<MovingIn3LevelPanelBox>());
         foreach (var room in Object.FindObjectsOfType<AbstractMovingIn3LevelItemsPanel>().OrderBy(p => p.transform.position.x))
         {
-            AwaitPanel(room);
+            Reach(room);
             Play(1f);
             var grid = room.GetComponentInChildren<GridMinigame>();
-            var hers = (GridMinigameItem[])SceneFile.Get(room, "_trayedItems");
-            for (int i = 0; i < hers.Length; i++) Carry(hers[i], grid.transform.position + (Vector3)grid.GetCellPosition(i, 0));
+            var hers = Field<GridMinigameItem[]>(room, "_trayedItems");
+            for (int i = 0; i < hers.Length; i++) DragTo(hers[i], grid.transform.position + (Vector3)grid.GetCellPosition(i, 0));
         }
-        TapWhenShown((NavButton)SceneFile.Get(AwaitPanel(Find<MovingIn3LevelPanelCouch>()), "_nextButton"));
-        var scroller = AwaitPanel((ContentScroller)SceneFile.Get(level, "_scroller"));
+        TapWhenShown(Field<NavButton>(Reach<MovingIn3LevelPanelCouch>(), "_nextButton"));
+        var scroller = Reach(Field<ContentScroller>(level, "_scroller"));
         ScrollUntil(() => scroller.ScrollValue >= 0.99f);
-        TapWhenShown((NavButton)SceneFile.Get(level, "_levelEndButton"));
+        TapWhenShown(Field<NavButton>(level, "_levelEndButton"));
         AssertHandedOn(Scenes.scene_movingin3);
         PlayUntil(() => Find<LoadingScreen>() == null);
     }

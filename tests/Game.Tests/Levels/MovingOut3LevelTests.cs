@@ -4,7 +4,7 @@ using Levels.MovingOut3;
 using UnityEngine;
 using Xunit;
 
-public class MovingOut3LevelTests : LevelTest
+public class MovingOut3LevelTests : LevelPlaythroughTest
 {
     [Fact]
     public void FindsTheRoomsAsMovingInLeftThemPacksHisThingsThenHandsOn()
@@ -17,21 +17,21 @@ public class MovingOut3LevelTests : LevelTest
         Assert.Equal(5, grid.ItemCount);
         Assert.Equal("hers4", grid.GridItems[1, 0].name);
 
-        TapWhenShown((NavButton)SceneFile.Get(AwaitPanel(Find<MovingOut3LevelPanelTitle>()), "_nextButton"));
-        var box = (Component)SceneFile.Get(Find<MovingOut3LevelBoxTray>(), "_boxPanel");
+        TapWhenShown(Field<NavButton>(Reach<MovingOut3LevelPanelTitle>(), "_nextButton"));
+        var box = Field<Component>(Find<MovingOut3LevelBoxTray>(), "_boxPanel");
         foreach (var room in Object.FindObjectsOfType<AbstractMovingOut3LevelItemsPanel>().OrderBy(p => p.transform.position.x))
         {
-            AwaitPanel(room);
+            Reach(room);
             Play(1f);
-            Carry(room.GetComponentsInChildren<GridMinigameItem>().First(i => i.name.StartsWith("his")), box.transform.position);
+            DragTo(room.GetComponentsInChildren<GridMinigameItem>().First(i => i.name.StartsWith("his")), box.transform.position);
             TapWhenShown(level.NextButton);
         }
-        var map = AwaitPanel(Find<MovingOut3LevelPanelMap>());
-        Carry((Component)SceneFile.Get(map, "_map"), ((Component)SceneFile.Get(map, "_gridBottom")).transform.position);
-        SwingBoxFlaps(AwaitPanel(Find<MovingOut3LevelPanelBox>()));
-        TapWhenShown((NavButton)SceneFile.Get(AwaitPanel(Find<MovingOut3LevelPanelCouch>()), "_nextButton"));
+        var map = Reach<MovingOut3LevelPanelMap>();
+        DragTo(Field<Component>(map, "_map"), Field<Component>(map, "_gridBottom").transform.position);
+        SwingBoxFlaps(Reach<MovingOut3LevelPanelBox>());
+        TapWhenShown(Field<NavButton>(Reach<MovingOut3LevelPanelCouch>(), "_nextButton"));
 
-        TapWhenShown((NavButton)SceneFile.Get(level, "_levelEndButton"));
+        TapWhenShown(Field<NavButton>(level, "_levelEndButton"));
         AssertHandedOn(Scenes.scene_movingout3);
     }
 }

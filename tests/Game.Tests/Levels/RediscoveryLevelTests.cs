@@ -3,7 +3,7 @@ using Levels.Rediscovery;
 using UnityEngine;
 using Xunit;
 
-public class RediscoveryLevelTests : LevelTest
+public class RediscoveryLevelTests : LevelPlaythroughTest
 {
     [Fact]
     public void MusicTappedOutTheMuralWalkedThePhoneAnsweredThenHandsOn()

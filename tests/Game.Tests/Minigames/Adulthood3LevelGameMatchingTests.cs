@@ -10,15 +10,15 @@ public class Adulthood3LevelGameMatchingTests : GameTest
     private static Adulthood3LevelGameMatching StartedGame(out List<Adulthood3LevelGameMatchingCell> cells)
     {
         // The cells' grid at half scale on the screen (its canvas scaler's), each cell its image a grid step square.
-        var game = MinigameStage.Build<Adulthood3LevelGameMatching>(g =>
+        var game = MinigameScene.Build<Adulthood3LevelGameMatching>(g =>
         {
-            var template = MinigameStage.Part<Adulthood3LevelGameMatchingCell>(g, "_templateCell");
+            var template = MinigameScene.Part<Adulthood3LevelGameMatchingCell>(g, "_templateCell");
             template.gameObject.AddComponent<Image>();
             ((RectTransform)template.transform).sizeDelta = new Vector2(256f, 256f);
             g.transform.localScale = Vector3.one * 0.5f;
             g.transform.localPosition = new Vector3(-192f, -384f);
         });
-        cells = MinigameStage.Part<List<Adulthood3LevelGameMatchingCell>>(game, "_cells");
+        cells = MinigameScene.Part<List<Adulthood3LevelGameMatchingCell>>(game, "_cells");
         game.StartGame();
         return game;
     }

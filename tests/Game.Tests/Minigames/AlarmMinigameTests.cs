@@ -38,15 +38,15 @@ public class AlarmMinigameTests : GameTest
     [Fact]
     public void FadedAlarmRingsUntilSnoozed()
     {
-        var alarm = MinigameStage.Build<FadedLevelGameAlarm>(Face);
+        var alarm = MinigameScene.Build<FadedLevelGameAlarm>(Face);
         RingAndSnooze(alarm, alarm.Show, a => alarm.OnShakeEvent += a, a => alarm.OnInteractionEvent += a);
     }
 
     [Fact]
     public void TogetherAlarmRingsUntilSnoozedThenShowsTheNextAlarm()
     {
-        var alarm = MinigameStage.Build<TogetherLevelGameAlarm>(Face);
-        var panels = MinigameStage.Part<GameObject[]>(alarm, "_alarmPanels");
+        var alarm = MinigameScene.Build<TogetherLevelGameAlarm>(Face);
+        var panels = MinigameScene.Part<GameObject[]>(alarm, "_alarmPanels");
         RingAndSnooze(alarm, alarm.Show, a => alarm.OnShakeEvent += a, a => alarm.OnInteractionEvent += a);
 
         alarm.Show();
@@ -57,8 +57,8 @@ public class AlarmMinigameTests : GameTest
     [Fact]
     public void Adulthood3AlarmRingsUntilSnoozedThenShowsTheNextAlarm()
     {
-        var alarm = MinigameStage.Build<Adulthood3LevelGameAlarm>(Face);
-        var panels = MinigameStage.Part<GameObject[]>(alarm, "_alarmPanels");
+        var alarm = MinigameScene.Build<Adulthood3LevelGameAlarm>(Face);
+        var panels = MinigameScene.Part<GameObject[]>(alarm, "_alarmPanels");
         RingAndSnooze(alarm, alarm.Show, a => alarm.OnShakeEvent += a, a => alarm.OnInteractionEvent += a);
 
         alarm.Show();

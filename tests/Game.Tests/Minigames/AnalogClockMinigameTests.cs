@@ -9,7 +9,7 @@ public class AnalogClockMinigameTests : GameTest
     // A clock face a quarter of the screen high; the finger goes round it from twelve to six o'clock.
     private static AnalogClockMinigame Clock()
     {
-        return MinigameStage.Build<AnalogClockMinigame>(c => c.gameObject.AddComponent<CircleCollider2D>().radius = Radius, ui: false);
+        return MinigameScene.Build<AnalogClockMinigame>(c => c.gameObject.AddComponent<CircleCollider2D>().radius = Radius, ui: false);
     }
 
     private static void HalfTurn(AnalogClockMinigame clock)
@@ -32,7 +32,7 @@ public class AnalogClockMinigameTests : GameTest
 
         Assert.Equal(0.5f, wound, 3);
         Assert.Equal(33f, clock.Minutes, 1);
-        Assert.Equal(360f - 33f * 6f, MinigameStage.Part<Transform>(clock, "_minuteHand").localEulerAngles.z, 1);
+        Assert.Equal(360f - 33f * 6f, MinigameScene.Part<Transform>(clock, "_minuteHand").localEulerAngles.z, 1);
         AssertNoExceptions();
     }
 

@@ -11,21 +11,21 @@ public class ClockLevelTimelineControllerTests : GameTest
     public void TurningTheClockRoundPlaysItsTimeline()
     {
         // The clock's face (its image) 500 canvas pixels across, on the canvas it turns to the level camera.
-        var clock = MinigameStage.Build<ClockLevelTimelineController>(c => ((RectTransform)c.transform).sizeDelta = new Vector2(500f, 500f));
-        var timeline = MinigameStage.Part<TimelinePuzzle>(clock, "_timelinePuzzle");
+        var clock = MinigameScene.Build<ClockLevelTimelineController>(c => ((RectTransform)c.transform).sizeDelta = new Vector2(500f, 500f));
+        var timeline = MinigameScene.Part<TimelinePuzzle>(clock, "_timelinePuzzle");
         Vector2 centre = LevelCamera.Instance.Camera.WorldToScreenPoint(clock.transform.position);
         const float r = 200f;
 
         for (int turn = 0; turn < 3; turn++)
         {
-            MinigameStage.DragFrom(clock, centre + new Vector2(0f, r), new Vector2(r, -r), new Vector2(-r, -r), new Vector2(-r, r), new Vector2(r, r));
+            PlayerInput.Touch(centre + new Vector2(0f, r), new Vector2(r, -r), new Vector2(-r, -r), new Vector2(-r, r), new Vector2(r, r));
         }
         Play(1f);
 
         Assert.True(clock.TotalProgress >= 360f);
         Assert.Equal(clock.TotalProgress / 360f / 12f, timeline.Progress, 4);
         // Nearly three turns of the minute hand (each from the frame its drag begins): nearly three hours.
-        Assert.InRange(MinigameStage.Part<RectTransform>(clock, "_hourHand").localEulerAngles.z, 270f, 285f);
+        Assert.InRange(MinigameScene.Part<RectTransform>(clock, "_hourHand").localEulerAngles.z, 270f, 285f);
         AssertNoExceptions();
     }
 }

@@ -8,13 +8,13 @@ public class CrushLevelTimelineControllerTests : GameTest
 {
     private static TimelinePuzzle Timeline(CrushLevelTimelineController.ButtonMode mode, out CrushLevelTimelineController controller)
     {
-        controller = MinigameStage.Build<CrushLevelTimelineController>(c =>
+        controller = MinigameScene.Build<CrushLevelTimelineController>(c =>
         {
             SceneFile.Set(c, "_buttonMode", mode);
             // Each button its image, the left and right ones either side of the centre one.
             foreach (var (field, x) in new[] { ("_buttonCenter", 0f), ("_buttonLeft", -200f), ("_buttonRight", 200f) })
             {
-                var button = MinigameStage.Part<UISimpleButton>(c, field);
+                var button = MinigameScene.Part<UISimpleButton>(c, field);
                 button.gameObject.AddComponent<Image>();
                 button.transform.localPosition = new Vector3(x, -400f);
             }
@@ -29,7 +29,7 @@ public class CrushLevelTimelineControllerTests : GameTest
         bool complete = false;
         timeline.OnPuzzleCompleteEvent += p => complete = true;
 
-        for (int i = 0; i < 110; i++) Tap(MinigameStage.Part<UISimpleButton>(controller, "_buttonCenter"));
+        for (int i = 0; i < 110; i++) Tap(MinigameScene.Part<UISimpleButton>(controller, "_buttonCenter"));
         Play(0.1f);
 
         Assert.True(complete);
@@ -40,9 +40,9 @@ public class CrushLevelTimelineControllerTests : GameTest
     public void WithTwoButtonsOnlyAlternatePressesCountAndTheTimelineRunsBackUnpressed()
     {
         var timeline = Timeline(CrushLevelTimelineController.ButtonMode.Double, out var controller);
-        var left = MinigameStage.Part<UISimpleButton>(controller, "_buttonLeft");
-        var right = MinigameStage.Part<UISimpleButton>(controller, "_buttonRight");
-        Assert.False(MinigameStage.Part<UISimpleButton>(controller, "_buttonCenter").gameObject.activeSelf);
+        var left = MinigameScene.Part<UISimpleButton>(controller, "_buttonLeft");
+        var right = MinigameScene.Part<UISimpleButton>(controller, "_buttonRight");
+        Assert.False(MinigameScene.Part<UISimpleButton>(controller, "_buttonCenter").gameObject.activeSelf);
 
         Tap(left);
         Tap(left);

@@ -1,8 +1,10 @@
-// A minigame as a level's scene holds it: the level camera rig framing a panel at the origin, the
-// game's touch input, and the panel's parts laid out under an inactive root, which then wakes them
-// all (children first) as a loaded scene does.
+// A minigame as a level's scene holds it: the level camera rig framing a panel at the origin and the
+// game's touch input (or its level's own scene, for a minigame that reports to the current level), and
+// the panel's parts (on a screen canvas for a UI minigame) laid out, given their designer's values, under
+// an inactive root, which then wakes them all (children first) as a loaded scene does.
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class MinigameScene
 {
@@ -11,12 +13,34 @@ public static class MinigameScene
     /// <summary>The camera rig, the touch input and the first part of the scene (its fields filled), still asleep.</summary>
     public static GameObject Begin(string name, params Type[] components)
     {
-        EngineHost.AddSceneObject(null, "LevelCamera", typeof(LevelCamera));
-        LevelManager.InitInput();
-        LevelCamera.Instance.Set(new CameraRegion());
-        _root = new GameObject("Scene");
+        return Begin(null, false, name, components);
+    }
+
+    private static GameObject Begin(string levelScene, bool ui, string name, params Type[] components)
+    {
+        if (levelScene != null)
+        {
+            EngineHost.LoadScene(levelScene);
+        }
+        else
+        {
+            EngineHost.AddSceneObject(null, "LevelCamera", typeof(LevelCamera));
+            LevelManager.InitInput();
+            LevelCamera.Instance.Set(new CameraRegion());
+        }
+        _root = ui ? new GameObject("Canvas", typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster)) : new GameObject("Scene");
         _root.SetActive(false);
         return Add(_root, name, components);
+    }
+
+    /// <summary>The minigame alone in its scene, given its designer's values, then woken.</summary>
+    public static T Build<T>(Action<T> design = null, string levelScene = null, bool ui = true) where T : Component
+    {
+        var game = Begin(levelScene, ui, typeof(T).Name, typeof(T)).GetComponent<T>();
+        design?.Invoke(game);
+        _root.SetActive(true);
+        EngineHost.Play(0.1f, Program.FrameTime);
+        return game;
     }
 
     /// <summary>A part of the scene (its fields filled) under the parent, or at the scene's top when null.</summary>
@@ -34,6 +58,12 @@ public static class MinigameScene
         if (node == null) return;
         node.IsActiveNode = true;
         node.StartNode();
+    }
+
+    /// <summary>A part of the minigame: the object its scene file put in that serialized field.</summary>
+    public static T Part<T>(object owner, string field)
+    {
+        return (T)SceneFile.Get(owner, field);
     }
 
     /// <summary>The 2D box the scene gives an object to be touched or dropped on (offset from its position).</summary>

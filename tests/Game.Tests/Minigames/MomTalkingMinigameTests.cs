@@ -6,7 +6,7 @@ public class MomTalkingMinigameTests : GameTest
 {
     private static MomTalkingMinigame StartedGame()
     {
-        var game = MinigameStage.Build<MomTalkingMinigame>(g => SceneFile.Set(g, "_levelLocKey", "first"), "scene_adulthood3");
+        var game = MinigameScene.Build<MomTalkingMinigame>(g => SceneFile.Set(g, "_levelLocKey", "first"), "scene_adulthood3");
         game.StartGame();
         Play(0.5f);
         return game;
@@ -14,7 +14,7 @@ public class MomTalkingMinigameTests : GameTest
 
     private static MomTalkingMinigameChoice[] Choices(MomTalkingMinigame game)
     {
-        return MinigameStage.Part<MomTalkingMinigameChoice[]>(game, "_choices");
+        return MinigameScene.Part<MomTalkingMinigameChoice[]>(game, "_choices");
     }
 
     [Fact]
@@ -33,8 +33,8 @@ public class MomTalkingMinigameTests : GameTest
 
         Assert.Equal(4, replies);
         // Each choice shows the reply in Chinese over the player's language, in brackets.
-        Assert.All(Choices(game), c => Assert.Matches(@"^\(\w.+\)$", MinigameStage.Part<Text>(c, "_bottom").text));
-        Assert.All(Choices(game), c => Assert.NotEmpty(MinigameStage.Part<Text>(c, "_top").text));
+        Assert.All(Choices(game), c => Assert.Matches(@"^\(\w.+\)$", MinigameScene.Part<Text>(c, "_bottom").text));
+        Assert.All(Choices(game), c => Assert.NotEmpty(MinigameScene.Part<Text>(c, "_top").text));
         AssertNoExceptions();
     }
 

@@ -13,15 +13,15 @@ public class MusicSpawnerTests : GameTest
     // each note touched on its art, a sixth of a unit square.
     private MusicSpawner StartedSpawner()
     {
-        _timeline = MinigameStage.Build<RediscoveryMusicTimelineController>(t =>
+        _timeline = MinigameScene.Build<RediscoveryMusicTimelineController>(t =>
         {
             t.gameObject.AddComponent<ContentNode>();
             SceneFile.Set(t, "_cameraPath", SceneFile.Add(t, "CameraPath", typeof(NodePath)).GetComponent<NodePath>());
-            var note = MinigameStage.Part<MusicNote>(MinigameStage.Part<MusicSpawner>(t, "_musicSpawner"), "_notePrefab");
-            MinigameScene.Box(MinigameStage.Part<Touchable>(note, "_touchable"), 0.16f, 0.16f);
+            var note = MinigameScene.Part<MusicNote>(MinigameScene.Part<MusicSpawner>(t, "_musicSpawner"), "_notePrefab");
+            MinigameScene.Box(MinigameScene.Part<Touchable>(note, "_touchable"), 0.16f, 0.16f);
         }, ui: false);
-        var spawner = MinigameStage.Part<MusicSpawner>(_timeline, "_musicSpawner");
-        _prefab = MinigameStage.Part<MusicNote>(spawner, "_notePrefab");
+        var spawner = MinigameScene.Part<MusicSpawner>(_timeline, "_musicSpawner");
+        _prefab = MinigameScene.Part<MusicNote>(spawner, "_notePrefab");
         _timeline.StartPuzzle();
         Play(1.5f);
         return spawner;
@@ -43,7 +43,7 @@ public class MusicSpawnerTests : GameTest
 
         for (int i = 0; i < 20 && !complete; i++)
         {
-            foreach (var note in ShownNotes(_prefab)) Tap(MinigameStage.Part<Touchable>(note, "_touchable"));
+            foreach (var note in ShownNotes(_prefab)) Tap(MinigameScene.Part<Touchable>(note, "_touchable"));
             Play(0.5f);
         }
         Play(6f);

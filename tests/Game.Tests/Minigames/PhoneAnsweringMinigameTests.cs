@@ -10,7 +10,7 @@ public class PhoneAnsweringMinigameTests : GameTest
     {
         foreach (var (field, x) in new[] { ("_endButton", -150f), ("_answerButton", 150f) })
         {
-            var button = MinigameStage.Part<UISimpleButton>(phone, field);
+            var button = MinigameScene.Part<UISimpleButton>(phone, field);
             button.gameObject.AddComponent<Image>();
             button.transform.localPosition = new Vector3(x, -400f);
         }
@@ -19,13 +19,13 @@ public class PhoneAnsweringMinigameTests : GameTest
     [Fact]
     public void AnsweringTheRingingPhoneAnswersTheCall()
     {
-        var phone = MinigameStage.Build<PhoneAnsweringMinigame>(Buttons, levelScene: "scene_adulthood3");
+        var phone = MinigameScene.Build<PhoneAnsweringMinigame>(Buttons, levelScene: "scene_adulthood3");
         bool answered = false;
         phone.OnCallAnsweredEvent += () => answered = true;
         phone.StartPhone();
         Play(1f);
 
-        Tap(MinigameStage.Part<UISimpleButton>(phone, "_answerButton"));
+        Tap(MinigameScene.Part<UISimpleButton>(phone, "_answerButton"));
 
         Assert.True(answered);
         Assert.Equal(PhoneAnsweringMinigame.State.Answered, SceneFile.Get(phone, "_state"));
@@ -35,7 +35,7 @@ public class PhoneAnsweringMinigameTests : GameTest
     [Theory, InlineData(false), InlineData(true)]
     public void DecliningTheCallRingsAgainUnlessItEndsTheGame(bool completeOnCallEnded)
     {
-        var phone = MinigameStage.Build<PhoneAnsweringMinigame>(p =>
+        var phone = MinigameScene.Build<PhoneAnsweringMinigame>(p =>
         {
             p.completeOnCallEnded = completeOnCallEnded;
             Buttons(p);
@@ -45,7 +45,7 @@ public class PhoneAnsweringMinigameTests : GameTest
         phone.StartPhone();
         Play(1f);
 
-        Tap(MinigameStage.Part<UISimpleButton>(phone, "_endButton"));
+        Tap(MinigameScene.Part<UISimpleButton>(phone, "_endButton"));
         Assert.Equal(1, declined);
         Assert.NotEqual(PhoneAnsweringMinigame.State.Ringing, SceneFile.Get(phone, "_state"));
         Play(2.1f);

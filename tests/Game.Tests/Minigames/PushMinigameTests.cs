@@ -6,20 +6,20 @@ public class PushMinigameTests : GameTest
     // The button's art, a third of a unit square, is what a finger presses.
     private static void Button(PushMinigame push)
     {
-        MinigameScene.Box(MinigameStage.Part<UISimpleButton>(push, "_button"), 0.3f, 0.3f);
+        MinigameScene.Box(MinigameScene.Part<UISimpleButton>(push, "_button"), 0.3f, 0.3f);
     }
 
     [Fact]
     public void PressingTheButtonOftenEnoughPushesItToTheEnd()
     {
-        var push = MinigameStage.Build<PushMinigame>(Button, ui: false);
+        var push = MinigameScene.Build<PushMinigame>(Button, ui: false);
         bool complete = false;
         float value = 0f;
         push.OnCompleteEvent += () => complete = true;
         push.OnValueChangedEvent += v => value = v;
         push.StartMinigame();
 
-        for (int i = 0; i < 15; i++) Tap(MinigameStage.Part<UISimpleButton>(push, "_button"));
+        for (int i = 0; i < 15; i++) Tap(MinigameScene.Part<UISimpleButton>(push, "_button"));
         Play(3f);
 
         Assert.True(complete);
@@ -30,9 +30,9 @@ public class PushMinigameTests : GameTest
     [Fact]
     public void LeftAloneThePushSinksBack()
     {
-        var push = MinigameStage.Build<PushMinigame>(Button, ui: false);
+        var push = MinigameScene.Build<PushMinigame>(Button, ui: false);
         push.StartMinigame();
-        for (int i = 0; i < 5; i++) Tap(MinigameStage.Part<UISimpleButton>(push, "_button"));
+        for (int i = 0; i < 5; i++) Tap(MinigameScene.Part<UISimpleButton>(push, "_button"));
         Play(0.3f);
         Assert.True(push.Value > 0.2f);
 

@@ -10,7 +10,7 @@ public class SexytimeMinigameTests : GameTest
     [Fact]
     public void DraggingOverThePadReportsItsMoves()
     {
-        var game = MinigameStage.Build<SexytimeMinigame>(g =>
+        var game = MinigameScene.Build<SexytimeMinigame>(g =>
         {
             g.GetComponent<RectTransform>().sizeDelta = new Vector2(500f, 500f);
             g.gameObject.AddComponent<Image>();

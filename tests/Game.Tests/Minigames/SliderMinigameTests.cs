@@ -7,12 +7,12 @@ public class SliderMinigameTests : GameTest
     public void DraggingTheHandleSlidesItAndLetGoItSpringsBack()
     {
         // The slider's track a quarter of the screen high long, as its scene sets it, its handle a tenth of a unit square.
-        var slider = MinigameStage.Build<SliderMinigame>(s =>
+        var slider = MinigameScene.Build<SliderMinigame>(s =>
         {
             SceneFile.Set(s, "_length", 0.25f);
-            MinigameScene.Box(MinigameStage.Part<Touchable>(s, "_handleInput"), 0.1f, 0.1f);
+            MinigameScene.Box(MinigameScene.Part<Touchable>(s, "_handleInput"), 0.1f, 0.1f);
         }, ui: false);
-        var handle = MinigameStage.Part<Touchable>(slider, "_handleInput");
+        var handle = MinigameScene.Part<Touchable>(slider, "_handleInput");
         float pushed = 0f;
         slider.OnChangedEvent += value => pushed = Mathf.Max(pushed, value);
 
@@ -21,7 +21,7 @@ public class SliderMinigameTests : GameTest
         Play(3f);
 
         Assert.InRange(slider.Value, 0f, 0.01f);
-        Assert.Equal(slider.Value * 0.25f, MinigameStage.Part<Transform>(slider, "_handleVisual").localPosition.x, 4);
+        Assert.Equal(slider.Value * 0.25f, MinigameScene.Part<Transform>(slider, "_handleVisual").localPosition.x, 4);
         AssertNoExceptions();
     }
 }

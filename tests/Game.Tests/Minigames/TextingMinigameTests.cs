@@ -8,16 +8,16 @@ public class TextingMinigameTests : GameTest
     private static TextingMinigame StartedGame(out UISimpleButton emoji, out UISimpleButton send)
     {
         // The chat above, the emoji keys below it and the send button (its image) beside them.
-        var game = MinigameStage.Build<TextingMinigame>(g =>
+        var game = MinigameScene.Build<TextingMinigame>(g =>
         {
-            MinigameStage.Part<RectTransform>(g, "_bubblesPanel").localPosition = new Vector3(0f, 200f);
-            MinigameStage.Part<RectTransform>(g, "_emojisPanel").localPosition = new Vector3(-75f, -400f);
-            var sendButton = MinigameStage.Part<UISimpleButton>(g, "_sendButton");
+            MinigameScene.Part<RectTransform>(g, "_bubblesPanel").localPosition = new Vector3(0f, 200f);
+            MinigameScene.Part<RectTransform>(g, "_emojisPanel").localPosition = new Vector3(-75f, -400f);
+            var sendButton = MinigameScene.Part<UISimpleButton>(g, "_sendButton");
             sendButton.gameObject.AddComponent<Image>();
             sendButton.transform.localPosition = new Vector3(250f, -400f);
         });
-        emoji = MinigameStage.Part<TextingMinigameEmojiButton[]>(game, "_emojiButtons")[0];
-        send = MinigameStage.Part<UISimpleButton>(game, "_sendButton");
+        emoji = MinigameScene.Part<TextingMinigameEmojiButton[]>(game, "_emojiButtons")[0];
+        send = MinigameScene.Part<UISimpleButton>(game, "_sendButton");
         game.StartGame();
         Play(2.2f);
         return game;
@@ -52,6 +52,6 @@ public class TextingMinigameTests : GameTest
         for (int i = 0; i < 5; i++) Tap(emoji);
 
         Assert.Equal(0, sent);
-        Assert.Equal(TextingMinigameAbstractBubble.MAX_EMOJI_COUNT, MinigameStage.Part<TextingMinigameBubbleHer>(game, "_currentHer").EmojiCount);
+        Assert.Equal(TextingMinigameAbstractBubble.MAX_EMOJI_COUNT, MinigameScene.Part<TextingMinigameBubbleHer>(game, "_currentHer").EmojiCount);
     }
 }

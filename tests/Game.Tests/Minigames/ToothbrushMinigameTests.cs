@@ -8,7 +8,7 @@ public class ToothbrushMinigameTests : GameTest
     [Fact]
     public void BrushingBackAndForthChangesDirectionAndScrubs()
     {
-        var game = MinigameStage.Build<ToothbrushMinigame>(g =>
+        var game = MinigameScene.Build<ToothbrushMinigame>(g =>
         {
             g.GetComponent<RectTransform>().sizeDelta = new Vector2(600f, 400f);
             g.gameObject.AddComponent<Image>();

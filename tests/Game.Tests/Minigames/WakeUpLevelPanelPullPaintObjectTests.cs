@@ -8,12 +8,12 @@ public class WakeUpLevelPanelPullPaintObjectTests : GameTest
     [Theory, InlineData(100f, false), InlineData(250f, true)]
     public void PaintPulledPastHalfWayComesAway(float pull, bool pulledAway)
     {
-        var paint = MinigameStage.Build<WakeUpLevelPanelPullPaintObject>(p => MinigameScene.Box(MinigameStage.Part<Touchable>(p, "_touchable"), 0.2f, 0.2f), ui: false);
+        var paint = MinigameScene.Build<WakeUpLevelPanelPullPaintObject>(p => MinigameScene.Box(MinigameScene.Part<Touchable>(p, "_touchable"), 0.2f, 0.2f), ui: false);
         bool complete = false;
         paint.OnCompleteAction += () => complete = true;
         var start = paint.transform.position;
 
-        PlayerInput.Drag(MinigameStage.Part<Touchable>(paint, "_touchable").gameObject, new Vector2(pull, 0f));
+        PlayerInput.Drag(MinigameScene.Part<Touchable>(paint, "_touchable").gameObject, new Vector2(pull, 0f));
         Play(1f);
 
         Assert.Equal(pulledAway, complete);

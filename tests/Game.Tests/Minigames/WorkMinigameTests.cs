@@ -7,8 +7,8 @@ public class WorkMinigameTests : GameTest
 {
     private static WorkMinigame StartedGame(out List<WorkMinigameCell> cells)
     {
-        var game = MinigameStage.Build<WorkMinigame>();
-        cells = MinigameStage.Part<List<WorkMinigameCell>>(game, "_cells");
+        var game = MinigameScene.Build<WorkMinigame>();
+        cells = MinigameScene.Part<List<WorkMinigameCell>>(game, "_cells");
         game.StartGame();
         Play(0.5f);
         return game;

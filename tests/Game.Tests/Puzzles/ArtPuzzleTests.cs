@@ -3,27 +3,26 @@ using Puzzles.Art;
 using UnityEngine;
 using Xunit;
 
-public class ArtPuzzleTests : PuzzleSceneTest
+public class ArtPuzzleTests : PuzzleTest
 {
     private ArtPuzzle Build()
     {
-        var puzzle = BuildOnCanvas<ArtPuzzle>(PuzzleScenes.Collage);
+        var puzzle = AddOnCanvas<ArtPuzzle>();
+        PuzzleScenes.Collage(puzzle);
+        Open(puzzle);
         puzzle.StartPuzzle();
         Play(1f);
         return puzzle;
     }
 
-    private static void Drag(ArtPuzzlePiece piece, Vector3 to)
-    {
-        var from = Camera.main.WorldToScreenPoint(piece.transform.position);
-        PlayerInput.Drag(piece.gameObject, (Vector2)(Camera.main.WorldToScreenPoint(to) - from));
-        Play(0.5f);
-    }
-
     internal static ArtPuzzlePiece[] PlaceSix(ArtPuzzle puzzle)
     {
         var pieces = Get<ArtPuzzleSwatch[]>(puzzle, "_swatches").SelectMany(s => s.Pieces.Take(3)).ToArray();
-        foreach (var piece in pieces) Drag(piece, puzzle.Region.position);
+        foreach (var piece in pieces)
+        {
+            PlayerInput.Drag(piece.gameObject, OnScreen(puzzle.Region.position) - OnScreen(piece.transform.position));
+            Play(0.5f);
+        }
         return pieces;
     }
 
@@ -48,8 +47,8 @@ public class ArtPuzzleTests : PuzzleSceneTest
         var puzzle = Build();
         var next = Get<NavButton>(puzzle, "_nextButton");
         var piece = PlaceSix(puzzle)[0];
-        Drag(piece, piece.Swatch.transform.position + Vector3.right * 0.3f);
-        Play(1f);
+        PlayerInput.Drag(piece.gameObject, OnScreen(piece.Swatch.transform.position + Vector3.right * 0.3f) - OnScreen(piece.transform.position));
+        Play(1.5f);
         Tap(next);
         Play(0.1f);
 

@@ -6,13 +6,10 @@ using Xunit;
 
 public class CompoundJigsawTests : PuzzleTest
 {
-    private int _completed;
-
     private JigsawPuzzle[] Halves(AbstractPuzzle compound)
     {
         var halves = PuzzleScenes.Halves(compound, 0.1f);
         foreach (var half in halves) half.PushPieces(0.1f);
-        compound.OnPuzzleCompleteEvent += p => _completed++;
         return halves;
     }
 
@@ -36,11 +33,11 @@ public class CompoundJigsawTests : PuzzleTest
         Solve(halves[0]);
         Play(11f);
         Assert.True(halves[0].IsSolved);
-        Assert.Equal(0, _completed);
+        Assert.Equal(0, Completions);
 
         Solve(halves[1]);
         Play(0.5f);
-        Assert.Equal(1, _completed);
+        Assert.Equal(1, Completions);
         Assert.True(Played(audio, "_putDown"));
         AssertNoExceptions();
     }
@@ -50,20 +47,20 @@ public class CompoundJigsawTests : PuzzleTest
     {
         var compound = Add<SeparateLevelCompoundPuzzle>("Jigsaws");
         var halves = Halves(compound);
-        var next = (NavButton)SceneFile.Get(compound, "_nextButton");
+        var next = Get<NavButton>(compound, "_nextButton");
         Open(compound);
         compound.ContentNode.StartNode();
 
         Solve(halves[0]);
         Play(2f);
         Touch(next);
-        Assert.Equal(0, _completed);
+        Assert.Equal(0, Completions);
 
         Solve(halves[1]);
         Play(2f);
         Touch(next);
         Play(0.1f);
-        Assert.Equal(1, _completed);
+        Assert.Equal(1, Completions);
         AssertNoExceptions();
     }
 }

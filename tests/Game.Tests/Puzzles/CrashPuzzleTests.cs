@@ -23,14 +23,12 @@ public class CrashPuzzleTests : PuzzleTest
             new[] { typeof(BlurTunerBehaviour), typeof(DistortTunerBehaviour), typeof(PanTunerBehaviour), typeof(RadialMoveTunerBehaviour) },
             new[] { typeof(CompoundBlurTunerBehaviour), typeof(DoublePanTunerBehaviour), typeof(RotationOverTimeTunerBehaviour), typeof(SpinTunerBehaviour) });
         var puzzle = (CrashPuzzle)level.CurrentPuzzle;
-        bool solved = false;
         Texture frame = null;
-        puzzle.OnPuzzleCompleteEvent += p => solved = true;
         puzzle.OnRenderTextureSavedEvent += t => frame = t;
         Open(puzzle);
         Play(1f);
 
-        var content = (TuningRenderContent)SceneFile.Get(puzzle, "_renderContent");
+        var content = Get<TuningRenderContent>(puzzle, "_renderContent");
         var (blur, grain) = (Find<GaussianBlur>(), Find<GrainyBlur>());
         Func<float>[] effects =
         {
@@ -42,10 +40,10 @@ public class CrashPuzzleTests : PuzzleTest
 
         Turn(tuners[0]);
         Turn(tuners[1], 0.4f);
-        Assert.False(solved);
+        Assert.Equal(0, Completions);
 
         Turn(tuners[1]);
-        Assert.True(solved);
+        Assert.Equal(1, Completions);
         Assert.All(effects, e => Assert.True(e() < 0.05f));
         Assert.NotNull(frame);
         Play(1f);

@@ -12,7 +12,7 @@ public class DialPuzzleTests : PuzzleTest
         if (renderer is Frame4DialRenderer)
         {
             var effect = renderer.GetComponentInChildren<DialPuzzleCameraEffect>(true);
-            return ((Material)SceneFile.Get(effect, "_material")).GetFloat("_Distortion");
+            return Get<Material>(effect, "_material").GetFloat("_Distortion");
         }
         return renderer.GetComponentInChildren<GaussianBlur>(true).Amount;
     }
@@ -20,7 +20,7 @@ public class DialPuzzleTests : PuzzleTest
     // Turns a dial by the drag that brings its value round to the solution, held still before lifting.
     private static void TurnToSolution(DialPuzzle puzzle, int dial)
     {
-        var row = (Component)SceneFile.Get(((DialPuzzleInputRow[])SceneFile.Get(SceneFile.Get(puzzle, "_dialPuzzleInput"), "_dials"))[dial], "_touchable");
+        var row = Get<Component>(Get<DialPuzzleInputRow[]>(Get<object>(puzzle, "_dialPuzzleInput"), "_dials")[dial], "_touchable");
         Drag(row, row.transform.position + Vector3.right * (1f - puzzle.DialValues[dial]) / 2f, 3);
         Play(1f);
     }
@@ -34,21 +34,19 @@ public class DialPuzzleTests : PuzzleTest
     {
         var puzzle = Add<DialPuzzle>("Dial");
         PuzzleScenes.Dial(puzzle, frame, 3);
-        bool solved = false;
-        puzzle.OnPuzzleCompleteEvent += p => solved = true;
         Open(puzzle);
         puzzle.StartPuzzle();
         puzzle.ShowPuzzle();
         Play(2f);
-        var renderer = (AbstractDialPuzzleRenderer)SceneFile.Get(puzzle, "_dialPuzzleRenderer");
+        var renderer = Get<AbstractDialPuzzleRenderer>(puzzle, "_dialPuzzleRenderer");
         Assert.True(Effect(renderer) > 0.1f);
 
         TurnToSolution(puzzle, 0);
         TurnToSolution(puzzle, 1);
-        Assert.False(solved);
+        Assert.Equal(0, Completions);
 
         TurnToSolution(puzzle, 2);
-        Assert.True(solved);
+        Assert.Equal(1, Completions);
         Assert.Equal(0f, Effect(renderer));
         AssertNoExceptions();
     }

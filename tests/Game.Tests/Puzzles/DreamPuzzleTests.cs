@@ -17,21 +17,19 @@ public class DreamPuzzleTests : PuzzleTest
     {
         var puzzle = Add<DreamPuzzle>("Dream");
         PuzzleScenes.Dream(puzzle);
-        var renderer = (DreamPuzzleRenderer)SceneFile.Get(puzzle, "_renderer");
-        bool solved = false;
-        puzzle.OnPuzzleCompleteEvent += p => solved = true;
+        var renderer = Get<DreamPuzzleRenderer>(puzzle, "_renderer");
         Open(puzzle);
         Stroke(0f);
-        Assert.False(((Camera)SceneFile.Get(renderer, "_camera")).gameObject.activeSelf);
+        Assert.False(Get<Camera>(renderer, "_camera").gameObject.activeSelf);
 
         puzzle.StartPuzzle();
-        Assert.True(((Camera)SceneFile.Get(renderer, "_camera")).enabled);
+        Assert.True(Get<Camera>(renderer, "_camera").enabled);
         Stroke(0.1875f);
-        Assert.False(solved);
+        Assert.Equal(0, Completions);
 
         Stroke(0.0625f);
         Stroke(-0.0625f);
-        Assert.True(solved);
+        Assert.Equal(1, Completions);
         AssertNoExceptions();
     }
 }

@@ -6,14 +6,11 @@ using Xunit;
 
 public class JigsawTests : PuzzleTest
 {
-    private int _completed;
-
     private JigsawPuzzle Jigsaw()
     {
         var puzzle = Add<JigsawPuzzle>("Jigsaw");
         PuzzleScenes.Jigsaw(puzzle, 0.2f);
         puzzle.PushPieces(0.15f);
-        puzzle.OnPuzzleCompleteEvent += p => _completed++;
         return puzzle;
     }
 
@@ -35,11 +32,11 @@ public class JigsawTests : PuzzleTest
         Play(0.3f);
         Assert.True(left.IsPositionSolved);
         Assert.True(left.GetComponent<Renderer>().material.GetFloat("_FlashValue") > 0.5f);
-        Assert.Equal(0, _completed);
+        Assert.Equal(0, Completions);
 
         Drag(right, Place(right));
         Play(1.5f);
-        Assert.Equal(1, _completed);
+        Assert.Equal(1, Completions);
         Assert.False(right.GetComponent<Touchable>().enabled);
         Assert.True(Played(audio, "_complete"));
         AssertNoExceptions();
@@ -62,7 +59,7 @@ public class JigsawTests : PuzzleTest
         Touch(left);
         Play(1f);
         Assert.Equal(left, right.Parent);
-        Assert.Equal(1, _completed);
+        Assert.Equal(1, Completions);
     }
 
     [Fact]
@@ -85,14 +82,14 @@ public class JigsawTests : PuzzleTest
 
         Drag(floating, Place(floating));
         Play(1f);
-        Assert.Equal(1, _completed);
+        Assert.Equal(1, Completions);
     }
 
     [Fact]
     public void TheAIJigsawSolvesItselfOnceShown()
     {
         var puzzle = Add<AIJigsawPuzzle>("His");
-        foreach (var piece in puzzle.Pieces) ((Transform)SceneFile.Get(piece, "_solutionPosition")).localPosition = piece.transform.GetSiblingIndex() * Vector3.right * 0.2f;
+        foreach (var piece in puzzle.Pieces) Get<Transform>(piece, "_solutionPosition").localPosition = piece.transform.GetSiblingIndex() * Vector3.right * 0.2f;
         var fight = Add<Levels.Fight.FightLevelPuzzleAudio>("FightAudio");
         var argument = Add<Levels.Argument.ArgumentLevelPuzzleAudio>("ArgumentAudio");
         foreach (Component audio in new Component[] { fight, argument })

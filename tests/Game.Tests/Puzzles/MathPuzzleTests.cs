@@ -4,18 +4,12 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class MathPuzzleTests : PuzzleSceneTest
+public class MathPuzzleTests : PuzzleTest
 {
-    private MathPuzzle Build()
-    {
-        return BuildOnCanvas<MathPuzzle>(PuzzleScenes.Addition);
-    }
-
     internal static void DragOntoTheAnswer(MathPuzzle puzzle, int value)
     {
         var piece = puzzle.GetComponentsInChildren<MathPuzzlePiece>().First(x => x.Value == value);
-        var screen = Camera.main.WorldToScreenPoint(piece.transform.position);
-        PlayerInput.Drag(piece.gameObject, (Vector2)(Camera.main.WorldToScreenPoint(Get<Image>(puzzle, "_answerField").transform.position) - screen));
+        PlayerInput.Drag(piece.gameObject, OnScreen(Get<Image>(puzzle, "_answerField").transform.position) - OnScreen(piece.transform.position));
         Play(1f);
     }
 
@@ -28,7 +22,9 @@ public class MathPuzzleTests : PuzzleSceneTest
     [Fact]
     public void DraggingTheMissingTermOntoTheAnswerSolvesIt()
     {
-        var puzzle = Build();
+        var puzzle = AddOnCanvas<MathPuzzle>();
+        PuzzleScenes.Addition(puzzle);
+        Open(puzzle);
         puzzle.StartPuzzle();
         Play(1f);
         DragOntoTheAnswer(puzzle, Object.FindObjectsOfType<MathPuzzlePiece>().Select(x => x.Value).First(v => v != Answer(puzzle)));

@@ -2,25 +2,25 @@ using Puzzles.Navigation;
 using UnityEngine;
 using Xunit;
 
-public class NavigationPuzzleTests : PuzzleSceneTest
+public class NavigationPuzzleTests : PuzzleTest
 {
     // The code never advances the current position: a tap on the path ahead only sets the target and its pin.
     [Fact]
     public void ATapAheadOnThePathPinsTheTargetButTheJourneyNeverMoves()
     {
-        var puzzle = Build<NavigationPuzzle>(p =>
-        {
-            var points = Get<System.Collections.Generic.List<NavigationPuzzlePoint>>(p, "_points");
-            points[0].transform.localPosition = new Vector3(-0.2f, 0f);
-            points[1].transform.localPosition = new Vector3(0.2f, 0f);
-            Get<Touchable>(p, "_touchable").gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.2f);
-            var camera = Get<Camera>(p, "_camera");
-            camera.orthographic = true;
-            camera.orthographicSize = 0.5f;
-            camera.transform.position = new Vector3(0f, 0f, -1f);
-        }, typeof(NavigationPuzzleVisualiser));
-        var pin = Get<Transform>(Find<NavigationPuzzleVisualiser>(), "_targetIndicator");
-        PlayerInput.Touch(Camera.main.WorldToScreenPoint(new Vector3(0.1f, 0.05f)), Vector2.zero);
+        var visualiser = Add<NavigationPuzzleVisualiser>("NavigationPuzzle");
+        var puzzle = visualiser.GetComponent<NavigationPuzzle>();
+        var points = Get<System.Collections.Generic.List<NavigationPuzzlePoint>>(puzzle, "_points");
+        points[0].transform.localPosition = new Vector3(-0.2f, 0f);
+        points[1].transform.localPosition = new Vector3(0.2f, 0f);
+        Get<Touchable>(puzzle, "_touchable").gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.2f);
+        var camera = Get<Camera>(puzzle, "_camera");
+        camera.orthographic = true;
+        camera.orthographicSize = 0.5f;
+        camera.transform.position = new Vector3(0f, 0f, -1f);
+        Open(puzzle);
+        var pin = Get<Transform>(visualiser, "_targetIndicator");
+        PlayerInput.Touch(OnScreen(new Vector3(0.1f, 0.05f)), Vector2.zero);
         Play(2f);
 
         Assert.Equal(0.1f, pin.localPosition.x, 3);

@@ -2,23 +2,21 @@ using Puzzles.NoteStream;
 using UnityEngine;
 using Xunit;
 
-public class NoteStreamPuzzleTests : PuzzleSceneTest
+public class NoteStreamPuzzleTests : PuzzleTest
 {
     // The code never advances the stream's current position: tapped notes only raise its target. The
     // notes (each touched on its art, a sixth of a unit square) float in from a unit to the right of their places.
     [Fact]
     public void EachNoteTapsOnceAndRaisesTheStreamsTarget()
     {
-        var puzzle = Build<NoteStreamPuzzle>(p =>
-        {
-            var placed = Get<System.Collections.Generic.List<NoteStreamPuzzleNote>>(p, "_notes");
-            for (int i = 0; i < placed.Count; i++)
-            {
-                placed[i].transform.localPosition = new Vector3(0.2f * i, 0f);
-                placed[i].gameObject.AddComponent<BoxCollider2D>().size = Vector2.one * 0.16f;
-            }
-        });
+        var puzzle = Add<NoteStreamPuzzle>("NoteStreamPuzzle");
         var notes = Get<System.Collections.Generic.List<NoteStreamPuzzleNote>>(puzzle, "_notes");
+        for (int i = 0; i < notes.Count; i++)
+        {
+            notes[i].transform.localPosition = new Vector3(0.2f * i, 0f);
+            notes[i].gameObject.AddComponent<BoxCollider2D>().size = Vector2.one * 0.16f;
+        }
+        Open(puzzle);
         puzzle.StartPuzzle();
         Play(3f);
         Tap(notes[0]);

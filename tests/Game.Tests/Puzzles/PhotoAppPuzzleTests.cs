@@ -1,14 +1,19 @@
+using Levels.ImageSlicerTest;
 using Puzzles.PhotoApp;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class PhotoAppPuzzleTests : PuzzleSceneTest
+public class PhotoAppPuzzleTests : PuzzleTest
 {
-    // The photo (touched on its image) with its dot below it; the photo app five units to the right,
-    // framed by a region of its own, its shutter button (its image) below the view.
-    private static void Layout(PhotoAppPuzzle puzzle)
+    // The code never solves it: the dot opens the photo app (a drag pans it), its shutter takes the photo, a touch pins it.
+    // The photo (touched on its image) with its dot below it; the photo app five units to the right, framed by a
+    // region of its own, its shutter button (its image) below the view; a level, whose UI's fader the shutter fades.
+    [Fact]
+    public void TheDotFramesThePhotoAppItsShutterTakesThePhotoAndATouchPinsIt()
     {
+        Add<ImageSlicerTestLevel>("Level");
+        var puzzle = AddOnCanvas<PhotoAppPuzzle>();
         var photo = Get<Touchable>(puzzle, "_touchable");
         ((RectTransform)photo.transform).sizeDelta = new Vector2(500f, 600f);
         photo.gameObject.AddComponent<Image>();
@@ -20,14 +25,7 @@ public class PhotoAppPuzzleTests : PuzzleSceneTest
         var shutter = Get<UISimpleButton>(Get<PhotoAppPuzzleUI>(renderer, "_ui"), "_button");
         shutter.transform.localPosition = new Vector3(0f, -500f);
         shutter.gameObject.AddComponent<Image>();
-    }
-
-    // The code never solves it: the dot opens the photo app (a drag pans it), its shutter takes the photo, a touch pins it.
-    [Fact]
-    public void TheDotFramesThePhotoAppItsShutterTakesThePhotoAndATouchPinsIt()
-    {
-        var puzzle = BuildOnCanvas<PhotoAppPuzzle>(Layout);
-        var renderer = Get<AbstractPhotoAppPuzzleRenderer>(puzzle, "_renderer");
+        Open(puzzle);
         var polaroid = Get<PhotoAppPuzzlePolaroid>(puzzle, "_polaroid");
         int expanded = 0, dismissed = 0;
         puzzle.OnPhotoExpandedEvent += p => expanded++;
@@ -38,7 +36,7 @@ public class PhotoAppPuzzleTests : PuzzleSceneTest
         PlayerInput.Touch(new Vector2(375f, 667f), new Vector2(120f, 0f));
         Assert.True(Get<Vector2>(renderer, "_position").x > 0f);
 
-        Tap(Get<UISimpleButton>(Get<PhotoAppPuzzleUI>(renderer, "_ui"), "_button"));
+        Tap(shutter);
         Play(1f);
         Assert.Equal(1, expanded);
         Assert.True(polaroid.gameObject.activeSelf);

@@ -3,19 +3,19 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class PhotoPuzzleTests : PuzzleSceneTest
+public class PhotoPuzzleTests : PuzzleTest
 {
     // The photo on its canvas, its dot below it, each touched on its image.
     private PhotoPuzzle Build()
     {
-        return BuildOnCanvas<PhotoPuzzle>(p =>
-        {
-            var photo = Get<Touchable>(p, "_touchable");
-            ((RectTransform)photo.transform).sizeDelta = new Vector2(500f, 600f);
-            photo.gameObject.AddComponent<Image>();
-            p.Dot.transform.localPosition = new Vector3(0f, -500f);
-            p.Dot.gameObject.AddComponent<Image>();
-        });
+        var puzzle = AddOnCanvas<PhotoPuzzle>();
+        var photo = Get<Touchable>(puzzle, "_touchable");
+        ((RectTransform)photo.transform).sizeDelta = new Vector2(500f, 600f);
+        photo.gameObject.AddComponent<Image>();
+        puzzle.Dot.transform.localPosition = new Vector3(0f, -500f);
+        puzzle.Dot.gameObject.AddComponent<Image>();
+        Open(puzzle);
+        return puzzle;
     }
 
     private static void SwipeThePhoto(PhotoPuzzle puzzle, int times)

@@ -2,25 +2,24 @@ using Puzzles.Polaroid;
 using UnityEngine;
 using Xunit;
 
-public class PolaroidPuzzleTests : PuzzleSceneTest
+public class PolaroidPuzzleTests : PuzzleTest
 {
     // The puzzle waits, switched off, for its dot below the photo; the photo shows in the puzzle's expanded
     // dimensions. Each is touched on its art: the dot a tenth of a unit square, the photo half a unit wide.
     private PolaroidPuzzle Build()
     {
-        var puzzle = Build<PolaroidPuzzle>(p =>
-        {
-            p.enabled = false;
-            var image = Get<PolaroidPuzzleImage>(p, "_image");
-            SceneFile.Set(image, "_dimensions", Get<object>(p, "_dimensions"));
-            image.GetComponentInChildren<Touchable>(true).gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.6f);
-            var dot = Get<PolaroidPuzzleDot>(p, "_dot");
-            dot.transform.localPosition = new Vector3(0f, -0.5f);
-            dot.gameObject.AddComponent<BoxCollider2D>().size = Vector2.one * 0.1f;
-        });
+        var puzzle = Add<PolaroidPuzzle>("PolaroidPuzzle");
+        puzzle.enabled = false;
+        var image = Get<PolaroidPuzzleImage>(puzzle, "_image");
+        SceneFile.Set(image, "_dimensions", Get<object>(puzzle, "_dimensions"));
+        image.GetComponentInChildren<Touchable>(true).gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.6f);
+        var dot = Get<PolaroidPuzzleDot>(puzzle, "_dot");
+        dot.transform.localPosition = new Vector3(0f, -0.5f);
+        dot.gameObject.AddComponent<BoxCollider2D>().size = Vector2.one * 0.1f;
+        Open(puzzle);
         Play(2f);
         Assert.Equal(0f, Developed(puzzle));
-        Tap(Get<PolaroidPuzzleDot>(puzzle, "_dot"));
+        Tap(dot);
         Play(0.6f);
         return puzzle;
     }

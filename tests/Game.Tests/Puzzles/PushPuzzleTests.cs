@@ -2,15 +2,15 @@ using Puzzles.Push;
 using UnityEngine;
 using Xunit;
 
-public class PushPuzzleTests : PuzzleSceneTest
+public class PushPuzzleTests : PuzzleTest
 {
     private PushPuzzle Build()
     {
-        return Build<PushPuzzle>(p =>
-        {
-            Get<Component>(p, "_button").gameObject.AddComponent<CircleCollider2D>();
-            Get<Transform>(p, "_characterEnd").localPosition = Vector3.right;
-        });
+        var puzzle = Add<PushPuzzle>("PushPuzzle");
+        Get<Component>(puzzle, "_button").gameObject.AddComponent<CircleCollider2D>();
+        Get<Transform>(puzzle, "_characterEnd").localPosition = Vector3.right;
+        Open(puzzle);
+        return puzzle;
     }
 
     [Fact]

@@ -3,14 +3,15 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class RollerPuzzleTests : PuzzleSceneTest
+public class RollerPuzzleTests : PuzzleTest
 {
     // The code gives the roller no goal: it builds its canvas and a scrolling roller, and stays unsolved.
     // It draws nothing on the roller (no graphic), so a finger put on it finds nothing there to scroll.
     [Fact]
     public void ItBuildsAScreenCanvasWithAVerticalRollerThatNoTouchReachesAndNeverSolves()
     {
-        var puzzle = Build<RollerPuzzle>();
+        var puzzle = Add<RollerPuzzle>("RollerPuzzle");
+        Open(puzzle);
         var canvas = puzzle.GetComponentInChildren<Canvas>();
         var roller = canvas.GetComponentInChildren<RollerPuzzleRoller>();
         var scroll = roller.GetComponent<ScrollRect>();

@@ -3,23 +3,22 @@ using Puzzles.Swapping;
 using UnityEngine;
 using Xunit;
 
-public class SwappingPuzzleTests : PuzzleSceneTest
+public class SwappingPuzzleTests : PuzzleTest
 {
     // The slicer's four pieces of a 2x2 image, each with its collider and its neighbours.
     private SwappingPuzzle Build()
     {
-        return Build<SwappingPuzzle>(p =>
+        var puzzle = Add<SwappingPuzzle>("SwappingPuzzle");
+        var pieces = Pieces(puzzle).Concat(new[] { 2, 3 }.Select(i => Add<SwappingPuzzlePiece>("piece" + i, puzzle))).ToArray();
+        SceneFile.Set(puzzle, "_pieces", pieces);
+        for (int i = 0; i < 4; i++)
         {
-            var pieces = Get<SwappingPuzzlePiece[]>(p, "_pieces").Concat(new[] { 2, 3 }.Select(i =>
-                SceneFile.Add(p, "piece" + i, typeof(SwappingPuzzlePiece)).GetComponent<SwappingPuzzlePiece>())).ToArray();
-            SceneFile.Set(p, "_pieces", pieces);
-            for (int i = 0; i < 4; i++)
-            {
-                pieces[i].transform.localPosition = new Vector3(i % 2 == 0 ? -0.1f : 0.1f, i < 2 ? 0.1f : -0.1f);
-                pieces[i].gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.2f, 0.2f);
-                SceneFile.Set(pieces[i].GetComponent<ImageSlicerMetadata>(), "_neighbors", new[] { pieces[i ^ 1].gameObject, pieces[i ^ 2].gameObject });
-            }
-        });
+            pieces[i].transform.localPosition = new Vector3(i % 2 == 0 ? -0.1f : 0.1f, i < 2 ? 0.1f : -0.1f);
+            pieces[i].gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.2f, 0.2f);
+            SceneFile.Set(pieces[i].GetComponent<ImageSlicerMetadata>(), "_neighbors", new[] { pieces[i ^ 1].gameObject, pieces[i ^ 2].gameObject });
+        }
+        Open(puzzle);
+        return puzzle;
     }
 
     private static SwappingPuzzlePiece[] Pieces(SwappingPuzzle puzzle)
@@ -30,7 +29,7 @@ public class SwappingPuzzleTests : PuzzleSceneTest
     // Where the screen shows a piece's place.
     private static Vector2 ScreenPoint(SwappingPuzzlePiece piece)
     {
-        return Camera.main.WorldToScreenPoint(piece.transform.parent.TransformPoint(piece.Position));
+        return OnScreen(piece.transform.parent.TransformPoint(piece.Position));
     }
 
     [Fact]

@@ -2,21 +2,21 @@ using Puzzles.TearAway;
 using UnityEngine;
 using Xunit;
 
-public class TearAwayPuzzleTests : PuzzleSceneTest
+public class TearAwayPuzzleTests : PuzzleTest
 {
     // Two pieces side by side, the right one static (it stays when the rest is torn away).
     private TearAwayPuzzle Build()
     {
-        return Build<TearAwayPuzzle>(p =>
+        var puzzle = Add<TearAwayPuzzle>("TearAwayPuzzle");
+        var pieces = Get<TearAwayPuzzlePiece[]>(puzzle, "_pieces");
+        SceneFile.Set(puzzle, "_staticPieces", new[] { pieces[1] });
+        for (int i = 0; i < 2; i++)
         {
-            var pieces = Get<TearAwayPuzzlePiece[]>(p, "_pieces");
-            SceneFile.Set(p, "_staticPieces", new[] { pieces[1] });
-            for (int i = 0; i < 2; i++)
-            {
-                pieces[i].transform.localPosition = new Vector3(i == 0 ? -0.15f : 0.15f, 0f);
-                pieces[i].gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.2f, 0.2f);
-            }
-        });
+            pieces[i].transform.localPosition = new Vector3(i == 0 ? -0.15f : 0.15f, 0f);
+            pieces[i].gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.2f, 0.2f);
+        }
+        Open(puzzle);
+        return puzzle;
     }
 
     [Fact]

@@ -2,15 +2,17 @@ using Levels.Crush;
 using Puzzles.Timeline;
 using Xunit;
 
-public class TimelinePuzzleTests : PuzzleSceneTest
+public class TimelinePuzzleTests : PuzzleTest
 {
     [Fact]
     public void ItsControllerButtonCarriesTheProgressToTheEnd()
     {
         // The controller's centre button touched on its art, a fifth of a unit square.
-        var puzzle = Build<TimelinePuzzle>(p => MinigameScene.Box(Get<UISimpleButton>(p.GetComponent<CrushLevelTimelineController>(), "_buttonCenter"), 0.2f, 0.2f),
-            typeof(CrushLevelTimelineController));
-        var button = Get<UISimpleButton>(Find<CrushLevelTimelineController>(), "_buttonCenter");
+        var controller = Add<CrushLevelTimelineController>("TimelinePuzzle");
+        var button = Get<UISimpleButton>(controller, "_buttonCenter");
+        MinigameScene.Box(button, 0.2f, 0.2f);
+        var puzzle = controller.GetComponent<TimelinePuzzle>();
+        Open(puzzle);
         for (int i = 0; i < 20; i++) Tap(button);
         Play(3f);
         Assert.Equal(0, Completions);
