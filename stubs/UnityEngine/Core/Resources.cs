@@ -52,9 +52,9 @@ namespace UnityEngine
             if (Loaded.TryGetValue(key, out var cached) && cached) return cached;
 
             Object asset;
+            string file = Path.Combine(Root, path + ".json");
             if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
-                string file = Path.Combine(Root, path + ".json");
                 if (!File.Exists(file)) return null;
                 asset = ScriptableObject.CreateInstance(type);
                 JsonUtility.FromJsonOverwrite(File.ReadAllText(file), asset);
@@ -66,9 +66,9 @@ namespace UnityEngine
                 var go = EngineHost.BuildPrefab(last, componentType);
                 asset = type == typeof(GameObject) ? go : go.GetComponent(type);
             }
-            else if (type == typeof(Sprite) && File.Exists(Path.Combine(Root, path + ".json")))
+            else if (type == typeof(Sprite) && File.Exists(file))
             {
-                var import = JsonUtility.FromJson<SpriteImport>(File.ReadAllText(Path.Combine(Root, path + ".json")));
+                var import = JsonUtility.FromJson<SpriteImport>(File.ReadAllText(file));
                 asset = Sprite.Create(new Texture2D(import.width, import.height), new Rect(0f, 0f, import.width, import.height), new Vector2(0.5f, 0.5f), import.pixelsPerUnit);
             }
             else
