@@ -1,7 +1,9 @@
 // Stand-in for the phone's touch screen (host program): a finger put down at a screen point (or at an
 // object's screen point, where the EventSystem picks that object among what its raycast finds there,
 // and touches nothing when it finds it not), moved over a few frames, held still for some frames (a
-// drag rests a few at its end) and lifted; or turned round an object's centre.
+// drag rests a few at its end) and lifted; or turned round an object's centre; or two fingers pinched
+// round the screen's centre. A thing whose centre lies just off the screen is touched at the nearest
+// point on it.
 using System.Linq;
 using UnityEngine;
 
@@ -18,7 +20,7 @@ public static class PlayerInput
     public static void Drag(GameObject target, params Vector2[] legs)
     {
         EngineHost.PointerTarget = target;
-        Touch(SceneObjects.ScreenPosition(target), legs.Any(leg => leg != Vector2.zero) ? RestFrames : 0, legs);
+        Touch(OnScreen(target), legs.Any(leg => leg != Vector2.zero) ? RestFrames : 0, legs);
         EngineHost.PointerTarget = null;
     }
 
@@ -26,8 +28,15 @@ public static class PlayerInput
     public static void Drag(GameObject target, Vector2 delta, int holdFrames)
     {
         EngineHost.PointerTarget = target;
-        Touch(SceneObjects.ScreenPosition(target), delta, holdFrames);
+        Touch(OnScreen(target), delta, holdFrames);
         EngineHost.PointerTarget = null;
+    }
+
+    // The point on the screen nearest the object's centre: where a finger touches what shows of a thing half off it.
+    private static Vector2 OnScreen(GameObject target)
+    {
+        var centre = SceneObjects.ScreenPosition(target);
+        return new Vector2(Mathf.Clamp(centre.x, 0f, Screen.width), Mathf.Clamp(centre.y, 0f, Screen.height));
     }
 
     /// <summary>A finger turned around the object's centre on the screen, clockwise, a turn a second.</summary>
@@ -43,6 +52,19 @@ public static class PlayerInput
             Set(phase, centre + radius * new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)), Vector2.zero);
         }
         EngineHost.PointerTarget = null;
+    }
+
+    /// <summary>Two fingers put down on either side of the screen's centre, moved from one distance apart to another, then lifted.</summary>
+    public static void Pinch(float fromDistance, float toDistance)
+    {
+        var centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
+        for (int frame = 0; frame <= DragFrames + 1; frame++)
+        {
+            var phase = frame == 0 ? TouchPhase.Began : frame == DragFrames + 1 ? TouchPhase.Ended : TouchPhase.Moved;
+            float half = Mathf.Lerp(fromDistance, toDistance, Mathf.Clamp01((frame - 1f) / (DragFrames - 1))) / 2f;
+            EngineHost.SetTouches(Finger(0, phase, centre - new Vector2(half, 0f)), Finger(1, phase, centre + new Vector2(half, 0f)));
+            EngineHost.Step(Program.FrameTime);
+        }
     }
 
     // Each leg moves the finger on by its delta (back and forth, round a dial...) before it lifts.
@@ -74,11 +96,19 @@ public static class PlayerInput
 
     private static void Set(TouchPhase phase, Vector2 position, Vector2 delta)
     {
-        EngineHost.SetTouches(new Touch
-        {
-            fingerId = 0, phase = phase, position = position, rawPosition = position, deltaPosition = delta,
-            deltaTime = Program.FrameTime, pressure = phase == TouchPhase.Ended ? 0f : 1f, maximumPossiblePressure = 1f,
-        });
+        var touch = Finger(0, phase, position);
+        touch.deltaPosition = delta;
+        EngineHost.SetTouches(touch);
         EngineHost.Step(Program.FrameTime);
+    }
+
+    /// <summary>A touch of that finger at the screen point, in that phase.</summary>
+    public static Touch Finger(int id, TouchPhase phase, Vector2 position)
+    {
+        return new Touch
+        {
+            fingerId = id, phase = phase, position = position, rawPosition = position,
+            deltaTime = Program.FrameTime, pressure = phase == TouchPhase.Ended ? 0f : 1f, maximumPossiblePressure = 1f,
+        };
     }
 }

@@ -2,7 +2,8 @@
 // scene its argument names, as the editor plays the scene open in it), plays frames at 60 a second of game
 // time and reads the player's commands from standard input: wait S, tap NAME (the rest of the line: a name
 // may hold spaces; PARENT/NAME: the one under PARENT), drag NAME DX DY [DX DY...] (one touch, leg after leg),
-// swipe DX DY (from the foot of the screen, on whatever lies there), turn NAME TURNS, key K, scene, dump.
+// swipe DX DY (from the foot of the screen, on whatever lies there), turn NAME TURNS, pinch FROM TO (two
+// fingers round the screen's centre, from one distance apart to another), key K, scene, dump.
 // It quits at the end of input.
 using System;
 using System.Globalization;
@@ -64,6 +65,9 @@ public static class Program
             case "turn":
                 PlayerInput.Turn(Find(words[1]), Number(words[2]));
                 break;
+            case "pinch":
+                PlayerInput.Pinch(Number(words[1]), Number(words[2]));
+                break;
             case "key":
                 var key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
                 EngineHost.SetKey(key, true);
@@ -78,7 +82,7 @@ public static class Program
                 foreach (var root in SceneObjects.Roots()) Dump(root.transform, 0);
                 break;
             default:
-                Console.WriteLine("? commands: wait S, tap NAME, drag NAME DX DY [DX DY...], swipe DX DY, turn NAME TURNS, key K, scene, dump");
+                Console.WriteLine("? commands: wait S, tap NAME, drag NAME DX DY [DX DY...], swipe DX DY, turn NAME TURNS, pinch FROM TO, key K, scene, dump");
                 break;
         }
     }

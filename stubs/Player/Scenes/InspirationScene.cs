@@ -2,8 +2,9 @@
 // side by side, in a content sequence; the strips each scroller runs down, with what waits at each strip's
 // end (the title's and the helping panel's buttons, the push puzzle with its button, the little paper
 // drawn up on its collider, its outline boiling through its frames, and the big paper touched on its
-// art); the untidy things of the room, apart, each touched on its collider; the notepad's pictures and
-// brush, its button below it.
+// art); the room, twice the view each way (its panel's region and the zoom-pan's outer one; zoomed in,
+// the view is the default region at its centre), its untidy things spread over it, the second outside
+// the zoomed-in view, each touched on its collider; the notepad's pictures and brush, its button below it.
 using Levels.Inspiration;
 using UnityEngine;
 
@@ -35,10 +36,14 @@ public static class InspirationScene
         button.transform.localPosition = new Vector3(0f, -0.15f, 0f);
         button.gameObject.AddComponent<BoxCollider2D>().size = Vector2.one * 0.15f;
 
+        var room = nodes[2].GetComponent<InspirationLevelRoomPanel>();
+        var whole = new Vector2(1.125f, 2f);
+        ((CameraRegionComponent)SceneFile.Get(nodes[2].GetComponent<ContentNode>(), "_cameraRegion")).region.Size = whole;
+        ((CameraRegionComponent)SceneFile.Get(SceneFile.Get(room, "_zoomPanController"), "_outer")).region.Size = whole;
         for (int i = 0; i < 2; i++)
         {
-            var thing = SceneFile.Add(nodes[2].GetComponent<InspirationLevelRoomPanel>(), "thing" + i, typeof(InspirationLevelRoomObject));
-            thing.transform.localPosition = new Vector3(0.2f * i - 0.1f, 0.15f - 0.3f * i, 0f);
+            var thing = SceneFile.Add(room, "thing" + i, typeof(InspirationLevelRoomObject));
+            thing.transform.localPosition = new Vector3(0.5f * i - 0.1f, 0.15f - 0.45f * i, 0f);
             foreach (var messy in (GameObject[])SceneFile.Get(thing.GetComponent<InspirationLevelRoomObject>(), "_messy"))
             {
                 messy.AddComponent<Touchable>();

@@ -87,23 +87,4 @@ public class CameraTests : GameTest
         }
         AssertNoExceptions();
     }
-
-    [Fact]
-    public void ZoomPanControllerPansWithOneFingerAndZoomsOutToTheOuterRegionWithTwo()
-    {
-        InputScene.Load(roots => InputScene.Region(SceneFile.Root<CameraZoomPanController>(roots), "_outer").region.Size = new Vector2(2.25f, 4f),
-            typeof(CameraZoomPanController));
-        Play(0.1f);
-        var camera = LevelCamera.Instance;
-        Assert.Equal(1f, camera.CurrentRegion.Size.y, 2);
-
-        PlayerInput.Touch(new Vector2(375f, 667f), new Vector2(-300f, 0f));
-        Play(1f);
-        Assert.InRange(camera.transform.position.x, 0.1f, 0.85f);
-        InputScene.Pinch(new Vector2(375f, 667f), 600f, 100f);
-        Play(3f);
-        Assert.Equal(4f, camera.CurrentRegion.Size.y, 1);
-        Assert.Equal(0f, camera.transform.position.x, 2);
-        AssertNoExceptions();
-    }
 }

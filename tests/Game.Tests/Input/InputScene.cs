@@ -55,29 +55,12 @@ internal static class InputScene
         return (CameraRegionComponent)SceneFile.Get(owner, field);
     }
 
-    /// <summary>Two fingers put down on either side of a point, moved apart or together, then lifted.</summary>
-    public static void Pinch(Vector2 centre, float fromDistance, float toDistance)
-    {
-        for (int frame = 0; frame <= 7; frame++)
-        {
-            var phase = frame == 0 ? TouchPhase.Began : frame == 7 ? TouchPhase.Ended : TouchPhase.Moved;
-            float half = Mathf.Lerp(fromDistance, toDistance, Mathf.Clamp01((frame - 1) / 5f)) / 2f;
-            EngineHost.SetTouches(Finger(0, phase, centre - new Vector2(half, 0f)), Finger(1, phase, centre + new Vector2(half, 0f)));
-            EngineHost.Step(Program.FrameTime);
-        }
-    }
-
-    private static Touch Finger(int id, TouchPhase phase, Vector2 position)
-    {
-        return new Touch { fingerId = id, phase = phase, position = position, rawPosition = position };
-    }
-
     /// <summary>A finger put down at a screen point, held still for a while, then lifted.</summary>
     public static void Hold(Vector2 position, float seconds)
     {
-        EngineHost.SetTouches(Finger(0, TouchPhase.Began, position));
+        EngineHost.SetTouches(PlayerInput.Finger(0, TouchPhase.Began, position));
         EngineHost.Play(seconds, Program.FrameTime);
-        EngineHost.SetTouches(Finger(0, TouchPhase.Ended, position));
+        EngineHost.SetTouches(PlayerInput.Finger(0, TouchPhase.Ended, position));
         EngineHost.Step(Program.FrameTime);
     }
 }

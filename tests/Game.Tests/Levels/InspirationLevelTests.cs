@@ -5,7 +5,7 @@ using Xunit;
 public class InspirationLevelTests : LevelPlaythroughTest
 {
     [Fact]
-    public void ScrollsHelpsTidiesDrawsUpThePaperAndDrawsThenHandsOn()
+    public void ScrollsHelpsPansAndZoomsOutToTidyDrawsUpThePaperAndDrawsThenHandsOn()
     {
         EnterChapter(Scenes.scene_inspiration);
         var title = Reach<InspirationLevelTitlePanel>();
@@ -20,8 +20,21 @@ public class InspirationLevelTests : LevelPlaythroughTest
         TapWhenShown(Field<NavButton>(helping, "_navButton"));
 
         var room = Reach<InspirationLevelRoomPanel>();
-        Play(2.5f);
-        foreach (var thing in room.GetComponentsInChildren<InspirationLevelRoomObject>()) Tap(Field<GameObject[]>(thing, "_messy")[0].transform);
+        var zoomPan = Field<CameraZoomPanController>(room, "_zoomPanController");
+        PlayUntil(() => zoomPan.enabled);
+        var things = room.GetComponentsInChildren<InspirationLevelRoomObject>();
+        var farThing = Field<GameObject[]>(things[1], "_messy")[0].transform;
+        Tap(farThing);
+        Assert.False(things[1].IsClean);
+        PlayerInput.Touch(new Vector2(375f, 60f), new Vector2(-300f, 0f));
+        Play(1f);
+        Tap(farThing);
+        Assert.True(things[1].IsClean);
+        PlayerInput.Pinch(600f, 100f);
+        Play(3f);
+        Assert.Equal(Field<CameraRegionComponent>(zoomPan, "_outer").region.Size.y, LevelCamera.Instance.CurrentRegion.Size.y, 1);
+        Assert.InRange(zoomPan.NormalizedZoomValue, 0f, 0.1f);
+        Tap(Field<GameObject[]>(things[0], "_messy")[0].transform);
         TapWhenShown(Field<NavButton>(room, "_navButton"));
         TapWhenShown(Field<NavButton>(Reach<InspirationLevelInspiredPanel>(), "_navButton"));
 
