@@ -25,6 +25,7 @@ namespace Levels.Adulthood3
         #endregion
 
         private int _totalBrushes;
+        private bool _completing;
         private float _currentX;
         protected float _animationTime;
 
@@ -62,8 +63,9 @@ namespace Levels.Adulthood3
                 _bar.Value = Mathf.Lerp(_bar.Value, newValue, LocalDeltaTime * 20f);
             }
 
-            if (_totalBrushes >= _requiredBrushes)
+            if (!_completing && _totalBrushes >= _requiredBrushes)
             {
+                _completing = true;
                 StartCoroutine(coroutine_Complete());
             }
         }
