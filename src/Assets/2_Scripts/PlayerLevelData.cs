@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 [System.Serializable]
@@ -43,7 +44,7 @@ public class PlayerLevelData : ISerializationCallbackReceiver
 
     public PlayerLevelData()
     {
-        LevelManagerLevel lvl = LevelManager.Instance.Levels[0];
+        LevelManagerLevel lvl = LevelManager.Instance != null ? LevelManager.Instance.Levels.FirstOrDefault() : null;
     }
 
     public Level GetLevel(string id) {
