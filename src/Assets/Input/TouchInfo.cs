@@ -325,6 +325,13 @@ public class TouchInfo
     
     void HandleMoved(RawTouch touch)
     {
+        var delta = touch.position - position;
+        if(dragState == DragState.NotDragging && lifetimeDistance + Mathf.Abs(delta.x) + Mathf.Abs(delta.y) >= _minDragDistance)
+        {
+            dragState = DragState.Began;
+            return;
+        }
+
         MoveDrag();
     }
 

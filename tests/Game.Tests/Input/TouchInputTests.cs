@@ -71,6 +71,14 @@ public class TouchInputTests : GameTest
         drop = null;
         PlayerInput.Touch(OnScreen(from), new Vector2(300f, 0f));
         Assert.Null(drop);
+
+        // A quick flick: the whole move in one frame, then the finger lifts.
+        foreach (var (phase, at) in new[] { (TouchPhase.Began, from), (TouchPhase.Moved, onto), (TouchPhase.Ended, onto) })
+        {
+            EngineHost.SetTouches(PlayerInput.Finger(0, phase, OnScreen(at)));
+            EngineHost.Step(Program.FrameTime);
+        }
+        Assert.Same(onto.gameObject, drop.dropTarget);
     }
 
     [Fact]
