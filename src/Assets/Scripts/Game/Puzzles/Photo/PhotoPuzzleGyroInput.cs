@@ -44,7 +44,7 @@ public class PhotoPuzzleGyroInput : AbstractMonoBehaviour {
 
     if (delta > DELTA_THRESHOLD && Time.time < _shakeTime + TIMEOUT) {
       _shakeTime = Time.time;
-    } else if (delta <= DELTA_THRESHOLD && Time.time < _shakeTime + TIMEOUT) {
+    } else if (delta <= DELTA_THRESHOLD && Time.time >= _shakeTime + TIMEOUT) {
       _shakeDirection = Vector3.zero;
       _hasShaken = false;
     }
