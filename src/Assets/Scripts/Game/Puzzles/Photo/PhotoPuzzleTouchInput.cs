@@ -79,6 +79,7 @@ public class PhotoPuzzleTouchInput : AbstractMonoBehaviour {
     if (IsDragging) return;
 
     _touchInfo = touch;
+    _shakePosition = touch.position;
     _dragOffset = (Vector2)_transform.localPosition - _initialPosition;
 
     if (OnDragBeginEvent != null) {
