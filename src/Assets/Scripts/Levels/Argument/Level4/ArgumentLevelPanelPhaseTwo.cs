@@ -297,7 +297,7 @@ namespace Levels.Argument {
 
 			IncrementScore(Player.Krish);
 
-			if (Mathf.Abs(_currentScore) >= 1) {
+			if (Mathf.Abs(_targetScore) >= 1) {
 				OnPanelComplete();
 
 				if (_activeHerPuzzle != null)
@@ -346,7 +346,7 @@ namespace Levels.Argument {
 
 			IncrementScore(Player.Florence);
 
-			if (Mathf.Abs(_currentScore) >= 1) {
+			if (Mathf.Abs(_targetScore) >= 1) {
 				OnPanelComplete();
 				_bubblePool.HideHisSmallBubble();
 
