@@ -47,8 +47,8 @@ namespace Levels.Bubbles {
 		private IEnumerator coroutine_Shake(Transform transform) {
 			float time = Random.Range(0.3f, 0.5f);
 			float t = 0f;
-			Vector3 start = (Vector3) new Vector2(0.01f, 0f);
-			Vector3 end = Vector3.zero;
+			Vector3 start = transform.localPosition + (Vector3) new Vector2(0.01f, 0f);
+			Vector3 end = transform.localPosition;
 
 			while(t < time) {
 				float value = t / time;
