@@ -75,7 +75,7 @@ namespace Levels.End
             _nodePolaroids.OnCompleteEvent += OnPolaroidsNodeComplete;
 
             _puzzleMakeArt.OnPuzzleCompleteEvent += OnMakeArtPuzzleComplete;
-            _puzzlePolaroids.OnPanelComplete += OnPolaroidsNodeComplete;
+            _puzzlePolaroids.OnPanelComplete += OnPolaroidPuzzlesComplete;
             _puzzleClearDesk.OnPolaroidTouchedEvent += OnPolaridTouched;
             _puzzleArtShow.OnPanelComplete += OnArtShowComplete;
 
