@@ -23,6 +23,8 @@ namespace Levels.End
         float _targetPosition;
 
         bool _enabled;
+        bool _contentStarted;
+        bool _photoTaken;
         public System.Action OnPanelComplete;
 
         protected override void Start()
@@ -55,6 +57,7 @@ namespace Levels.End
 
         private void OnContentNodeStart()
         {
+            _contentStarted = true;
             _cameraButton.GetComponent<Image>().CrossFadeAlpha(1f, 1f, true);
         }
 
@@ -73,6 +76,11 @@ namespace Levels.End
 
         private void OnPhotoButtonClick()
         {
+            if (!_contentStarted || _photoTaken)
+            {
+                return;
+            }
+            _photoTaken = true;
             StartCoroutine(coroutine_CameraFlash());
             _sfxCamera.Play();
         }
