@@ -34,6 +34,8 @@ namespace Levels.Faded
 
         private float _currentX;
 
+        private bool _completing;
+
         protected float _animationTime = 0f;
 
         #endregion
@@ -80,8 +82,9 @@ namespace Levels.Faded
             if (p != _bar.Value)
                 _bar.Value = Mathf.Lerp(_bar.Value, p, LocalDeltaTime * 20);
 
-            if (_totalDelta >= _requiredDeltas)
+            if (!_completing && _totalDelta >= _requiredDeltas)
             {
+                _completing = true;
                 StartCoroutine(coroutine_Complete());
             }
         }
