@@ -163,7 +163,7 @@ namespace Levels.Minigames.MomTalking
 				}
 			}
 
-			while (indexA == indexB)
+			while (indexA == indexB && _keys.Length > 1)
 			{
 				indexB = UnityEngine.Random.Range(0, _keys.Length);
 			}
