@@ -116,7 +116,7 @@ namespace Levels.Separate {
 		private void SetCameraRegion(float height) {
 			float targetHeight = _initialCameraRegionHeight * height;
 			_cameraRegion.region.Size = new Vector2(_cameraRegion.region.Size.x, targetHeight);
-			_cameraRegion.region.Offset = new Vector2(_cameraRegion.region.Offset.x, _initialCameraRegionOffset + (1 - targetHeight) / 2);
+			_cameraRegion.region.Offset = new Vector2(_cameraRegion.region.Offset.x, _initialCameraRegionOffset + (_initialCameraRegionHeight - targetHeight) / 2);
 			_cameraRegion.region.Recalculate();
 		}
 
