@@ -15,6 +15,7 @@ public class LevelTestInputPieceFront : AbstractMonoBehaviour {
 		base.Awake();
 		_touchable = GetComponent<Touchable>();
 		_touchable.OnDropEvent += OnDrop;
+		_x = transform.position.x;
 	}
 	
 	protected override void Update() {
