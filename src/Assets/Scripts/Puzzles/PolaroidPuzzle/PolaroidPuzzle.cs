@@ -103,7 +103,7 @@ namespace Puzzles.Polaroid {
 			if (_isTouching) {
 				return;
 			}
-			_dragOffset = (Vector3)GetWorldPoint(touch.position) + (_image.transform.position - _dimensions.EndPosition);
+			_dragOffset = (Vector3)GetWorldPoint(touch.position) - (_image.transform.position - _dimensions.EndPosition);
 			_touchInfo = touch;
 		}
 
