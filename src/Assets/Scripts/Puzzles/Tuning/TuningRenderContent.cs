@@ -120,7 +120,8 @@ namespace Puzzles.Tuning
             this._spinValue = this._spinValue % 1.0f;
 
             this.transform.SetEulerAngles(z: this._spinValue * 360.0f);
-            this.secondRenderer.transform.SetEulerAngles(z: this._spinValue * 360.0f);
+            if (this.secondRenderer != null)
+                this.secondRenderer.transform.SetEulerAngles(z: this._spinValue * 360.0f);
         }
 
         private void Pan()
@@ -183,8 +184,11 @@ namespace Puzzles.Tuning
 
             this._renderer.material.mainTextureOffset = Vector2.zero;
 
-            this.secondRenderer.transform.localPosition = this._secondRendererOriginalPosition;
-            this.secondRenderer.transform.localRotation = this._secondRendererOriginalRotation;
+            if (this.secondRenderer != null)
+            {
+                this.secondRenderer.transform.localPosition = this._secondRendererOriginalPosition;
+                this.secondRenderer.transform.localRotation = this._secondRendererOriginalRotation;
+            }
         }
 
         #endregion
