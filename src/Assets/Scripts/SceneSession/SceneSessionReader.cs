@@ -147,7 +147,10 @@ public class SceneSessionReader {
     private void StorePlaythrough(List<MultipleScenePlaythroughData> playthroughs, List<SceneSession> sceneSessions) {
 
         if (sceneSessions.Count == 0) return;
-        if (sceneSessions.Where(s => s.Type == SceneSession.EventType.EndedWithComplete || s.Type == SceneSession.EventType.EndedWithoutComplete).Count() == 0) return;
+        if (sceneSessions.Where(s => s.Type == SceneSession.EventType.EndedWithComplete || s.Type == SceneSession.EventType.EndedWithoutComplete).Count() == 0) {
+            sceneSessions.Clear();
+            return;
+        }
 
         MultipleScenePlaythroughData playthrough = new MultipleScenePlaythroughData(sceneSessions.ToArray());
 
