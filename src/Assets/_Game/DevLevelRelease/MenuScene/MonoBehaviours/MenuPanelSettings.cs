@@ -69,6 +69,12 @@ public class MenuPanelSettings : AbstractMenuPanel
 		SetiCloudButtonVisibility();
 	}
 
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		I2.Loc.LocalizationManager.OnLocalizeEvent -= UpdateDynamicLocalization;
+	}
+
 	private void SetVibrationButtonVisibility()
 	{
 		bool active = HapticFeedback.IsPlatformSupported;
