@@ -64,6 +64,13 @@ public class Blinker : AbstractMonoBehaviour
 		_blinking = true;
 	}
 
+	protected override void OnDisable()
+	{
+		base.OnDisable();
+		_blinkCoroutine = null;
+		BeginDelay();
+	}
+
 	private void BeginDelay()
 	{
 		_time = delayRange.GetRandomFloat();
