@@ -69,6 +69,10 @@ public class Boiler : AbstractMonoBehaviour
 						SetFrame(i);
 						yield return WaitForSeconds(frameDelay);
 					}
+					if (_frames.Length == 0)
+					{
+						yield return WaitForSeconds(frameDelay);
+					}
 					break;
 				case Mode.Random:
 					if (_frames.Length < 2)
