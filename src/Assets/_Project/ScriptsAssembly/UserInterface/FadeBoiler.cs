@@ -57,6 +57,10 @@ public class FadeBoiler : AbstractMonoBehaviour
 						yield return coroutine_FadeFrames(_frames[Mod(i - 1, _frames.Length)], _frames[i], fadeTime);
 						yield return WaitForSeconds(delayTime);
 					}
+					if (_frames.Length == 0)
+					{
+						yield return null;
+					}
 					break;
 				case Mode.Random:
 					if (_frames.Length < 2)
