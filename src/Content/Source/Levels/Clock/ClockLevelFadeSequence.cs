@@ -49,7 +49,10 @@ public class ClockLevelFadeSequence : AbstractClockLevelTimelineReactor
         //This way we don't need to worry about complicated algorithms to figure out where we're going
         for (int i = 0; i < _fadeGroups.Length; i++)
         {
-            _fadeGroups[i].Alpha = 0f;
+            if (_fadeGroups[i] != null)
+            {
+                _fadeGroups[i].Alpha = 0f;
+            }
         }
 
         //Then, we set the group we're at, AND its neighbours, to visible
