@@ -19,6 +19,7 @@ namespace Puzzles.Roller
         {
             base.Awake();
 
+            _rectTransform = GetComponent<RectTransform>();
             if (_rectTransform == null)
             {
                 _rectTransform = gameObject.AddComponent<RectTransform>();
@@ -33,7 +34,7 @@ namespace Puzzles.Roller
             if (_scrollRect != null)
             {
                 Debug.LogWarning("[RollerPuzzleRoller] Sets up its own ScrollRect. Destroying current ScrollRect");
-                Destroy(_scrollRect);
+                DestroyImmediate(_scrollRect);
             }
 
             _scrollRect = gameObject.AddComponent<ScrollRect>();
