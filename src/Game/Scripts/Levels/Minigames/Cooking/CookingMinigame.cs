@@ -92,7 +92,7 @@ namespace Levels.Minigames.Cooking
 
             if (GetLocalTouchPosition(eventData.position, out _position))
             {
-                _position -= _touchOffset;
+                _position += PAN_TOUCH_OFFSET - _touchOffset;
             }
         }
     }
