@@ -12,33 +12,40 @@ public class DialingMinigameTests : GameTest
         MinigameScene.Box(key, 0.15f, 0.15f);
     }
 
-    // The number dialled is never checked against the one the code holds: any number is called.
+    // Only Krish's number calls: a number short of it is not called; ten digits at most.
     [Fact]
-    public void AnyNumberOfUpToTenDigitsIsCalled()
+    public void KrishsNumberIsCalled()
     {
         var game = MinigameScene.Begin("Phone", typeof(DialingMinigame)).GetComponent<DialingMinigame>();
-        var keys = (DialingMinigameButton[])SceneFile.Get(game, "_buttons");
-        SceneFile.Set(keys[0], "_value", "1");
-        SceneFile.Set(keys[1], "_value", "2");
         var text = (Text)SceneFile.Get(game, "_currentText");
-        // The two keys side by side, delete and call below them, each touched on its own box.
-        Key(keys[0], "_button", -0.15f, 0f);
-        Key(keys[1], "_button", 0.15f, 0f);
-        Key(game, "_deleteButton", -0.15f, -0.2f);
-        Key(game, "_callButton", 0.15f, -0.2f);
+        // A phone's keypad (1 to 9 in rows, 0 below them), delete and call under it, each touched on its own box.
+        var keys = new DialingMinigameButton[10];
+        for (int digit = 0; digit < 10; digit++)
+        {
+            keys[digit] = SceneFile.Add(game, "key" + digit, typeof(DialingMinigameButton)).GetComponent<DialingMinigameButton>();
+            SceneFile.Set(keys[digit], "_value", digit.ToString());
+            int place = digit == 0 ? 10 : digit - 1;
+            Key(keys[digit], "_button", -0.15f + 0.15f * (place % 3), 0.3f - 0.15f * (place / 3));
+        }
+        SceneFile.Set(game, "_buttons", keys);
+        Key(game, "_deleteButton", -0.15f, -0.35f);
+        Key(game, "_callButton", 0.15f, -0.35f);
         bool called = false;
         game.OnMinigameComplete += () => called = true;
         MinigameScene.Start(game);
 
-        for (int i = 0; i < 11; i++) Tap((Component)SceneFile.Get(keys[i % 2], "_button"));
-        Assert.Equal("1212121212", text.text);
+        foreach (char digit in "04915701101") Tap((Component)SceneFile.Get(keys[digit - '0'], "_button"));
+        Assert.Equal("0491570110", text.text);
         Tap((Component)SceneFile.Get(game, "_deleteButton"));
-        Assert.Equal("121212121", text.text);
         Tap((Component)SceneFile.Get(game, "_callButton"));
+        Assert.False(called);
+
         Tap((Component)SceneFile.Get(keys[0], "_button"));
+        Tap((Component)SceneFile.Get(game, "_callButton"));
+        Tap((Component)SceneFile.Get(keys[1], "_button"));
 
         Assert.True(called);
-        Assert.Equal("121212121", text.text);
+        Assert.Equal("0491570110", text.text);
         AssertNoExceptions();
     }
 }

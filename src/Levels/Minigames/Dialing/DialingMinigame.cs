@@ -46,7 +46,7 @@ namespace Levels.Minigames.Dialing
 
         private void OnCall()
         {
-            if (_isComplete == true)
+            if (_isComplete == true || _isValid == false)
             {
                 return;
             }
