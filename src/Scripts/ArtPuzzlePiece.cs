@@ -109,6 +109,14 @@ namespace Puzzles.Art
             _scale = transform.localScale;
         }
 
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            TouchInputManager.Instance.OnTouchBeginEvent -= OnDragBegin;
+            TouchInputManager.Instance.OnDragEvent       -= OnDrag;
+            TouchInputManager.Instance.OnTouchEndEvent   -= OnDragEnd;
+        }
+
         protected override void Update()
         {
             base.Update();
