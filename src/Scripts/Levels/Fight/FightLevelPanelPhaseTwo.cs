@@ -333,7 +333,7 @@ namespace Levels.Fight
             }
 
             this.IncrementScore(player: Player.Krish);
-            if (Mathf.Abs(this._currentScore) >= 1.0f)
+            if (Mathf.Abs(this._targetScore) >= 1.0f)
             {
                 this.OnPanelComplete();
                 if (this._activeHerPuzzle != null)
@@ -387,7 +387,7 @@ namespace Levels.Fight
                 yield break;
             }
             this.IncrementScore(player: Player.Florence);
-            if (Mathf.Abs(this._currentScore) >= 1.0f)
+            if (Mathf.Abs(this._targetScore) >= 1.0f)
             {
                 this.OnPanelComplete();
                 this._bubblePool.HideHisSmallBubble();
