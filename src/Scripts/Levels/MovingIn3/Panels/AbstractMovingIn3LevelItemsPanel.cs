@@ -164,7 +164,7 @@ namespace Levels.MovingIn3
 									grids[g].AddItem(item, new Int2(y, x));
 									itemsList.Remove(item);
 
-									if (needToPlaceKrishItems)
+									if (!needToPlaceKrishItems)
 									{
 										addedKrishItemCount++;
 									}
