@@ -85,13 +85,13 @@ public class LevelUIContentPanel : AbstractMonoBehaviour {
 		while (t < duration) {
 			float y = Easing.Ease(Easing.Type.SineInOut, initialPosition.y, targetY, t/duration);
 
-			_rectTransform.SetPosition(y: y);
+			_rectTransform.SetLocalPosition(y: y);
 
 			t += LocalDeltaTime;
 			yield return null;
 		}
 
-		_rectTransform.SetPosition(y: targetY);
+		_rectTransform.SetLocalPosition(y: targetY);
 		CurrentState = targetState;
 	}
 }
