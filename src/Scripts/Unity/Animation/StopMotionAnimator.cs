@@ -22,6 +22,7 @@ public class StopMotionAnimator : AbstractMonoBehaviour
         _animator = GetComponent<Animator>();
         _animator.updateMode = AnimatorUpdateMode.Normal;
         _animator.StopPlayback();
+        _animator.enabled = false;
 
         StartCoroutine(animate_cr());
     }
