@@ -95,7 +95,7 @@ public class CameraRegion
 		var region = a.MemberwiseClone() as CameraRegion;
 		var bounds = a.Bounds;
 		bounds.Encapsulate(b.Bounds);
-		region.Position = bounds.center;
+		region.Position = bounds.center - region.Offset;
 		region.Size = bounds.size;
 		return region;
 	}
