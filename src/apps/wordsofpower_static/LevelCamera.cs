@@ -33,13 +33,13 @@ public class LevelCamera : AbstractMonoBehaviour
     public float DistanceZoom
     {
         get { return -(float)_camera.transform.localPosition.z; }
-        set { _camera.transform.SetLocalPosition(z: -value); }
+        set { _camera.transform.SetLocalPosition(z: -value); _dirty = true; }
     }
 
     public float FieldOfView
     {
         get { return _camera.Camera.fieldOfView; }
-        set { _camera.Camera.fieldOfView = value; }
+        set { _camera.Camera.fieldOfView = value; _dirty = true; }
     }
 
     public Camera Camera
@@ -139,6 +139,7 @@ public class LevelCamera : AbstractMonoBehaviour
             LevelCamera.Instance = this;
 
         Camera.orthographicSize = target.OrthographicSize;
+        _dirty = true;
         transform.position = target.Center;
         Camera.transform.SetLocalPosition(z: target.GetPerspectiveDistance(Camera));
     }
@@ -161,6 +162,7 @@ public class LevelCamera : AbstractMonoBehaviour
             LevelCamera.Instance = this;
 
         Camera.orthographicSize = Mathf.LerpUnclamped(from.OrthographicSize, to.OrthographicSize, t);
+        _dirty = true;
         transform.position = Vector3.LerpUnclamped(from.Center, to.Center, t);
         Camera.transform.SetLocalPosition(z: Mathf.LerpUnclamped(from.GetPerspectiveDistance(Camera), to.GetPerspectiveDistance(Camera), t));
     }
@@ -171,6 +173,7 @@ public class LevelCamera : AbstractMonoBehaviour
             LevelCamera.Instance = this;
 
         Camera.orthographicSize = Mathf.LerpUnclamped(Camera.orthographicSize, target.OrthographicSize, t);
+        _dirty = true;
         transform.position = Vector3.LerpUnclamped(transform.position, target.Center, t);
         Camera.transform.SetLocalPosition(z: Mathf.LerpUnclamped(Camera.transform.localPosition.z, target.GetPerspectiveDistance(Camera), t));
     }
