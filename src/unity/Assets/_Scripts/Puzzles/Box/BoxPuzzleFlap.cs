@@ -160,7 +160,7 @@ namespace Puzzles.Box
                 _gravity = 0.0f;
             }
 
-            if (Mathf.Abs(_rotation) < 0.0f)
+            if (_rotation * _side > 0.0f)
             {
                 _velocity = 0.0f;
                 _gravity = 0.0f;
