@@ -51,7 +51,7 @@ namespace Levels.MovingIn3
 		{
 			base.OnNodeComplete();
 
-			GridMinigameItem[] items = ((MonoBehaviour)this).GetComponentsInChildren<GridMinigameItem>();
+			GridMinigameItem[] items = GetComponentsInChildren<GridMinigameItem>();
 			foreach (GridMinigameItem item in items)
 			{
 				item.SetInputEnabled(false);
@@ -72,7 +72,7 @@ namespace Levels.MovingIn3
 
 		public void SendAnalyticEvent()
 		{
-			List<string> itemsMoved = ((MonoBehaviour)this).GetComponentsInChildren<GridMinigameItem>()
+			List<string> itemsMoved = GetComponentsInChildren<GridMinigameItem>()
 				.Where(item => item.IsPlaced)
 				.Select(i => i.PersistenceID.ToString()).ToList();
 			
@@ -81,12 +81,12 @@ namespace Levels.MovingIn3
 
 		public void SaveGridData()
 		{
-			GridMinigame[] grids = ((MonoBehaviour)this).GetComponentsInChildren<GridMinigame>();
+			GridMinigame[] grids = GetComponentsInChildren<GridMinigame>();
 			
-			List<GridMinigameItem> hisItems = ((MonoBehaviour)this).GetComponentsInChildren<GridMinigameItem>().Where(item => item.name.Contains("his") && !item.IsPlaced).OrderByDescending(item => item.Size.x).ToList();
-			List<GridMinigameItem> otherItems = ((MonoBehaviour)this).GetComponentsInChildren<GridMinigameItem>().Where(item => !item.name.Contains("his") && !item.IsPlaced).OrderByDescending(item => item.Size.x).ToList();
+			List<GridMinigameItem> hisItems = GetComponentsInChildren<GridMinigameItem>().Where(item => item.name.Contains("his") && !item.IsPlaced).OrderByDescending(item => item.Size.x).ToList();
+			List<GridMinigameItem> otherItems = GetComponentsInChildren<GridMinigameItem>().Where(item => !item.name.Contains("his") && !item.IsPlaced).OrderByDescending(item => item.Size.x).ToList();
 
-			int addedKrishItemCount = ((MonoBehaviour)this).GetComponentsInChildren<GridMinigameItem>().Count(item => item.name.Contains("his") && item.IsPlaced);
+			int addedKrishItemCount = GetComponentsInChildren<GridMinigameItem>().Count(item => item.name.Contains("his") && item.IsPlaced);
 			
 			// Make sure that there are at least the same number of free slots in the panel as the number of Krish
 			// items we're going to put in!
@@ -108,7 +108,7 @@ namespace Levels.MovingIn3
 				// We need to remove some items so that Krish can be placed!
 				Debug.Log("Not enough slots (" + freeSlotsCount + ") for Krish's items(" + KRISH_REQUIRED_ITEM_COUNT + ")");
 
-				List<GridMinigameItem> placedKrishItems = ((MonoBehaviour)this).GetComponentsInChildren<GridMinigameItem>().Where(item => !item.name.Contains("his") && item.IsPlaced).ToList();
+				List<GridMinigameItem> placedKrishItems = GetComponentsInChildren<GridMinigameItem>().Where(item => !item.name.Contains("his") && item.IsPlaced).ToList();
 				while (freeSlotsCount < KRISH_REQUIRED_ITEM_COUNT && placedKrishItems.Count > 0)
 				{
 					GridMinigameItem itemToRemove = placedKrishItems.First();

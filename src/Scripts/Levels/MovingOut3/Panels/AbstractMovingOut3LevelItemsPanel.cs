@@ -25,7 +25,7 @@ namespace Levels.MovingOut3
 		{
 			base.Start();
 
-			this._items = ((MonoBehaviour)this).GetComponentsInChildren<GridMinigameItem>();
+			this._items = GetComponentsInChildren<GridMinigameItem>();
 		}
 
 		protected override void Update()
@@ -63,7 +63,7 @@ namespace Levels.MovingOut3
 		public void SendAnalyticEvent()
 		{
 			List<string> itemsMoved =
-				((MonoBehaviour)this).GetComponentsInChildren<GridMinigameItem>()
+				GetComponentsInChildren<GridMinigameItem>()
 				.Where(item => item.CurrentGridID == "TRAY")
 				.Select(i => i.PersistenceID.ToString()).ToList();
 			
