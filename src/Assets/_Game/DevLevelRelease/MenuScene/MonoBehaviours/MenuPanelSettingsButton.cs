@@ -66,10 +66,10 @@ public class MenuPanelSettingsButton : AbstractMonoBehaviour, IPointerDownHandle
 	private IEnumerator coroutine_Press()
 	{
 		float t = 0f;
-		while (t < 0.1f)
+		while (t < PRESS_TIME)
 		{
-			float value = t / 0.1f;
-			_rectTransform.anchoredPosition = Easing.Vector2Ease(Easing.Type.CubicOut, _startAnchoredPosition, _pressedAnchoredPosition, value);
+			float value = t / PRESS_TIME;
+			_rectTransform.anchoredPosition = Easing.Vector2Ease(PRESS_EASE, _startAnchoredPosition, _pressedAnchoredPosition, value);
 			t += base.LocalDeltaTime;
 			yield return null;
 		}
@@ -79,10 +79,10 @@ public class MenuPanelSettingsButton : AbstractMonoBehaviour, IPointerDownHandle
 	private IEnumerator coroutine_Release()
 	{
 		float t = 0f;
-		while (t < 0.2f)
+		while (t < RELEASE_TIME)
 		{
-			float value = t / 0.2f;
-			_rectTransform.anchoredPosition = Easing.Vector3Ease(Easing.Type.CubicOut, _pressedAnchoredPosition, _startAnchoredPosition, value);
+			float value = t / RELEASE_TIME;
+			_rectTransform.anchoredPosition = Easing.Vector3Ease(RELEASE_EASE, _pressedAnchoredPosition, _startAnchoredPosition, value);
 			t += base.LocalDeltaTime;
 			yield return null;
 		}

@@ -68,7 +68,7 @@ public abstract class AbstractNavButton : AbstractMonoBehaviour, IPointerDownHan
 	protected ScreenAnchor.HorizontalPosition _horizontalAnchor = ScreenAnchor.HorizontalPosition.Right;
 
 	[SerializeField]
-	protected OverridableFloat _scalePercentage = 0.175f;
+	protected OverridableFloat _scalePercentage = DEFAULT_PERCENTAGE_OF_WIDTH;
 
 	protected bool _hasBeenActivated;
 
@@ -116,11 +116,11 @@ public abstract class AbstractNavButton : AbstractMonoBehaviour, IPointerDownHan
 		switch (state)
 		{
 		case NavButtonState.Visible:
-			return 1f;
+			return ALPHA_VISIBLE;
 		case NavButtonState.Hidden:
-			return 0f;
+			return ALPHA_HIDDEN;
 		case NavButtonState.Disabled:
-			return 0.25f;
+			return ALPHA_DISABLED;
 		default:
 			Debug.LogError("[NavButton] NavButtonState." + state + " has not been configured.");
 			return 1f;
@@ -204,10 +204,10 @@ public abstract class AbstractNavButton : AbstractMonoBehaviour, IPointerDownHan
 	protected override void LateUpdate()
 	{
 		base.LateUpdate();
-		_scalePercentage.defaultValue = ((!GameCore.Instance.IsTablet) ? 0.175f : 0.116655f);
+		_scalePercentage.defaultValue = ((!GameCore.Instance.IsTablet) ? DEFAULT_PERCENTAGE_OF_WIDTH : DEFAULT_PERCENTAGE_OF_WIDTH_ON_TABLET);
 		CheckForScaleUpdate(NavButtonUpdateMode.Always);
 		CheckForAnchorUpdate(NavButtonUpdateMode.Always);
-		Alpha = Mathf.Lerp(Alpha, GetAlphaFromState(_state), 5f * base.LocalDeltaTime);
+		Alpha = Mathf.Lerp(Alpha, GetAlphaFromState(_state), STATE_TRANSITION_SPEED * base.LocalDeltaTime);
 		SetMaterialColors();
 	}
 
@@ -329,10 +329,10 @@ public abstract class AbstractNavButton : AbstractMonoBehaviour, IPointerDownHan
 	private IEnumerator coroutine_Press()
 	{
 		float t = 0f;
-		while (t < 0.1f)
+		while (t < PRESS_TIME)
 		{
-			float value = t / 0.1f;
-			SetPressValue(Easing.Ease(Easing.Type.CubicOut, 0f, 1f, value));
+			float value = t / PRESS_TIME;
+			SetPressValue(Easing.Ease(PRESS_EASE, 0f, 1f, value));
 			t += base.LocalDeltaTime;
 			yield return null;
 		}
@@ -342,10 +342,10 @@ public abstract class AbstractNavButton : AbstractMonoBehaviour, IPointerDownHan
 	private IEnumerator coroutine_Release()
 	{
 		float t = 0f;
-		while (t < 0.2f)
+		while (t < RELEASE_TIME)
 		{
-			float value = t / 0.2f;
-			SetPressValue(Easing.Ease(Easing.Type.CubicOut, 1f, 0f, value));
+			float value = t / RELEASE_TIME;
+			SetPressValue(Easing.Ease(RELEASE_EASE, 1f, 0f, value));
 			t += base.LocalDeltaTime;
 			yield return null;
 		}

@@ -134,7 +134,7 @@ public class NavButton : AbstractNavButton
 				_collider = base.gameObject.AddComponent<CircleCollider2D>();
 			}
 		}
-		_collider.radius = 0.05f;
+		_collider.radius = COLLIDER_RADIUS;
 		if (_sortingGroup == null)
 		{
 			_sortingGroup = GetComponent<SortingGroup>();
