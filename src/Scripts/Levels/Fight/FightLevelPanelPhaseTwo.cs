@@ -369,7 +369,7 @@ namespace Levels.Fight
 
             TimeDelayedCallback(0.5f, () =>
             {
-                this._bubblePool.SpawnHerBubble(3);
+                this._bubblePool.SpawnHerBubble(BUBBLE_EMIT_COUNT);
             });
 
             Vector3 outlineScale = puzzle.transform.localScale;

@@ -47,8 +47,8 @@ namespace Levels.Memories
 
             RenderTexture.active = _renderedFrame;
 
-            _butterflyTexture = new Texture2D(512, 512);
-            _butterflyTexture.ReadPixels(new Rect(0, 0, 512, 512), 0, 0);
+            _butterflyTexture = new Texture2D(WIDTH, HEIGHT);
+            _butterflyTexture.ReadPixels(new Rect(0, 0, WIDTH, HEIGHT), 0, 0);
             
             RenderTexture.active = cache;
         }

@@ -44,7 +44,7 @@ namespace Levels.Minigames.Social
 		protected override void Update()
 		{
 			base.Update();
-			_image.color = Color.Lerp(_image.color, _selected ? COLOR_SELECTED : COLOR_INACTIVE, LocalDeltaTime * 6f);
+			_image.color = Color.Lerp(_image.color, _selected ? COLOR_SELECTED : COLOR_INACTIVE, LocalDeltaTime * COLOR_LERP_SPEED);
 		}
 		
 		public void Setup(SocialMinigameCard box)

@@ -157,13 +157,13 @@ namespace Puzzles.Dial
                     //magnetise_
                     if (_value < SOLUTION_THRESHOLD)
                     {
-                        SetValue(Mathf.Lerp(_value, 0, Time.deltaTime * 3f));
+                        SetValue(Mathf.Lerp(_value, 0, Time.deltaTime * MAGNETISE_SOLUTION_SENSITIVIY));
                     }
                     else
                     {
                         if (_value > _domain - SOLUTION_THRESHOLD)
                         {
-                            SetValue(Mathf.Lerp(_value, _domain, Time.deltaTime * 3f));
+                            SetValue(Mathf.Lerp(_value, _domain, Time.deltaTime * MAGNETISE_SOLUTION_SENSITIVIY));
                         }
                         else
                         {
