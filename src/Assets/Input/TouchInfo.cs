@@ -326,13 +326,7 @@ public class TouchInfo
     void HandleMoved(RawTouch touch)
     {
         var delta = touch.position - position;
-        if(dragState == DragState.NotDragging && lifetimeDistance + Mathf.Abs(delta.x) + Mathf.Abs(delta.y) >= _minDragDistance)
-        {
-            dragState = DragState.Began;
-            return;
-        }
-
-        MoveDrag();
+        MoveDrag(lifetimeDistance + Mathf.Abs(delta.x) + Mathf.Abs(delta.y));
     }
 
     void HandleStationary(RawTouch touch)
@@ -358,11 +352,11 @@ public class TouchInfo
 
 #region drag
 
-    void MoveDrag()
+    void MoveDrag(float distance)
     {
         if(dragState == DragState.NotDragging)
         {
-            if(lifetimeDistance >= _minDragDistance)
+            if(distance >= _minDragDistance)
             {
                 dragState = DragState.Began;
             }
