@@ -23,7 +23,6 @@ namespace Levels.End
         float _targetPosition;
 
         bool _enabled;
-        bool _contentStarted;
         bool _photoTaken;
         public System.Action OnPanelComplete;
 
@@ -57,7 +56,6 @@ namespace Levels.End
 
         private void OnContentNodeStart()
         {
-            _contentStarted = true;
             _cameraButton.GetComponent<Image>().CrossFadeAlpha(1f, 1f, true);
         }
 
@@ -76,7 +74,7 @@ namespace Levels.End
 
         private void OnPhotoButtonClick()
         {
-            if (!_contentStarted || _photoTaken)
+            if (_contentNode.CurrentState == ContentNode.State.Waiting || _photoTaken)
             {
                 return;
             }
