@@ -3,7 +3,8 @@
 // alarm, the bathroom, work (her typing drawn in two frames), the tram home, dinner (reached through
 // the level's "krish" camera move), the phone, mum (her panel on the phone's, reached through its
 // "phone" fade; the reply that must come up: her visit) and the night, whose button is the level's
-// end button. The toothbrush is touched on its picture. The level lists no nodes for a clock.
+// end button. The sky is the day's until the tram home, then the night's. The toothbrush is touched
+// on its picture. The level lists no nodes for a clock.
 using Levels.Faded;
 using UnityEngine;
 
@@ -19,6 +20,8 @@ public static class FadedScene
         ChapterScene.Custom(level.ContentSequence, "krish", 5);
         ChapterScene.Custom(level.ContentSequence, "phone", 7);
         PuzzleScenes.Point(level, "_nodesWithClockTransition", new ContentNode[0]);
+        DayScenes.Skies(panels, 5);
+        SceneFile.Set(level, "_applyBackgroundColors", true);
         ScreenFiles.TitleCard(panels[1]);
         DayScenes.Morning(panels[2]);
         DayScenes.Picture((Component)SceneFile.Get(panels[3], "_game"), 600f, 600f);

@@ -1,5 +1,6 @@
 using Levels.Faded;
 using Levels.Minigames.MomTalking;
+using UnityEngine;
 using Xunit;
 
 public class FadedLevelTests : DayLevelTest
@@ -18,6 +19,8 @@ public class FadedLevelTests : DayLevelTest
         CallMum<FadedLevelPanelPhone, FadedLevelPanelMom>();
         // Her visit is among mum's replies at least once before the talk ends.
         Assert.NotEqual(0, Field<MomTalkingMinigame>(Find<FadedLevelPanelMom>(), "_game").GetKeyDisplayCount(FadedLevelPanelMom.KEY_FORMAT + "visit"));
+        // The sky darkens to the night's.
+        Assert.Equal(Reach<FadedLevelPanelSleepingNight>().BackgroundColor.value, Camera.main.backgroundColor);
         TapWhenShown(Field<NavButton>(Find<FadedLevel>(), "_endButton"));
         AssertHandedOn(Scenes.scene_faded);
     }

@@ -55,6 +55,7 @@ namespace Levels.Faded
             var nodes = _contentSequence.Nodes;
             foreach (var node in nodes)
             {
+                node.ToNext.OnStartEvent.AddListener(OnNodeTransitionStart);
                 node.ToNext.OnUpdateEvent.AddListener(OnNodeTransitionUpdate);
                 node.ToNext.OnEndEvent.AddListener(OnNodeTransitionEnd);
             }
@@ -90,6 +91,18 @@ namespace Levels.Faded
         private void OnEndButtonPressed()
         {
             CompleteLevel();
+        }
+
+        private void OnNodeTransitionStart(TransitionEventInfo transitionInfo)
+        {
+            var panel = transitionInfo.to.GetComponent<AbstractFadedLevelPanel>();
+
+            if (_applyBackgroundColors && panel != null && panel.BackgroundColor.enabled)
+            {
+                _startColor = Camera.main.backgroundColor;
+                _endColor = panel.BackgroundColor.value;
+                _lerpColor = true;
+            }
         }
 
         private void OnNodeTransitionUpdate(TransitionEventInfo transitionInfo)
